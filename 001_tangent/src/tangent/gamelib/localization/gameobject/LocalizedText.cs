@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace tangent.gamelib.localization.gameobject
+{
+    public class LocalizedText
+    {
+    }
+}

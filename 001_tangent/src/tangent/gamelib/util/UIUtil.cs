@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+using tangent.gamelib.localization.gameobject;
+
+namespace tangent.gamelib.util
+{
+    public class UIUtil
+    {
+        public UIUtil()
+        {
+        }
+    }
+}

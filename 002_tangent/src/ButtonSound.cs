@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using tangent.callerel.sound;
+
+
+public class ButtonSound : MonoBehaviour
+				, IPointerDownHandler, IPointerClickHandler
+{
+    Button btn;
+    private bool m_bInhibitClickSound;
+    void Start()
+    {
+        btn = GetComponent<Button>();
+    }
+    public void OnPointerDown( PointerEventData eventData )
+    {
+        // Records whether the button was inactive or non-interactable when it was pressed.
+        m_bInhibitClickSound = ( btn != null && ( !btn.IsActive() || !btn.interactable ) );
+    }
+
+    /// <summary>
+    /// Plays the button effect on every click.
+    /// </summary>
+    public void OnPointerClick( PointerEventData eventData )
+    {
+        var e = SoundManager.EFFECT.Button;
+        SoundManager.Instance.PlayEffect( e );
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using tangent.callerel.ui;
+using LitJson;
+
+public class GoogleDriverLoader : DataLoader
+{
+    bool loaded = false;
+
+
+    #region Override Methods
+
+    /// <summary>
+    /// No code shown here sets loaded, so IsDone keeps returning false.
+    /// </summary>
+    public override bool IsDone()
+    {
+        return loaded;
+    }
+
+    #endregion
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PlatformPoolRegister : MonoBehaviour
+{
+	void Awake()
+	{
+		// Baking and pooling happen only at play time, so the pieces stay editable in the editor.
+		if (Application.isPlaying)
+		{
+			foreach (Transform tmpObject in transform)
+			{
+                PlatformNode pn = tmpObject.GetComponent<PlatformNode>();
+                if(pn!= null)
+                {
+                    pn.Setup();
+                    pn.Bake();
+                }
+                // Every direct child gets a prefab pool, even without a PlatformNode.
+                PathologicalGames.PoolManager.Pools["Default"].CreatePrefabPool(new PathologicalGames.PrefabPool(tmpObject));
+				// The template is disabled so only pooled copies appear.
+				tmpObject.gameObject.SetActive(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScrollUV : MonoBehaviour
+{
+    public float scrollSpeed_X = 0.5f;
+    public float scrollSpeed_Y = 0.5f;
+
+    // Update is called once per frame
+    public virtual void Update()
+    {
+        float offset_X = Time.time * scrollSpeed_X;
+        float offset_Y = Time.time * scrollSpeed_Y;
+
+        this.GetComponent<Renderer>().material.mainTextureOffset = new Vector2(offset_X, offset_Y);
+    }
+
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,173 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the camera rig aligned with the runner's in-game frame, following lateral and vertical
+/// movement and picking a view type for bridges and tunnels.
+/// </summary>
+public class TomInGameCamera : MonoBehaviour
+{
+	public static TomInGameCamera Instance;
+
+	public Transform m_cameraBase;
+
+	public TomRunnerController m_target;
+
+	private float cameraY;
+
+	private float cameraX;
+
+	private Vector3 cameraTargetOffset;
+
+	private Vector3 currentCameraTargetOffset;
+
+	private Vector3 ingameCenter;
+
+	private Quaternion ingameRot;
+
+	private float tunnelViewTimer;
+
+	private int viewType;
+
+	private void Awake()
+	{
+		Instance = this;
+	}
+
+	public void SetInGameCenter(Vector3 c, Quaternion rot)
+	{
+		ingameRot = rot;
+		ingameCenter = c;
+	}
+
+	public Vector3 GetInGameCenter()
+	{
+		return ingameCenter;
+	}
+
+	public Quaternion GetInGameRotation()
+	{
+		return ingameRot;
+	}
+
+	/// <summary>
+	/// Call once per frame. The vertical target depends on the runner state, so a grounded runner
+	/// is followed slowly and airborne states are followed almost at once.
+	/// </summary>
+	public void UpdateCameraBase()
+	{
+		float deltaTime = Time.deltaTime;
+		Vector3 platformPos = m_target.GetPlatformPos();
+		float x = platformPos.x;
+		// The lateral offset is damped to 80%, then scaled by 3.3 below. For example, x = 1 gives
+		// cameraX = 0.8 and a sideways shift of 2.64.
+		cameraX = x * 0.8f;
+		float current = cameraY;
+		float followSpeed = 5f;
+		TomRunnerController.JUMPTYPE jumpType = m_target.GetJumpType();
+		if (!m_target.isGoingDown)
+		{
+			if (m_target.isGrounded)
+			{
+				followSpeed = 10f;
+				current = platformPos.y;
+			}
+			else if (jumpType == TomRunnerController.JUMPTYPE.POGO)
+			{
+				followSpeed = 100f;
+				current = platformPos.y - TomRunnerController.sphereRadius;
+			}
+			else if (m_target.m_movingType == TomRunnerController.MovingType.Delay)
+			{
+				followSpeed = 100f;
+				current = platformPos.y - TomRunnerController.sphereRadius;
+			}
+			else if (jumpType == TomRunnerController.JUMPTYPE.SHOES)
+			{
+				current = platformPos.y - TomRunnerController.sphereRadius;
+			}
+			else if (m_target.GetJumpType() != TomRunnerController.JUMPTYPE.SPECIAL)
+			{
+				followSpeed = 100f;
+				current = platformPos.y - TomRunnerController.sphereRadius;
+			}
+		}
+		else if (cameraY > platformPos.y)
+		{
+			followSpeed = 100f;
+			current = platformPos.y;
+		}
+		// The step is scaled by speedRatio so the follow rate keeps pace with the game speed. At
+		// followSpeed 10 and speedRatio 1, the camera moves at most 10 units per second.
+		cameraY = Mathf.MoveTowards(cameraY, current, deltaTime * followSpeed * m_target.speedRatio);
+		if (m_cameraBase != null && m_target.running)
+		{
+			Transform transform = m_target.transform;
+			Vector3 vector = ingameCenter + transform.right * cameraX * 3.3f * 1f + cameraY * m_target.GetGravity();
+			m_cameraBase.position = vector;
+			// A step of 10 per frame with offsets near 100 means the look target settles within a
+			// few frames.
+			currentCameraTargetOffset = Vector3.MoveTowards(currentCameraTargetOffset, cameraTargetOffset, 10f);
+			Vector3 vector2 = ingameCenter + transform.forward * currentCameraTargetOffset.z + transform.up * currentCameraTargetOffset.y + transform.right * currentCameraTargetOffset.x;
+			m_cameraBase.rotation = Quaternion.LookRotation(vector2 - vector, transform.up);
+		}
+		// The lookup samples 10 units ahead of the runner, so a bridge counts as soon as it is
+		// that close.
+		PlatformBuilder.PlatformObject platformObject = DynamicPlatform.Instance.GetPlatformObject(platformPos.z + 10f);
+		PlatformNode platform = m_target.GetPlatform();
+		if (!(platform != null))
+		{
+			return;
+		}
+		bool isTunnel = platform.name == "tunnel_mini";
+		bool isBouncing = m_target.m_movingType == TomRunnerController.MovingType.Delay || jumpType == TomRunnerController.JUMPTYPE.POGO;
+		bool hasBridge = platformObject?.m_objectsName != null && global::System.Array.Find(platformObject.m_objectsName, (string objectName) => objectName != null && objectName.Contains("Bridge")) != null;
+		bool isOnBridge = !isBouncing && m_target.isOnTheGround && hasBridge;
+		// Above shoesJumpHeight the normal view stays on, even over a bridge or tunnel.
+		if ((isOnBridge || isTunnel) && platformPos.y < TomInGameConfig.config.shoesJumpHeight)
+		{
+			// The lane threshold of ±0.5 on x chooses view 1 (left), 2 (center) or 3 (right).
+			if (x > 0.5f)
+			{
+				viewType = 3;
+			}
+			else if (x < -0.5f)
+			{
+				viewType = 1;
+			}
+			else
+			{
+				viewType = 2;
+			}
+			tunnelViewTimer = 0.1f;
+		}
+		else
+		{
+			if (tunnelViewTimer > 0f)
+			{
+				tunnelViewTimer -= deltaTime;
+				if (tunnelViewTimer <= 0f)
+				{
+					viewType = 0;
+				}
+			}
+			viewType = 0;
+		}
+	}
+
+	/// <summary>
+	/// Must run before the first UpdateCameraBase, since it seeds the look-target offset and the
+	/// in-game center from the runner.
+	/// </summary>
+	public void Init()
+	{
+		if (m_cameraBase != null)
+		{
+			m_cameraBase.position = m_target.transform.position;
+			m_cameraBase.rotation = Quaternion.identity;
+		}
+		cameraX = 0f;
+		tunnelViewTimer = 0f;
+		currentCameraTargetOffset = (cameraTargetOffset = Vector3.forward * 100f);
+		SetInGameCenter(m_target.transform.position, m_target.transform.rotation);
+	}
+}

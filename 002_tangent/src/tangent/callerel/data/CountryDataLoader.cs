@@ -1,0 +1,20 @@
+namespace tangent.callerel.data {
+    /// <summary>
+    /// Hands the parsed list to CountryDataManager, which keeps no copy of its own.
+    /// </summary>
+    public class CountryDataLoader : DataLoader {
+        /// <summary>
+        /// Sets the list to null, so any lookup afterwards throws until SetData runs again.
+        /// </summary>
+        public void DataClear() {
+            CountryDataManager.Instance.SetCountryDataArray(null);
+        }
+
+        public void SetData(string strCSV) {
+            CSV2Class<CountryData> clsCountryCSV = new CSV2Class<CountryData>();
+            clsCountryCSV.Load(strCSV);
+
+            CountryDataManager.Instance.SetCountryDataArray(clsCountryCSV.All);
+        }
+    }
+}

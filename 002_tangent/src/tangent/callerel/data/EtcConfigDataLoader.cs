@@ -1,0 +1,18 @@
+namespace tangent.callerel.data {
+    /// <summary>
+    /// Passes parsed rows to EtcConfigManager; DataClear passes null.
+    /// </summary>
+    public class EtcConfigDataLoader : DataLoader {
+
+        public void DataClear() {
+            EtcConfigManager.Instance.SetData(null);
+        }
+
+        public void SetData(string strCSV) {
+            CSV2Class<EtcConfigData> clsConfigCSV = new CSV2Class<EtcConfigData>();
+            clsConfigCSV.Load(strCSV);
+
+            EtcConfigManager.Instance.SetData(clsConfigCSV.All);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+using tangent.gamelib;
+using tangent.gamelib.network;
+
+using tangent.callerel.item;
+using tangent.callerel.data;
+using tangent.callerel.network;
+using tangent.callerel.ui;
+using tangent.callerel.ui.lobby;
+using tangent.callerel.resource;
+
+using UnityEngine.UI;
+using tangent.gamelib.localization;
+
+namespace tangent.callerel.ui.lobby.ranking
+{
+    public class TabCollect : TabWindow
+    {
+        public Text i_txtTitle;
+
+        protected override void OnOpen()
+        {
+            this.i_txtTitle.text = "Collect";
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+using tangent.gamelib;
+using tangent.gamelib.network;
+
+using tangent.callerel.item;
+using tangent.callerel.data;
+using tangent.callerel.network;
+using tangent.callerel.ui;
+using tangent.callerel.ui.lobby;
+using tangent.callerel.resource;
+
+using UnityEngine.UI;
+
+namespace tangent.callerel.ui.lobby.ranking
+{
+    public class TabWorldRanking : TabWindow
+    {
+            protected override void OnOpen()
+        {
+        }
+    }
+
+}
