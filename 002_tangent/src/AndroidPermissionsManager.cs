@@ -11,7 +11,22 @@ public class AndroidPermissionsManager
 
     private static AndroidJavaObject GetActivity()
     {
+        if (m_Activity == null)
+        {
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            {
+                m_Activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            }
+        }
         return m_Activity;
+    }
+
+    /// <summary>
+    /// Shows Android's permission dialog over the game; the answer is not waited for.
+    /// </summary>
+    public static void RequestPermission(string strPermission)
+    {
+        GetActivity().Call("requestPermissions", new string[] { strPermission }, 0);
     }
 
 }

@@ -1,5 +1,4 @@
 using tangent.callerel;
-using tangent.callerel.map;
 using UnityEngine;
 
 [ExecuteInEditMode]

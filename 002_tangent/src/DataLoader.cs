@@ -5,5 +5,7 @@ using UnityEngine;
 /// </summary>
 public abstract class DataLoader : MonoBehaviour 
 {
-	public abstract bool IsDone();
+	public virtual bool IsDone() { return true; }
+	public virtual void SetData(string strCSV) { }
+	public virtual void DataClear() { }
 }

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using tangent.callerel.data;
-using TomEnums;
-using UnityStandardAssets.ImageEffects;
 
 public class DynamicPlatform : MonoBehaviour
 {

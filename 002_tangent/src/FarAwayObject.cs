@@ -1,5 +1,4 @@
 using UnityEngine;
-using TomEnums;
 
 public class FarAwayObject : MonoBehaviour
 {

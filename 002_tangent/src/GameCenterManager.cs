@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using JsonFx.Json;
-using TomEnums;
 using tangent.callerel.data;
 
 public class GameCenterManager : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TomEnums.Prefabs;
 using tangent.callerel.ui.game;
 
 public class GoldPocketCoin : MonoBehaviour

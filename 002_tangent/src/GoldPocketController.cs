@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TomEnums.Prefabs;
 using tangent.callerel.sound;
 using tangent.callerel.ui.game;
 

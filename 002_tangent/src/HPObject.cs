@@ -1,4 +1,3 @@
-using TomEnums;
 using UnityEngine;
 
 public class HPObject : MonoBehaviour

@@ -5,11 +5,15 @@ public abstract class InGameManager : MonoBehaviour {
     public enum STATE
     {
 	    UNINIT = 0,
+	    NOT_INITIALIZED = UNINIT,
 	    INITIALIZED,
 	    LOBBY,
 	    START_INGAME,
 	    PLAYING,
 	    GAME_END,
+	    READY,
+	    CONFIRM_ENEDED,
+	    REVIVE,
     };
 
 	private STATE m_state;

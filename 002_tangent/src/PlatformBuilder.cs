@@ -948,13 +948,13 @@ public class PlatformDataLoader : DataLoader
     }
     #endregion
 
-    public void DataClear()
+    public override void DataClear()
     {
     }
 
     // 첫 셀은 name으로 인식, 입력이 없으면 default로 넣습니다.
     // nameE 노트가 등장할때가 각 패턴의 종료 지점으로 봅니다.
-    public void SetData(string strCSV)
+    public override void SetData(string strCSV)
     {
         Debug.Log("Platform Data Loaded : " + strCSV);
         CSV2Class<RowCSV> csv = new CSV2Class<RowCSV>();

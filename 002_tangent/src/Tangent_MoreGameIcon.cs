@@ -2,10 +2,8 @@ using UnityEngine;
 using System.IO;
 using UnityEngine.UI;
 using System.Collections;
-using UnityEngine.Networking;
 using System.Collections.Generic;
 
-using tangent.callerel.controller;
 
 public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
 {

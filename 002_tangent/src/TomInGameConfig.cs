@@ -68,7 +68,7 @@ public class TomInGameConfig : DataLoader
 	/// Only the first data row is used and later rows are ignored. A CSV with no data rows throws
 	/// when All[0] is read.
 	/// </summary>
-	public void SetData(string strCSV)
+	public override void SetData(string strCSV)
 	{
 		Debug.Log("In-Game Config Data Loaded : " + strCSV);
 		CSV2Class<Config> cSV2Class = new CSV2Class<Config>();
@@ -76,7 +76,7 @@ public class TomInGameConfig : DataLoader
 		config = cSV2Class.All[0];
 	}
 
-	public void DataClear()
+	public override void DataClear()
 	{
 	}
 }

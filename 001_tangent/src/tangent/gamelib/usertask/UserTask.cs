@@ -11,6 +11,9 @@ namespace tangent.gamelib.usertask
 			INACTIVE,
 			ACTIVE,
 			COMPLETE,
+			ACTIVATED = ACTIVE,
+			CURRENT = ACTIVE,
+			COMPLETED = COMPLETE,
 		}
 
 		public enum PROGRESS_TYPE
@@ -19,6 +22,10 @@ namespace tangent.gamelib.usertask
 			ADD_COUNT,
 			BREAK_RECORD,
 			EXACTLY_SAME_VALUE,
+			ONLY_ONE,
+			KEEP,
+			CONSECUTIVE,
+			MAX_CONSECUTIVE,
 		}
 
 		protected readonly int m_index;
@@ -92,7 +99,7 @@ namespace tangent.gamelib.usertask
 		// event callback
 		////////////////////////////////////////////////////////////////
 
-		public virtual long OnProgressEvent(int _eventTypeID, int _itemID, long _progressCount, int _resetEventType)
+		public virtual long OnProgressEvent(int _eventTypeID, int _itemID, long _progressCount, int _resetEventType = 0)
 		{
             long iWaitingForProgress = 0;
 
@@ -109,6 +116,9 @@ namespace tangent.gamelib.usertask
 				switch (m_progressType)
 				{
 					case UserTask.PROGRESS_TYPE.ADD_COUNT:
+					case UserTask.PROGRESS_TYPE.ONLY_ONE:
+					case UserTask.PROGRESS_TYPE.KEEP:
+					case UserTask.PROGRESS_TYPE.CONSECUTIVE:
 						if (m_completeCount <= (m_progressCount + _progressCount))
 						{
 							iWaitingForProgress = m_completeCount - m_progressCount;
@@ -130,6 +140,14 @@ namespace tangent.gamelib.usertask
 						else
 						{
 							m_progressCount = 0;
+						}
+						break;
+
+					case UserTask.PROGRESS_TYPE.MAX_CONSECUTIVE:
+						if (_progressCount > m_progressCount)
+						{
+							iWaitingForProgress = Math.Min(_progressCount, m_completeCount) - m_progressCount;
+							m_progressCount = Math.Min(_progressCount, m_completeCount);
 						}
 						break;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using tangent.callerel.character;
 using tangent.callerel.item;
 
 namespace tangent.callerel.constant

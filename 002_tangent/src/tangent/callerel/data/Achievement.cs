@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using tangent.gamelib.usertask;
-using tangent.gamelib.item;
 using tangent.callerel.ui.sprite;
 using tangent.callerel.item;
 using UnityEngine;
@@ -12,6 +11,15 @@ namespace tangent.callerel.data {
 	/// with per-tier reward counts.
 	/// </summary>
 	public class Achievement {
+		/// <summary>
+		/// Trophy of a tier; the value is the zero-based tier index.
+		/// </summary>
+		public enum TYPE {
+			BRONZE_TROPHY = 0,
+			SILVER_TROPHY,
+			GOLD_TROPHY,
+		}
+
 		private readonly int m_index;
 		private readonly SubAchievement[] m_subAchievementList;
 		private readonly int m_eventTypeID;

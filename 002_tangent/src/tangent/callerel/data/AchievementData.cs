@@ -1,5 +1,4 @@
 using UnityEngine;
-using tangent.gamelib.item;
 
 namespace tangent.callerel.data {
 	/// <summary>

@@ -6,14 +6,14 @@ namespace tangent.callerel.data {
 	/// table has also arrived.
 	/// </summary>
 	public class AchievementDataLoader : DataLoader {
-		public void SetData(string strCSV) {
+		public override void SetData(string strCSV) {
 			var objCSVData = new CSV2Class<AchievementData>();
 			objCSVData.Load(strCSV);
 
 			AchievementDataManager.Instance.SetAchievementData( objCSVData.All );
 		}
 
-		public void DataClear() {
+		public override void DataClear() {
 			AchievementDataManager.Instance.SetAchievementData( null );
 		}
 	}

@@ -5,14 +5,14 @@ namespace tangent.callerel.data {
 	/// Feeds the achievement display strings; paired with AchievementDataLoader, in either order.
 	/// </summary>
 	public class AchievementStringLoader : DataLoader {
-		public void SetData(string strCSV) {
+		public override void SetData(string strCSV) {
 			var objCSVData = new CSV2Class<DisplayStringCSV>();
 			objCSVData.Load(strCSV);
 
 			AchievementDataManager.Instance.SetAchievemenStringData(objCSVData.All);
 		}
 
-		public void DataClear() {
+		public override void DataClear() {
 			AchievementDataManager.Instance.SetAchievemenStringData(null);
 		}
 	}

@@ -34,7 +34,7 @@ namespace tangent.callerel.data
 
 		public List<CharacterData> CharacterDataArray { get { return m_aCharacterData; } }
 		
-		public void SetData(string strCSV)
+		public override void SetData(string strCSV)
 		{
 			Debug.Log("Character Data Loaded : " + strCSV);
 			CSV2Class<CharacterData> csv = new CSV2Class<CharacterData>();
@@ -44,7 +44,7 @@ namespace tangent.callerel.data
 			m_aCharacterData = csv.All;
 		}
 
-		public void DataClear()
+		public override void DataClear()
 		{
 			// Clears in place, so a list taken from CharacterDataArray is emptied too.
 			if (m_aCharacterData != null)

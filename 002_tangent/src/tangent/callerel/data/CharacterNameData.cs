@@ -56,12 +56,12 @@ namespace tangent.callerel.data {
 			}
 		}
 
-		public void DataClear() {
+		public override void DataClear() {
 			if (m_CharacterNameDatas != null)
 				m_CharacterNameDatas.Clear();
 		}
 
-		public void SetData(string strCSV) {
+		public override void SetData(string strCSV) {
 			Debug.Log("Character Name Loaded : " + strCSV);
 			CSV2Class<CharacterNameDataCSV> csv = new CSV2Class<CharacterNameDataCSV>();
 			csv.Load(strCSV);

@@ -20,7 +20,7 @@ namespace tangent.callerel.data {
 			m_nCostumeID = objCSVData.CostumeID;
 			m_strPrefabUIModelFile = objCSVData.PrefabUIModelFile;
 			m_strPrefabGameModelFile = objCSVData.PrefabGameModelFile;
-			m_nPaymentType = tangent.gamelib.item.ItemDataCSV.ConvertItemId(objCSVData.PaymentType);
+			m_nPaymentType = tangent.callerel.data.ItemDataCSV.ConvertItemId(objCSVData.PaymentType);
 			m_nPrice = objCSVData.Price;
 			m_bNeedBaseCostume = objCSVData.NeedBaseCostume == 1;
 		}

@@ -1,7 +1,4 @@
-using tangent.gamelib.item;
-using tangent.gamelib.shop;
 using UnityEngine;
-using tangent.callerel.trail;
 
 namespace tangent.callerel.data {
 	// Costume CSV 원시 데이터. 

@@ -30,7 +30,7 @@ namespace tangent.callerel.data {
             }
         }
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_dicCostumeData != null)
             {
@@ -43,7 +43,7 @@ namespace tangent.callerel.data {
         /// Rows are appended, not replaced, so loading the same CSV twice without DataClear
         /// duplicates every costume.
         /// </summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             Debug.Log("Costume Data Loaded : " + strCSV);
 

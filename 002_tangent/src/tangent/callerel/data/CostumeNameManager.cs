@@ -45,7 +45,7 @@ namespace tangent.callerel.data {
             }
         }
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_listCostumeNameData != null)
             {
@@ -58,7 +58,7 @@ namespace tangent.callerel.data {
         /// Replaces the whole list on each call, so unlike CostumeDataManager a second load does
         /// not duplicate names.
         /// </summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             Debug.Log("Costume Name Loaded : " + strCSV);
 

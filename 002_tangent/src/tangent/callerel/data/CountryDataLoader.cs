@@ -6,11 +6,11 @@ namespace tangent.callerel.data {
         /// <summary>
         /// Sets the list to null, so any lookup afterwards throws until SetData runs again.
         /// </summary>
-        public void DataClear() {
+        public override void DataClear() {
             CountryDataManager.Instance.SetCountryDataArray(null);
         }
 
-        public void SetData(string strCSV) {
+        public override void SetData(string strCSV) {
             CSV2Class<CountryData> clsCountryCSV = new CSV2Class<CountryData>();
             clsCountryCSV.Load(strCSV);
 

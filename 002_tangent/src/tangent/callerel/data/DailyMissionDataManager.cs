@@ -99,13 +99,13 @@ namespace tangent.callerel.data {
 			m_ppnObtainLetterCount = PlayerPrefsInteger.Create("ObtainLetterCount", 0);
 		}
 
-		public void DataClear() {
+		public override void DataClear() {
 			if (m_aDailyMissionData != null) {
 				m_aDailyMissionData.Clear();
 			}
 		}
 
-		public void SetData(string strCSV) {
+		public override void SetData(string strCSV) {
 			CSV2Class<DailyMissionData> clsDailyCSV = new CSV2Class<DailyMissionData>();
 			clsDailyCSV.Load(strCSV);
 

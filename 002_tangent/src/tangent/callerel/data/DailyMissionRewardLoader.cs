@@ -8,11 +8,11 @@ namespace tangent.callerel.data {
         /// </summary>
         private int MAX_COUNT_SUBMISSION_DAILY;
 
-        public void DataClear() {
+        public override void DataClear() {
             DailyMissionDataManager.Instance.SetRewardData(null);
         }
 
-        public void SetData(string strCSV) {
+        public override void SetData(string strCSV) {
             MAX_COUNT_SUBMISSION_DAILY = 5;
 
             Debug.Log("Daily Challenge Reward Data Loaded : " + strCSV);

@@ -14,10 +14,10 @@ namespace tangent.callerel.data {
         /// <summary>
         /// Nothing to clear here; the phrases are held by LocalizationManager.
         /// </summary>
-        public void DataClear() {
+        public override void DataClear() {
 
         }
-        public void SetData(string _strCSV) {
+        public override void SetData(string _strCSV) {
             DisplayStringManager.Instance.SetDataFromCSVString(CategoryType, _strCSV);
         }
     }

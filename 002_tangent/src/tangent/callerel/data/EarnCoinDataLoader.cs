@@ -3,11 +3,11 @@ namespace tangent.callerel.data {
     /// Parses offers and hands them to EarnCoinManager.
     /// </summary>
     public class EarnCoinDataLoader : DataLoader {
-        public void DataClear() {
+        public override void DataClear() {
             EarnCoinManager.Instance.SetData(null);
         }
 
-        public void SetData(string strCSV) {
+        public override void SetData(string strCSV) {
             CSV2Class<EarnCoinData> clsEarnCSV = new CSV2Class<EarnCoinData>();
             clsEarnCSV.Load(strCSV);
 

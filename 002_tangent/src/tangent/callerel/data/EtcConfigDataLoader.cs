@@ -4,11 +4,11 @@ namespace tangent.callerel.data {
     /// </summary>
     public class EtcConfigDataLoader : DataLoader {
 
-        public void DataClear() {
+        public override void DataClear() {
             EtcConfigManager.Instance.SetData(null);
         }
 
-        public void SetData(string strCSV) {
+        public override void SetData(string strCSV) {
             CSV2Class<EtcConfigData> clsConfigCSV = new CSV2Class<EtcConfigData>();
             clsConfigCSV.Load(strCSV);
 

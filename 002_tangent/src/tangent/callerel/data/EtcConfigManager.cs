@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using tangent.callerel.item;
-using tangent.callerel.effect;
 
 namespace tangent.callerel.data
 {

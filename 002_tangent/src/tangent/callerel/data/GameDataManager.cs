@@ -2,15 +2,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using tangent.gamelib.resource;
-using tangent.gamelib.tween;
-using tangent.gamelib.uibase;
 
-using tangent.callerel.effect;
 using tangent.callerel.item;
 using tangent.callerel.resource;
-using tangent.callerel.user;
-using tangent.callerel.game;
 
 namespace tangent.callerel.data
 {

@@ -3,10 +3,7 @@ using UnityEngine.UI;
 
 using tangent.gamelib.localization;
 
-using tangent.callerel.stage;
-using tangent.callerel.stage.effect;
 using tangent.callerel.resource;
-using tangent.gamelib.sound;
 
 namespace tangent.callerel.data
 {

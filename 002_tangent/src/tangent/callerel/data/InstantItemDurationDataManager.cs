@@ -27,7 +27,7 @@ namespace tangent.callerel.data
             }
         }
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_aInstantItemDurationData != null)
             {
@@ -39,7 +39,7 @@ namespace tangent.callerel.data
         /// Rows are appended; call DataClear first, or a reload keeps old rows, and GetDuration
         /// returns the first match.
         /// </summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             Debug.Log("Instant-Item Duration Data Loaded : " + strCSV);
             CSV2Class<InstantItemDurationDataFromCSV> objCSV = new CSV2Class<InstantItemDurationDataFromCSV>();

@@ -33,7 +33,7 @@ namespace tangent.callerel.data
             }
         }
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_itemListById != null)
             {
@@ -45,7 +45,7 @@ namespace tangent.callerel.data
             }
         }
 
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             Debug.Log("Item Data Loaded : " + strCSV);
             CSV2Class<ItemDataCSV> objCSV = new CSV2Class<ItemDataCSV>();

@@ -1,12 +1,11 @@
 using UnityEngine;
 
-using tangent.gamelib.resource;
 
 namespace tangent.callerel.data
 {
     public class ItemStringLoader : DataLoader
     {
-        public void DataClear()
+        public override void DataClear()
         {
         }
 
@@ -14,7 +13,7 @@ namespace tangent.callerel.data
         /// Parses localized names and pushes them straight into ItemDataManager; nothing is kept
         /// here.
         /// </summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             CSV2Class<DisplayStringCSV> objCSV = new CSV2Class<DisplayStringCSV>();
             objCSV.Load(strCSV);

@@ -9,10 +9,10 @@ namespace tangent.callerel.data {
         /// Called before a reload on restart so the manager drops mission rows from the previous
         /// load.
         /// </summary>
-        public void DataClear() {
+        public override void DataClear() {
             MissoinDataManager.Instance.SetMissionData(null);
         }
-        public void SetData(string strCSV) {
+        public override void SetData(string strCSV) {
             CSV2Class<MissionData> objCSV = new CSV2Class<MissionData>();
             objCSV.Load(strCSV);
 

@@ -7,13 +7,13 @@ namespace tangent.callerel.data
     public class MissionSetDataLoader : DataLoader
     {
         /// <summary> A method to clear mission set data.</summary>
-        public void DataClear()
+        public override void DataClear()
         {
             // Called before a reload on restart so old set rows are dropped.
             MissoinDataManager.Instance.SetMissionSetData(null);
         }
         /// <summary> A method to set data.</summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             CSV2Class<MissionSetData> objCSV = new CSV2Class<MissionSetData>();
             objCSV.Load(strCSV);

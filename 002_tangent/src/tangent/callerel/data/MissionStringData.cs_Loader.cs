@@ -6,13 +6,13 @@ namespace tangent.callerel.data
     public class MissionStringLoader : DataLoader
     {
         /// <summary> A method to clear mission related string data.</summary>
-        public void DataClear()
+        public override void DataClear()
         {
             MissoinDataManager.Instance.SetMissionStringData(null);
         }
 
         /// <summary> A method to set data.</summary>
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             CSV2Class<DisplayStringCSV> objCSV = new CSV2Class<DisplayStringCSV>();
             objCSV.Load(strCSV);

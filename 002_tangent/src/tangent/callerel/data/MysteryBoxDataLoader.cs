@@ -13,12 +13,12 @@ namespace tangent.callerel.data
             m_boxItemID = _boxItemID;
         }
 
-        public void DataClear()
+        public override void DataClear()
         {
             MysteryBoxDataManager.Instance.DataClear();
         }
 
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             CSV2Class<MysteryBoxItemData> objCSV2Class;
 

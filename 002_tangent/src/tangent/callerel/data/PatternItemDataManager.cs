@@ -19,14 +19,14 @@ namespace tangent.callerel.data
 
         private Dictionary<string, PatternItemData> m_PatternItemDatas;
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_PatternItemDatas != null)
             {
                 m_PatternItemDatas.Clear();
             }
         }
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             UnityEngine.Debug.Log("PaternItem Data Loaded : " + strCSV);
 

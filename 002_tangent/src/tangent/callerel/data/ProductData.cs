@@ -3,7 +3,6 @@ using UnityEngine;
 using tangent.callerel.item;
 using tangent.callerel.data;
 using tangent.callerel.resource;
-using tangent.callerel.battle;
 
 namespace tangent.callerel.data
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using tangent.gamelib.localization;
-using tangent.callerel.battle;
 using tangent.callerel.billing;
 using tangent.callerel.item;
 using tangent.callerel.ui.popup;
@@ -139,7 +138,7 @@ namespace tangent.callerel.data
 
         List<DisplayStringCSV> m_displayStringCSVList;
 
-        public void DataClear()
+        public override void DataClear()
         {
             if (m_productById != null)
             {
@@ -158,7 +157,7 @@ namespace tangent.callerel.data
                 m_InAppProductList.Clear();
         }
 
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             // A fresh load replaces both dictionaries. m_InAppProductList is not reset here, so
             // only DataClear keeps it from growing across reloads.

@@ -2,11 +2,11 @@ namespace tangent.callerel.data
 {
     public class ProductDataStringLoader : DataLoader
     {
-        public void DataClear()
+        public override void DataClear()
         {
         }
 
-        public void SetData(string strCSV)
+        public override void SetData(string strCSV)
         {
             var objCSV2Class = new CSV2Class<DisplayStringCSV>();
             objCSV2Class.Load(strCSV);

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using tangent.callerel.item;
 using tangent.callerel.data;
-using tangent.callerel.battle;
 
 namespace tangent.callerel.data
 {

@@ -34,7 +34,7 @@ namespace tangent.callerel.data
 		}
 
 
-		public void DataClear()
+		public override void DataClear()
 		{
 			if(m_dicToyDataList != null)
 				m_dicToyDataList.Clear();
@@ -42,7 +42,7 @@ namespace tangent.callerel.data
 
 		//------------------------------------------------------------------------------------------------		
 
-		public void SetData( string strCSV )
+		public override void SetData( string strCSV )
 		{
 			CSV2Class<ToyDataFormCSV> csv = new CSV2Class<ToyDataFormCSV>();
 			csv.Load(strCSV);

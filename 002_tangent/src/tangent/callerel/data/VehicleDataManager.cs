@@ -43,7 +43,7 @@ namespace tangent.callerel.data
 		/*!
 		\brief	서버에서 데이터를 새로 받았을 때 슬롯 데이터를 제거한다.
 		*/
-		public void DataClear() {
+		public override void DataClear() {
 			if( m_dicVehicleData != null ) {
 				m_dicVehicleData.Clear();
 			}
@@ -57,7 +57,7 @@ namespace tangent.callerel.data
 		/// <summary>
 		/// Rows sharing a VehicleID reuse one VehicleData, and the last row's option wins.
 		/// </summary>
-		public void SetData( string strCSV ) {
+		public override void SetData( string strCSV ) {
 			Debug.Log("Vehicle Data Loaded : " + strCSV);
 
 			CSV2Class<VehicleDataFromCSV> csv = new CSV2Class<VehicleDataFromCSV>();

@@ -9,9 +9,9 @@ namespace tangent.callerel.data
 	/// </summary>
 	public class VehicleDataStringLoader : DataLoader
 	{
-		public void DataClear() { }
+		public override void DataClear() { }
 
-		public void SetData( string strCSV ) {
+		public override void SetData( string strCSV ) {
 			CSV2Class<DisplayStringCSV>			csv = new CSV2Class<DisplayStringCSV>();
 			csv.Load( strCSV );
 			VehicleDataManager.Instance.ApplyDisplayString( csv.All );

@@ -190,8 +190,8 @@ namespace tangent.callerel.data
 
 		#region DataLoader Interface
 
-		public void		DataClear() {}
-		public void		SetData( string strCSV ) {}
+		public override void		DataClear() {}
+		public override void		SetData( string strCSV ) {}
 
 		#endregion
 	}

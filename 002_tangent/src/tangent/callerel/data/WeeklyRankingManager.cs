@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using tangent.gamelib.user;
 
 namespace tangent.callerel.data
 {

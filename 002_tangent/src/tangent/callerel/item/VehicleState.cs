@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using tangent.gamelib.item;
-using tangent.gamelib.shop;
 using tangent.gamelib.util;
 using tangent.callerel.data;
-using tangent.callerel.trail;
 
 namespace tangent.callerel.item {
 	/// <summary>

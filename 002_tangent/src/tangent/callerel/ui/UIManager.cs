@@ -1,5 +1,4 @@
 using tangent.gamelib;
-using tangent.callerel.common;
 using tangent.callerel.data;
 using tangent.callerel.ui.game;
 using tangent.callerel.ui.lobby;

@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 using tangent.callerel;
-using tangent.gamelib.core;
 using tangent.callerel.resource;
 using tangent.callerel.sound;
 using tangent.callerel.ui.lobby;
-using tangent.callerel.ui.lobby.shop;
 using tangent.callerel.data;
 using tangent.gamelib.util;
 using tangent.callerel.ui.game;

@@ -5,8 +5,6 @@ using UnityEngine.UI;
 using tangent.callerel.sound;
 using tangent.callerel.item;
 using tangent.callerel.data;
-using tangent.callerel.gcm;
-using tangent.gamelib.message;
 using tangent.gamelib.util;
 using tangent.callerel.ui.popup;
 using tangent.gamelib.localization;
@@ -48,8 +46,8 @@ namespace tangent.callerel.ui.common
 			// objMission is dereferenced even when null was just logged, so a null mission throws
 			// here.
 			string strTitle							= objMission.DisplayString;
-			int iMissionAmount						= objMission.CompleteCount;
-			int iMissionAmountAchieved				= objMission.ProgressCount;
+			long iMissionAmount						= objMission.CompleteCount;
+			long iMissionAmountAchieved				= objMission.ProgressCount;
 
 			i_txtDescription.text					= strTitle;
 

@@ -13,7 +13,7 @@ namespace tangent.callerel.ui.lobby
         public List<GameObject> i_listEnableTogetherObject;
 
         // --- Members ---
-        protected bool eu;
+        protected bool m_bInit;
         protected bool m_bOpen;
 
         /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using tangent.gamelib;
-using tangent.callerel.util;
 using tangent.callerel.data;
 
 namespace tangent.callerel.ui.popup

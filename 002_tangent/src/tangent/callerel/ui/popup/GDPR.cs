@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using tangent.gamelib;
 using tangent.callerel.data;
-using tangent.callerel.networkdata;
 
 namespace tangent.callerel.ui.popup
 {

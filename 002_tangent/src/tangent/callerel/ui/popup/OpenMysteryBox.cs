@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.gamelib.message;
 using tangent.callerel.data;
 using tangent.callerel.resource;
 using tangent.gamelib;

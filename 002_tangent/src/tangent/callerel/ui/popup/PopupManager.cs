@@ -1,14 +1,9 @@
 namespace tangent.callerel.ui.popup
 {
-    using Spine.Unity;
     using System.Runtime.CompilerServices;
     using tangent.gamelib;
-    using tangent.gamelib.message;
-    using tangent.callerel.common;
     using tangent.callerel.data;
     using tangent.callerel.item;
-    using tangent.callerel.message;
-    using tangent.callerel.nakama;
     using tangent.callerel.resource;
     using tangent.callerel.ui.lobby;
     using tangent.callerel.ui.lobby.store;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using tangent.gamelib.message;
 using tangent.callerel.data;
 using tangent.callerel.resource;
 using tangent.callerel.sound;

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using tangent.callerel.data;
-using tangent.callerel.nakama;
 using tangent.callerel.ui.lobby.store;
-using tangent.callerel.message;
 using tangent.gamelib;
 
 namespace tangent.callerel.ui.popup

@@ -3,15 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using tangent.gamelib;
-using tangent.gamelib.message;
-using tangent.gamelib.nakama;
-using tangent.gamelib.network;
 using tangent.callerel.data;
-using tangent.callerel.definition;
-using tangent.callerel.nakama;
-using tangent.callerel.PublicData;
 using tangent.callerel.resource;
-using tangent.callerel.business;
 using tangent.callerel.ui.lobby;
 
 namespace tangent.callerel.ui.popup

@@ -4,10 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using tangent.gamelib.localization;
-using tangent.gamelib.message;
 using tangent.callerel.data;
-using tangent.callerel.message;
-using tangent.callerel.nakama;
 
 namespace tangent.callerel.ui.popup
 {

@@ -336,7 +336,7 @@ namespace tangent.callerel.ui.popup
             Debug.Log("Setting_OnClick_GDPR---------------=========");
             m_GDPR.Open(GDPR.OpenType.Option, (ConfirmPopup.RESULT result)=>
             {
-                if(result == ConfirmPopup.RESULT.YES)
+                if(result == ConfirmPopup.RESULT.CANCEL)
                 {
                     SharedData.Instance.isGDPRAgreed = false;
                     ReStart();

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using DG.Tweening;
-using gpm.pool;
 
 using tangent.callerel;
-using tangent.gamelib.core;
 using tangent.gamelib.localization;
 using tangent.callerel.data;
 using tangent.callerel.item;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using tangent.gamelib.core;
 using tangent.gamelib.localization;
 using tangent.callerel.sound;
 using tangent.callerel.data;

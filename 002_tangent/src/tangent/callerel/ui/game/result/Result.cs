@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using tangent.gamelib.core;
 using tangent.gamelib.localization;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.sound;
@@ -12,7 +11,6 @@ using tangent.callerel.ui.lobby.store;
 using tangent.callerel.resource;
 using tangent.callerel.ui.game;
 using tangent.callerel.ui.popup;
-using tangent.callerel.ui.lobby.dailymission;
 using tangent.callerel.ui.lobby.mission;
 
 namespace tangent.callerel.ui.game.result

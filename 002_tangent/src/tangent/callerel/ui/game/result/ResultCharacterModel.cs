@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using gpm.pool;
-using tangent.gamelib.core;
 using tangent.gamelib;
 using tangent.callerel.resource;
 using tangent.callerel.data;

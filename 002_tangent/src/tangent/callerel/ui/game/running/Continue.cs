@@ -1,10 +1,8 @@
 namespace tangent.callerel.ui.game.running {
 	using tangent.callerel.data;
 	using tangent.callerel.item;
-	using BackButtonHandler = tangent.callerel.BackButtonHandler;
+	using BackButtonHandler = tangent.callerel.ui.BackButtonHandler;
 	using tangent.gamelib.localization;
-	using tangent.gamelib.number;
-	using tangent.callerel.ui.util;
 	using tangent.callerel.ui.popup;
 
 	using System.Collections;
@@ -71,7 +69,7 @@ namespace tangent.callerel.ui.game.running {
 			m_bOpened = true;
 			this.gameObject.SetActive(true);
 
-			tangent.callerel.BackButtonHandler.Instance.Push(this, false);
+			BackButtonHandler.Instance.Push(this, false);
 			m_fOpenTime = Time.time;
 		}
 
@@ -79,7 +77,7 @@ namespace tangent.callerel.ui.game.running {
 			Debug.Log("Continue_Close===================");
 			m_bOpened = false;
 		
-			tangent.callerel.BackButtonHandler.Instance.Pop(this);
+			BackButtonHandler.Instance.Pop(this);
 			this.gameObject.SetActive(false);
 			if (m_fnOnClose != null) {
 				m_fnOnClose(bContinue);

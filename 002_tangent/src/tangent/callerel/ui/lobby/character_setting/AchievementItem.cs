@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using tangent.callerel.data;
-using tangent.callerel.db;
 using tangent.callerel.item;
 using tangent.callerel.ui.popup;
 using tangent.gamelib.localization;

@@ -1,11 +1,8 @@
 using tangent.gamelib;
-using tangent.gamelib.ui;
 using tangent.gamelib.localization;
 using tangent.callerel.data;
-using tangent.callerel.db;
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.gamelib.datastructure;
 
 namespace tangent.callerel.ui.lobby.character_setting {
     /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using tangent.callerel.data;
-using tangent.callerel.db;
 
 
 namespace tangent.callerel.ui.lobby.character_setting {

@@ -3,18 +3,14 @@ using UnityEngine.SceneManagement;
 using System.Timers;
 
 using tangent.gamelib;
-using tangent.gamelib.network;
-using tangent.gamelib.time;
 using tangent.gamelib.localization;
 
 using tangent.callerel.item;
-using tangent.callerel.network;
 using tangent.callerel.data;
 using tangent.callerel.resource;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.lobby.mission;
 using tangent.callerel.ui.popup;
-using tangent.callerel.user;
 
 using UnityEngine.UI;
 

@@ -1,22 +1,7 @@
 using UnityEngine;
-using tangent.gamelib.input;
-using tangent.gamelib.http.googlePlayReview;
 using tangent.gamelib.localization;
-using tangent.gamelib.packaging;
-using tangent.gamelib.streamconnection.WebContentServer;
-using tangent.callerel.ads;
 using tangent.callerel.data;
-using tangent.callerel.db;
-using tangent.callerel.debugging;
-using tangent.callerel.debugging.ui;
-using tangent.callerel.iap;
-using tangent.callerel.input;
 using tangent.callerel.item;
-using tangent.callerel.location;
-using tangent.callerel.map;
-using tangent.callerel.music;
-using tangent.callerel.place;
-using tangent.callerel.web_content_server;
 using tangent.callerel.ui.popup;
 using UnityEngine.EventSystems;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.callerel.db;
-using tangent.callerel.fsm;
 using tangent.callerel.data;
 using tangent.callerel.item;
 

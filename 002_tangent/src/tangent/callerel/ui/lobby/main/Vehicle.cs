@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.callerel.ads;
 using tangent.callerel.data;
 using tangent.callerel.item;
-using tangent.callerel.db;
 
 namespace tangent.callerel.ui.lobby.main {
     public class Vehicle : MonoBehaviour {

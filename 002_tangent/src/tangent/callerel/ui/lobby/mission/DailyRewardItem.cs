@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using tangent.gamelib;
 using tangent.gamelib.localization;
 using tangent.callerel.item;
-using DigitalRuby.SoundManagerNamespace;
 using tangent.callerel.data;
 using tangent.callerel.resource;
 

@@ -1,18 +1,12 @@
 using System.Collections.Generic;
 using tangent.gamelib;
-using tangent.gamelib.network;
 using tangent.gamelib.localization;
 using tangent.callerel.item;
-using tangent.callerel.network;
 using tangent.callerel.ui;
 using UnityEngine;
 using UnityEngine.UI;
-using tangent.callerel.user;
-using DigitalRuby.SoundManagerNamespace;
 using tangent.callerel.data;
-using tangent.gamelib.time;
 using tangent.callerel.ui.popup;
-using tangent.gamelib.state;
 
 namespace tangent.callerel.ui.lobby.mission
 {

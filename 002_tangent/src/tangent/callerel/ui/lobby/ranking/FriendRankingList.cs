@@ -1,5 +1,4 @@
 using tangent.gamelib;
-using tangent.gamelib.network;
 using tangent.callerel.item;
 using UnityEngine;
 using UnityEngine.UI;

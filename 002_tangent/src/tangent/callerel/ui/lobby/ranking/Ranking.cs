@@ -1,18 +1,15 @@
 using UnityEngine;
 
 using tangent.gamelib;
-using tangent.gamelib.network;
 
 using tangent.callerel.item;
 using tangent.callerel.data;
-using tangent.callerel.network;
 using tangent.callerel.ui;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.resource;
 
 using UnityEngine.UI;
 using tangent.gamelib.localization;
-using tangent.callerel.user;
 
 namespace tangent.callerel.ui.lobby.ranking
 {

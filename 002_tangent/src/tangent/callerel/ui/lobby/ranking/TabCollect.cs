@@ -1,11 +1,9 @@
 using UnityEngine;
 
 using tangent.gamelib;
-using tangent.gamelib.network;
 
 using tangent.callerel.item;
 using tangent.callerel.data;
-using tangent.callerel.network;
 using tangent.callerel.ui;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.resource;

@@ -1,6 +1,5 @@
 using tangent.gamelib;
 using tangent.gamelib.localization;
-using tangent.gamelib.network;
 using tangent.callerel.item;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using UnityEngine;
 using tangent.gamelib;
 using tangent.callerel.data;
 using tangent.callerel.item;
-using tangent.callerel.localized;
 using tangent.gamelib.localization;
 using tangent.callerel.ui.lobby;
 using UnityEngine.UI;

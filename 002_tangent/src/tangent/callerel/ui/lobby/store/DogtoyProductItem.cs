@@ -4,7 +4,6 @@ using tangent.gamelib.localization;
 using tangent.callerel.data;
 using tangent.callerel.item;
 using tangent.callerel.resource;
-using tangent.callerel.token;
 
 namespace tangent.callerel.ui.lobby.store
 {

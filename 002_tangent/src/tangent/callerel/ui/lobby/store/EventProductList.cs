@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using tangent.gamelib;
 using tangent.gamelib.localization;
 using tangent.callerel.data;
-using tangent.callerel.network;
 using tangent.callerel.ui.lobby;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,7 +31,7 @@ namespace tangent.callerel.ui.lobby.store
 
             m_ppdtEventProductRegisterDateTime = PlayerPrefsDateTime.Create("EventProductRegisterDatetime", DateTime.UtcNow);
             TLog.Log("event register date :" + m_ppdtEventProductRegisterDateTime.Value);
-            List<SetProductData> arrayEventProductGroup = ProductDataManager.Instance.GetEventProductList();
+            SetProductData[] arrayEventProductGroup = ProductDataManager.Instance.GetEventProductList();
 
             foreach (SetProductData objEventProductGroup in arrayEventProductGroup)
             {
@@ -42,7 +41,7 @@ namespace tangent.callerel.ui.lobby.store
 
         IEnumerator SetEventProducts()
         {
-            List<SetProductData> arrayEventProductGroup = ProductDataManager.Instance.GetEventProductList();
+            SetProductData[] arrayEventProductGroup = ProductDataManager.Instance.GetEventProductList();
 
             foreach (SetProductData objEventProductGroup in arrayEventProductGroup)
             {

@@ -26,7 +26,7 @@ namespace tangent.callerel.ui.lobby.store
 
         void SetItemList()
         {
-            List<ProductData> arrayProductData = ProductDataManager.Instance.GetList(m_eType);
+            ProductData[] arrayProductData = ProductDataManager.Instance.GetList(m_eType);
             foreach (ProductData objProductData in arrayProductData)
             {
                 AddItem().GetComponent<IRegularProductItem>().SetData(objProductData);

@@ -1,19 +1,13 @@
 using System;
 using tangent.gamelib;
-using tangent.gamelib.state;
 using tangent.callerel.data;
 using tangent.callerel.item;
-using tangent.gamelib.network;
 using tangent.gamelib.localization;
-using tangent.callerel.network;
 using tangent.callerel.resource;
-using tangent.callerel.resource.atlas;
-using tangent.callerel.user;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.popup;
 using UnityEngine;
 using UnityEngine.UI;
-using DigitalRuby.SoundManagerNamespace;
 
 namespace tangent.callerel.ui.lobby.store
 {

@@ -1,12 +1,8 @@
 using tangent.gamelib;
-using tangent.gamelib.state;
 using tangent.callerel.data;
 using tangent.callerel.item;
-using tangent.gamelib.network;
 using tangent.gamelib.localization;
-using tangent.callerel.network;
 using tangent.callerel.resource;
-using tangent.callerel.resource.atlas;
 using UnityEngine;
 using UnityEngine.UI;
 

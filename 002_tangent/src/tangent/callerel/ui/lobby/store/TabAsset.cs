@@ -1,10 +1,8 @@
 using UnityEngine;
 using tangent.gamelib;
 using tangent.gamelib.localization;
-using tangent.gamelib.network;
 using tangent.callerel.data;
 using tangent.callerel.item;
-using tangent.callerel.network;
 using tangent.callerel.ui.popup;
 using UnityEngine.UI;
 
@@ -52,14 +50,14 @@ namespace tangent.callerel.ui.lobby.store
             #region 인앱결제 상품 너무 빨리누르면 구매 두번됨
             // 인앱결제 상품을 너무 빨리눌러서 사지 말라고 이벤트도 넣어지고, 구매성공했다는 이벤트도 넣어져가지고
             // 구매했다는 이벤트 클리어 못해서 구매했다구 나옴
-            if(SharedData.Instance.GetInAppPurchaseState() == InAppPurchaseState.PROGRESS)
+            if(SharedData.Instance.GetInAppPurchaseState() == SharedData.InAppPurchaseState.PurchaseSuccess)
             {
                 // Add Item
                 ProductData objProductData = ProductDataManager.Instance.GetById(SharedData.Instance.GetInAppPurchaseId());
                 ProductDataManager.Instance.AddProductToInventory(objProductData);
 
                 // UI
-                SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)InAppPurchaseState.SUCCESS);
+                SharedData.Instance.inAppPurchaseState = string.Format("{0};{1}", -1, (int)SharedData.InAppPurchaseState.SaveSuccess);
                 ConfirmPopup.Instance.Open(string.Empty, LocalizationManager.Instance.GetPhrase("UI", "NOTIGY_INAPP_PURCHASE_SUCCESS").Text, null);
             }
             #endregion

@@ -1,0 +1,8 @@
+namespace tangent.callerel.item
+{
+    public enum InventoryEventType
+    {
+        ADD,
+        CONSUME,
+    }
+}
