@@ -46,6 +46,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // what the last run left is gone: the game's static references to it now compare equal to null
+            foreach (GameObject g in s_objects)
+            {
+                g.m_destroyed = true;
+                foreach (Component c in g.m_components) c.m_destroyed = true;
+            }
             s_objects.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear();
             s_deferred = null; s_pendingScene = null; ActiveScene = "";
             Exceptions.Clear(); Logs.Clear(); OpenedUrls.Clear(); AndroidCalls.Clear();
@@ -148,10 +154,14 @@ namespace UnityEngine
         {
             List<Component> outer = s_deferred;
             List<Component> pending = s_deferred = new List<Component>();
-            try { build(); }
+            try
+            {
+                build();
+                // placeholders made while filling are part of the scene too: they wake with the rest
+                for (int i = 0; i < pending.Count; i++) if (!pending[i].m_destroyed) Placeholders.Fill(pending[i]);
+            }
             finally { s_deferred = outer; }
-            foreach (Component c in pending) if (!c.m_destroyed) Placeholders.Fill(c);
-            foreach (Component c in pending)
+            foreach (Component c in pending.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_destroyed && !mb.m_awoken && mb.m_gameObject.activeInHierarchy) Wake(mb);
         }
 

@@ -140,6 +140,8 @@ namespace tangent.callerel.loading
             i_objLoadingText.SetActive(true);
 
             m_bShowLoadingAnimation = true;
+            string strDeviceLanguage = Application.systemLanguage.ToString();
+            DisplayStringManager.Instance.Setup(PlayerPrefs.GetString(constant.PlayerPrefsKey.SELECT_LANGUAGE, Enum.IsDefined(typeof(SUPPORTED_LANGUAGE_TYPE), strDeviceLanguage) ? strDeviceLanguage : constant.PlayerPrefsValue.DEFAULT_LANGUAGE), true);
             SetTipRandomText();
             StartCoroutine(PlayLoadingAnimation());
 
