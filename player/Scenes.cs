@@ -14,7 +14,7 @@ using tangent.callerel.ui.popup;
 using tangent.callerel.ui.sprite;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string First = "CheckPermission";
 

@@ -274,14 +274,14 @@ public class PlatformBuilder : MonoBehaviour
 
                 if (Util.CheckProbability(TomInGameConfig.config.goldPocketPercent))
                 {
+                    // The gold pocket goes into a copy of the first row, so the loader's pattern stays as read.
+                    patten = (PlatformDataLoader.Row[])patten.Clone();
+                    patten[0] = new PlatformDataLoader.Row(new PlatformDataLoader.RowCSV()) { lineNo = patten[0].lineNo };
                     // tunnerOpenDoor is set in NewPlatform from the tunnel's open gate. It is 0, 1
                     // or anything else, mapping to lane path0, path1 or path2, so any value above
                     // 1 falls to path2.
                     if (tunnerOpenDoor == 0)
                     {
-                        // This writes into the row array held by PlatformDataLoader, not into a
-                        // copy. Once a tunnel pattern has been given a GoldPocket entry, every
-                        // later use of that same pattern carries it too.
                         patten[0].path0 = "GoldPocket";
                         patten[0].path1 = string.Empty;
                         patten[0].path2 = string.Empty;

@@ -10,7 +10,6 @@ public class PlatformNodeLine : PlatformNode
 		// converted into this piece's local space.
 		this.controls[1] = this.controls[0] + base.transform.InverseTransformVector(worldForward.normalized * num);
 		this.normals[0] = base.transform.InverseTransformVector(worldUp);
-		Setup ();
 	}
 
 	protected override Vector3 CalculatePosition(float t){

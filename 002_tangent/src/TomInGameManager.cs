@@ -258,9 +258,7 @@ public class TomInGameManager : InGameManager
         int friendCharacterID = UnityEngine.Random.Range(0, DEF_CHARACTER_COUNT);
         if (friendCharacterID == MyInfo.Instance.CurrentCharacterID)
         {
-            // Wraps modulo 4 while drawing from 0..2. If the pick is 2 and matches the current
-            // character, the friend becomes 3, outside the drawn range.
-            friendCharacterID = (friendCharacterID + 1) % (DEF_CHARACTER_COUNT + 1);
+            friendCharacterID = (friendCharacterID + 1) % DEF_CHARACTER_COUNT;
         }        
         InitFriend(friendCharacterID, UnityEngine.Random.Range(0, 5));
     }
@@ -652,21 +650,45 @@ public class TomInGameManager : InGameManager
     public void NotifyTaskManager_OnJump(float x)
     {
         Debug.Log("TomInGameManager_NotifyTaskManager_OnJump++++++++++++++++++");
+        taskManager.OnJump(Convert(x));
     }
 
     public void NotifyTaskManager_OnJumpOver(TomInGameObject.TYPE type)
     {
         Debug.Log("TomInGameManager_NotifyTaskManager_OnJumpOver++++++++++++++++++");
+        taskManager.OnJumpOver(Convert(type));
     }
 
     public void NotifyTaskManager_OnRoll(float x)
     {
         Debug.Log("TomInGameManager_NotifyTaskManager_OnRoll++++++++++++++++++");
+        taskManager.OnRoll(Convert(x));
     }
 
     public void NotifyTaskManager_OnBump(float x, TomInGameObject.TYPE type)
     {
         Debug.Log("TomInGameManager_NotifyTaskManager_OnBump++++++++++++++++++");
+        taskManager.OnBump(Convert(x), Convert(type));
+    }
+
+    /// <summary>
+    /// The obstacle kind a task names: buses, benches, barriers to jump, barriers to roll under, the rest fences.
+    /// </summary>
+    USERTASK_ACTION_TARGET_TYPE Convert(TomInGameObject.TYPE type)
+    {
+        switch (type)
+        {
+            case TomInGameObject.TYPE.Bus: case TomInGameObject.TYPE.OldBus: case TomInGameObject.TYPE.ShiftBus: case TomInGameObject.TYPE.BusStatic:
+                return USERTASK_ACTION_TARGET_TYPE.OBSTACLE_BUS;
+            case TomInGameObject.TYPE.LongBench: case TomInGameObject.TYPE.LongBenchJumpCoin:
+                return USERTASK_ACTION_TARGET_TYPE.OBSTACLE_BENCH;
+            case TomInGameObject.TYPE.JumpObstacle:
+                return USERTASK_ACTION_TARGET_TYPE.OBSTACLE_JUMP_BARRIER;
+            case TomInGameObject.TYPE.SlideObstacle: case TomInGameObject.TYPE.SlideObstacle2:
+                return USERTASK_ACTION_TARGET_TYPE.OBSTACLE_SLIDE_BARRIER;
+            default:
+                return USERTASK_ACTION_TARGET_TYPE.OBSTACLE_FENCE;
+        }
     }
 
     /// <summary>

@@ -413,6 +413,7 @@ namespace tangent.callerel.data
             // Run coins go into the inventory here, so calling FinishGame twice credits them
             // twice.
             Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, m_objRunningData.Coin);
+            SharedData.Instance.gamePlayCount++;
 
             Debug.Log(ResultScore + "========555555");
             if (Event_OnFinishRunning != null)

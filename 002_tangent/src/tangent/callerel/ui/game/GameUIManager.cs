@@ -301,7 +301,6 @@ namespace tangent.callerel.ui.game {
 
 		IEnumerator CheckInterstitial() {
 			Debug.Log("GameUIManager_CheckInterstitial============");
-			SoundManager.Instance.SwitchEffectSound();
 			i_objResultUI.Open();
 			yield break;
 		}

@@ -212,9 +212,7 @@ namespace tangent.callerel.ui.game.result
 
 		public void videoCallBack()
 		{
-			// The granted reward is read from "AdReward_Lobby", not from configKey, so the shown
-			// reward and the granted reward can differ. This call also overwrites configValues.
-			configValues = EtcConfigManager.Instance.GetString( "AdReward_Lobby" ).Split( ':' );
+			configValues = EtcConfigManager.Instance.GetString( configKey ).Split( ':' );
 			ITEM_PREDEFINED_ID rewardItemID = ( ITEM_PREDEFINED_ID ) System.Enum.Parse( typeof( ITEM_PREDEFINED_ID ), configValues[0] );
 
 			// The item is added to the inventory before the popup opens. The popup's close
