@@ -106,6 +106,10 @@ public static partial class Scenes
         Root<UISprite>("UISprite");
         Root<FlagSprite>("FlagSprite");
         Root<InGameTimeManager>("InGameTimeManager");
+        BuildMainLobby(lobby, popups);
+        BuildMainTasks(popups);
+        BuildMainRun(game);
+        BuildMainStore(lobby, popups, game);
     }
 
     static void BuildRestart()

@@ -6,5 +6,19 @@ public class AndroidUtil : MonoBehaviour
     /// <summary>
     /// Exposes the static activity handle to other classes, read-only.
     /// </summary>
-    public static AndroidJavaObject Activity{ get{ return activity; } }
+    public static AndroidJavaObject Activity
+    {
+        get
+        {
+            // The player's activity (UnityPlayer.currentActivity), fetched on first use.
+            if (activity == null)
+            {
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                {
+                    activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                }
+            }
+            return activity;
+        }
+    }
 }

@@ -14,39 +14,42 @@ public class CSV2ClassBase
 
 	void SetField(string key, string value)
 	{
-        // Columns map to properties by exact name, public or not; columns with no matching
-        // property are ignored.
+        // Columns map to properties or fields by exact name, public or not; columns with no
+        // matching member are ignored.
         var p = GetType().GetProperty( key, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        var f = GetType().GetField( key, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         bool isEmpty = string.IsNullOrEmpty(value);
-        if(p == null)
+        if(p == null && f == null)
         {
             return;
         }
+        System.Type type = p != null ? p.PropertyType : f.FieldType;
+        System.Action<object> set = (v) => { if(p != null) p.SetValue(this, v, null); else f.SetValue(this, v); };
         // Empty cells become 0 or an empty string; other cells use Parse, which throws on bad text
-        // and follows the current culture. Properties of other types are left unset.
-        if(p.PropertyType == typeof(int))
+        // and follows the current culture. Members of other types are left unset.
+        if(type == typeof(int))
         {
-            p.SetValue(this, isEmpty ? 0 : int.Parse(value), null);
+            set(isEmpty ? 0 : int.Parse(value));
             return;
         }
-        if(p.PropertyType == typeof(string))
+        if(type == typeof(string))
         {					
-            p.SetValue(this, isEmpty ? string.Empty : value, null);
+            set(isEmpty ? string.Empty : value);
             return;
         }
-        if(p.PropertyType == typeof(double))
+        if(type == typeof(double))
         {
-            p.SetValue(this, isEmpty ? 0.0 : double.Parse(value), null);
+            set(isEmpty ? 0.0 : double.Parse(value));
             return;
         }
-        if(p.PropertyType == typeof(float))
+        if(type == typeof(float))
         {
-            p.SetValue(this, isEmpty ? 0f : float.Parse(value), null);
+            set(isEmpty ? 0f : float.Parse(value));
             return;
         }
-        if(p.PropertyType == typeof(long))
+        if(type == typeof(long))
         {
-            p.SetValue(this, isEmpty ? 0L : long.Parse(value), null);
+            set(isEmpty ? 0L : long.Parse(value));
             return;
         }        
         

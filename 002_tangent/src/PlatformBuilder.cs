@@ -950,6 +950,7 @@ public class PlatformDataLoader : DataLoader
 
     public override void DataClear()
     {
+        m_patterns.Clear();
     }
 
     // 첫 셀은 name으로 인식, 입력이 없으면 default로 넣습니다.

@@ -51,6 +51,8 @@ public class ProductItem : MonoBehaviour
         Debug.Log("OnClick_Purchase=========" + transform.name);
         Debug.Log(m_objProductData.ID);
 
+        // The video's Reward comes back to the row that was clicked.
+        instance = this;
         InGameTimeManager.Instance.id = m_objProductData.ID;
         InGameTimeManager.Instance.product = m_objProductData;
         using (AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))

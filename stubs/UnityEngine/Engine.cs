@@ -204,11 +204,11 @@ namespace UnityEngine
             }
         }
 
+        // the object switched itself is gathered even when it has just been switched off; of its children only the active ones
         static void Gather(Transform t, List<MonoBehaviour> list)
         {
-            if (!t.gameObject.m_activeSelf) return;
             foreach (Component c in t.gameObject.m_components.ToArray()) if (c is MonoBehaviour mb) list.Add(mb);
-            foreach (Transform child in t.m_children.ToArray()) Gather(child, list);
+            foreach (Transform child in t.m_children.ToArray()) if (child.gameObject.m_activeSelf) Gather(child, list);
         }
 
         internal static void DestroyLater(Object obj, float delay = 0f)

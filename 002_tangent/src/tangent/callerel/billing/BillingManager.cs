@@ -17,6 +17,7 @@ namespace tangent.callerel.billing
         private static BillingManager s_objSingleton;
         // Unity IAP objects
         private static IStoreController m_controller;
+        private static IExtensionProvider m_extensions;
 
         public class IAPReceipt
         {
@@ -96,10 +97,13 @@ namespace tangent.callerel.billing
 
             m_InitCallBack = callBack;
 
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             foreach (ProductData item in productList)
             {
                 TLog.Log("Add ProductItem Id : " + item.ID);
+                builder.AddProduct(item.ID.ToString(), item.Consumable ? ProductType.Consumable : ProductType.NonConsumable);
             }
+            UnityPurchasing.Initialize(this, builder);
 
         }
 
@@ -111,6 +115,7 @@ namespace tangent.callerel.billing
         {
             SharedData.Instance.isInApp = true;
             m_controller = controller;
+            m_extensions = extensions;
             List<ProductData> dataList = ProductDataManager.Instance.GetInAppProductList();
 
             foreach (UnityEngine.Purchasing.Product item in m_controller.products.all)
@@ -301,6 +306,12 @@ namespace tangent.callerel.billing
             }
 
             tangent.callerel.ui.popup.PopupManager.Instance.i_objLoadingIndicator.Close();
+
+            if (IsInitialized())
+            {
+                m_buyProduct = ProductDataManager.Instance.GetInAppProductList().Find(x => x.ID == Id);
+                m_controller.InitiatePurchase(Id.ToString());
+            }
         }
 
         private bool IsInitialized()
@@ -312,6 +323,7 @@ namespace tangent.callerel.billing
         {
 
             m_RestoreCallBack = callBack;
+            m_extensions.GetExtension<IAppleExtensions>().RestoreTransactions(OnTransactionsRestored);
         }
 
         private void OnTransactionsRestored(bool success)

@@ -92,6 +92,7 @@ namespace tangent.callerel.data
             OnObtainRunningItem_NeedTimeoutGauge = null;
             OnCancelRunningItem = null;
             Event_OnFinishRunning = null;
+            WeeklyEventManager.Instance.OnWeeklyEventComplete -= OnComplete_WeeklyEvent;
 
             s_objSingleton = null;
         }

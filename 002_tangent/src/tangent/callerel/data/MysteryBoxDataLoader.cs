@@ -15,7 +15,7 @@ namespace tangent.callerel.data
 
         public override void DataClear()
         {
-            MysteryBoxDataManager.Instance.DataClear();
+            MysteryBoxDataManager.Instance.DataClear(m_boxItemID);
         }
 
         public override void SetData(string strCSV)

@@ -27,9 +27,9 @@ namespace tangent.callerel.data
             
         }
 
-        public void DataClear()
+        public void DataClear(item.ITEM_PREDEFINED_ID _boxItemID)
         {
-            m_dicLottery.Clear();
+            m_dicLottery.Remove(_boxItemID);
         }
 
         /// <summary>

@@ -246,7 +246,7 @@ namespace tangent.callerel.data
 			}
 
 			
-			// The reset type is passed along, but OnProgressEvent does not forward it.
+			// The reset type is passed along; OnProgressEvent sends it on as a reset event.
 			OnProgressEvent( USERTASK_EVENT_TYPE.OBTAIN, _itemID, _count, resetEventType );
 			if( m_isRunning ) {
 				OnProgressEvent( USERTASK_EVENT_TYPE.OBTAIN_AT_RUNNING, _itemID, _count, resetEventType );
@@ -350,6 +350,7 @@ namespace tangent.callerel.data
 			// Missions receive the event before achievements.
 			MissionManager.Instance.OnProgressEvent( (int)_eventType, _itemID, _count );
 			AchievementManager.Instance.OnProgressEvent( (int)_eventType, _itemID, _count );
+			if( _resetEventType != 0 ) OnResetEvent( (USERTASK_RESET_EVENT_TYPE)_resetEventType );
 		}
 
 

@@ -88,8 +88,7 @@ namespace tangent.callerel.data
 				Event_OnObtainWeeklyEventItem();
 			}
 
-			// Completion is checked after each item, and the event fires only on an exact match
-			// with the target.
+			// Completion is checked after each item; the event fires for every item at or past the target.
 			CheckComplete();
 		}
 
@@ -161,9 +160,7 @@ namespace tangent.callerel.data
 		}
 
 		public bool IsDone {
-			// Exact equality, so a count that passes the target without matching it never reports
-			// done.
-			get { return ObtainItemCount == TargetItemCount; }
+			get { return ObtainItemCount >= TargetItemCount; }
 		}
 
 		public int TargetItemCount {

@@ -50,6 +50,7 @@ namespace tangent.callerel.item
 
         public void DataClear()
         {
+            Event_OnObtainWing = null;
             s_objSingleton = null;
         }
 
@@ -142,15 +143,14 @@ namespace tangent.callerel.item
 
 
         /// <summary>
-        /// Only IDs are restored here; the saved optPList and optAList are not applied, so options
-        /// come from each state's Init.
+        /// Restores each saved vehicle with its owned and active options (optPList, optAList).
         /// </summary>
         private void LoadFromPlayerPrefs()
         {
             VehicleItemListJsonObj jsonVehicleList = JsonMapper.ToObject<VehicleItemListJsonObj>(m_ppstrVehicleList.Value);
             foreach (var i in jsonVehicleList.VehicleList)
             {
-                AddVehicle(i.ID, false, false);
+                AddVehicle(i.ID, false, false).InitFromPlayerPref(i);
             }
         }
 

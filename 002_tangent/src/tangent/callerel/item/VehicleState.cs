@@ -124,6 +124,7 @@ namespace tangent.callerel.item {
 					if (optionData != null) {
 						m_prefabUIModelFile = optionData.PrefabUIModelFile;
 						m_prefabGameModelFile = optionData.PrefabGameModelFile;
+						m_activeSkillList.Add(optionData.SkillType);
 					}
 				}
 			}

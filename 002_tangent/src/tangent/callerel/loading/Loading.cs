@@ -441,7 +441,7 @@ namespace tangent.callerel.loading
         void Start_InitBilling()
         {
             Debug.Log("Loading_Start_InitBilling=============");
-            StartLobby();
+            billing.BillingManager.Instance.InitBilling((bool isSuccess) => StartLobby());
         }
 
         void StartLobby()

@@ -37,6 +37,9 @@ namespace tangent.callerel.ui
         // Update is called once per frame
         void Update()
         {
+            // The device back key arrives as Escape.
+            if (Input.GetKeyDown(KeyCode.Escape))
+                Back();
         }
 
         /// <summary>
@@ -57,11 +60,8 @@ namespace tangent.callerel.ui
             if (Util.CheckCurrentScene("ReLogin"))
                 return;
 
-            // With an empty stack this returns only when outside Loading and not at game start; in
-            // those two cases Peek runs on an empty stack and throws.
-            if (m_stackReceiver.Count == 0
-                && !Util.CheckCurrentScene("Loading")
-                && InGameManager.Instance.GetState() != InGameManager.STATE.START_INGAME)
+            // Nothing on screen takes the back key when the stack is empty (as in Loading).
+            if (m_stackReceiver.Count == 0)
                 return;
 
             var objReceiver = m_stackReceiver.Peek();

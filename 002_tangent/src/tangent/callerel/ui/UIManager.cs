@@ -117,6 +117,8 @@ namespace tangent.callerel.ui
             i_tfmTom.rotation = rotation;
         }
 
+        private Action<bool> m_fnAdRewardCallBack;
+
         public void ShowAdRewardVideo(Action<bool> callBack, bool isSound)
         {
             Debug.Log("UIManager_ShowAdRewardVideo==============");
@@ -124,8 +126,9 @@ namespace tangent.callerel.ui
         }
 
         /// <summary>
-        /// Offline shows a network notice; online shows the loading indicator for one frame, muting
-        /// background music around it when isSound is set. callBack is never invoked here.
+        /// Offline shows a network notice; online asks the Android activity for the video and shows
+        /// the loading indicator for one frame, muting background music around it when isSound is
+        /// set. The activity answers through videoCallBack or videoCallBackFail, which call callBack.
         /// </summary>
         IEnumerator AdRewardVideoWait(Action<bool> callBack, bool isSound)
         {
@@ -147,6 +150,14 @@ namespace tangent.callerel.ui
                     SoundManager.Instance.StopBGM();
                 }
                 PopupManager.Instance.i_objLoadingIndicator.Open();
+                m_fnAdRewardCallBack = callBack;
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                {
+                    using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                    {
+                        jo.Call("ShowVideo", "Reward_Video");
+                    }
+                }
                 yield return new WaitForEndOfFrame();
                 PopupManager.Instance.i_objLoadingIndicator.Close();
                 if (isSound)
@@ -154,6 +165,23 @@ namespace tangent.callerel.ui
                     SoundManager.Instance.StartBGM();
                 }
             }
+        }
+
+        public void videoCallBack()
+        {
+            // Cleared before the call so a repeated answer cannot reward twice.
+            Action<bool> callBack = m_fnAdRewardCallBack;
+            m_fnAdRewardCallBack = null;
+            if (callBack != null)
+                callBack(true);
+        }
+
+        public void videoCallBackFail()
+        {
+            Action<bool> callBack = m_fnAdRewardCallBack;
+            m_fnAdRewardCallBack = null;
+            if (callBack != null)
+                callBack(false);
         }
 
         public void OnClick_InAppStoreRefundInfo()

@@ -227,6 +227,7 @@ namespace tangent.callerel.ui.game {
 
 		public void ObtainLetter() {
 			Debug.Log("GameUIManager_ObtainLetter============");
+			DailyMissionDataManager.Instance.ObtainOneLetter();
 		}
 
 		/// <summary>

@@ -179,7 +179,7 @@ namespace tangent.callerel.ui.popup
         }
 
         /// <summary>
-        /// With isNextCancel unset the dialog closes and also closes Continue, which must exist;
+        /// With isNextCancel unset the dialog closes and also closes Continue when a run shows it;
         /// with it set only the callback runs and the dialog stays open.
         /// </summary>
         public void OnClick_Cancel()
@@ -188,7 +188,8 @@ namespace tangent.callerel.ui.popup
             if (isNextCancel == false)
             {
                 Close(RESULT.CANCEL);
-                Continue.instance.Close(true);
+                if (Continue.instance != null && Continue.instance.gameObject.activeSelf)
+                    Continue.instance.Close(true);
             }
             else
                 if (m_fnOnCloseConfirmPopup != null)

@@ -32,6 +32,11 @@ namespace tangent.callerel.ui.popup
             gameObject.SetActive(false);
         }
 
+        private void OnDestroy()
+        {
+            selectLanguageHandler -= OnSelectLanguage;
+        }
+
         //
         // Method - Open
         //

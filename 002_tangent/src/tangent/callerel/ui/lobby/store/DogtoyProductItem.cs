@@ -69,6 +69,8 @@ namespace tangent.callerel.ui.lobby.store
         // -- Event ---
         public override void OnClick_Purchase()
         {
+            InGameTimeManager.Instance.id = m_objProductData.ID;
+            InGameTimeManager.Instance.product = m_objProductData;
             Purchase( OnPurchaseResult );
         }
         public void OnPurchaseResult( BUY_RESULT_TYPE eResultType )

@@ -74,6 +74,8 @@ namespace tangent.callerel.ui.lobby.store
 
         public override void OnClick_Purchase()
         {
+            InGameTimeManager.Instance.id = m_objProductData.ID;
+            InGameTimeManager.Instance.product = m_objProductData;
             Purchase(OnPurchaseResult);
 			Debug.Log("OnClick_Purchase===upgradeproductitem");
         }
@@ -86,7 +88,9 @@ namespace tangent.callerel.ui.lobby.store
             {
                 ProductData objSuccProductData = ProductDataManager.Instance.GetSuccessional(m_objProductData);
 
-                SetData(objSuccProductData);
+                // After the last level there is no next product; the row keeps the last one.
+                if(objSuccProductData != null)
+                    SetData(objSuccProductData);
             }
 
             OnResult_Buy(eResultType);
