@@ -58,6 +58,7 @@ namespace UnityEngine
             QuitRequested = false; SocialSignIn = false;
             Time.Reset();
             Input.Reset();
+            Random.InitState(0);
             string platform = Environment.GetEnvironmentVariable("TANGENT_PLATFORM");
             Platform = Enum.TryParse(platform, true, out RuntimePlatform p) ? p : RuntimePlatform.LinuxPlayer;
             string language = Environment.GetEnvironmentVariable("TANGENT_LANGUAGE");
