@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using tangent.gamelib;
 
 /// <summary>
 /// Vertical scroll list: items are stacked in the grid from the top, and the holder grows with
@@ -27,18 +28,8 @@ public class VScrollPanelManager : MonoBehaviour
 	/// </summary>
 	public void RemoveAll()
 	{
-		Transform transHolder = i_objGrid.transform;
-
 		//Holder 비움
-		int nAllItemCount = transHolder.childCount;
-		// Goes from the last child down, since detaching a child lowers childCount.
-		while(nAllItemCount > 0)
-		{
-			nAllItemCount--;
-			Transform trItem = transHolder.GetChild(nAllItemCount);
-			trItem.SetParent(null);
-			DestroyImmediate(trItem.gameObject);
-		}
+		GameObjectTool.RemoveAllChild(i_objGrid.transform);
 
 		m_nItemCount = 0;
 
