@@ -44,7 +44,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -102,7 +101,6 @@ namespace UnityEngine.Purchasing
         public string transactionID { get; internal set; }
         // Unity gives null when there is no receipt.
         public string receipt { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -206,7 +204,6 @@ namespace UnityEngine.Purchasing
                 m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
 
-            public void ConfirmPendingPurchase(Product product) { }
         }
 
         private class StandInExtensions : IExtensionProvider, IAppleExtensions
@@ -269,7 +266,6 @@ namespace UnityEngine.Purchasing.Security
         public string transactionID { get; internal set; }
         public DateTime purchaseDate { get; internal set; }
         public string originalTransactionIdentifier { get; internal set; }
-        public DateTime subscriptionExpirationDate { get; internal set; }
         public DateTime cancellationDate { get; internal set; }
         public int quantity { get; internal set; }
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
         public override string ToString() { return text; }
     }
 
@@ -111,7 +110,6 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public Vector2 mainTextureOffset { get; set; }
-        public Texture mainTexture { get; set; }
     }
 
     public class Mesh : Object
@@ -135,9 +133,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
@@ -148,7 +144,6 @@ namespace UnityEngine
     {
         internal string m_name;
         public bool IsName(string name) { return m_name == name || (m_name != null && m_name.EndsWith("." + name)); }
-        public float normalizedTime { get { return 1f; } }
     }
 
     /// <summary>Keeps the state it was told to play and its parameters; there are no clips, so every state is at its end.</summary>
@@ -158,15 +153,10 @@ namespace UnityEngine
         public string currentState { get; private set; }
         public float speed { get; set; } = 1f;
         public void Play(string stateName) { currentState = stateName; }
-        public void Play(string stateName, int layer) { currentState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
         public void CrossFade(string stateName, float transitionDuration) { currentState = stateName; }
         public void SetBool(string name, bool value) { m_parameters[name] = value; }
         public void SetInteger(string name, int value) { m_parameters[name] = value; }
-        public void SetFloat(string name, float value) { m_parameters[name] = value; }
-        public void SetTrigger(string name) { m_parameters[name] = true; }
-        public bool GetBool(string name) { return m_parameters.TryGetValue(name, out object v) && v is bool b && b; }
-        public int GetInteger(string name) { return m_parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public int GetLayerIndex(string layerName) { return 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_name = currentState }; }
     }
@@ -178,25 +168,12 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float depth { get; set; }
         public float farClipPlane { get; set; } = 1000f;
-        public float fieldOfView { get; set; } = 60f;
-        public static Camera main { get { return (Camera)Object.FindObjectsOfType(typeof(Camera)).FirstOrDefault(); } }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        internal virtual float Radius { get { return 0.5f; } }
-    }
-    public class BoxCollider : Collider
-    {
-        public Vector3 size { get; set; } = Vector3.one;
-        internal override float Radius { get { return size.magnitude * 0.5f; } }
-    }
-    public class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override float Radius { get { return radius; } }
     }
     public class MeshCollider : Collider
     {
@@ -205,11 +182,11 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>The enabled colliders of active objects whose centre lies within the radius plus their own size.</summary>
+        /// <summary>The enabled colliders of active objects whose centre lies within the radius plus half a unit, their own size.</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
             return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
-                .Where(c => c.enabled && Vector3.Distance(c.transform.position, position) <= radius + c.Radius).ToArray();
+                .Where(c => c.enabled && Vector3.Distance(c.transform.position, position) <= radius + 0.5f).ToArray();
         }
     }
 
@@ -230,7 +207,6 @@ namespace UnityEngine
         Material m_material;
         public bool enabled { get; set; } = true;
         public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] sharedMaterials { get { return new[] { material }; } set { m_material = value?.FirstOrDefault(); } }
     }
     public class MeshRenderer : Renderer { }

@@ -12,7 +12,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
@@ -44,9 +43,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object copy = Cloner.Clone(original, null);
@@ -91,10 +87,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -108,7 +100,6 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy
         {
@@ -120,7 +111,6 @@ namespace UnityEngine
             }
         }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -178,7 +168,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -187,8 +176,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             bool received = false;
@@ -211,21 +198,14 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
-        public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
     }
 
     public class Behaviour : Component
@@ -242,7 +222,6 @@ namespace UnityEngine
                     Messages.Invoke(mb, value ? "OnEnable" : "OnDisable", null, false);
             }
         }
-        public bool isActiveAndEnabled { get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -279,52 +258,21 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_root == routine) c.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines.ToArray()) c.Stop(); }
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-        IEnumerator InvokeLater(string methodName, float time) { yield return new WaitForSeconds(time); Messages.Invoke(this, methodName, null, false); }
-        public void CancelInvoke() { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_root is IEnumerator e && e.GetType().Name.Contains("InvokeLater")) c.Stop(); }
     }
 
     public class ScriptableObject : Object { }
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal float m_seconds;
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_seconds;
-        public WaitForSecondsRealtime(float time) { m_seconds = time; }
-    }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-    public class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-    public class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -376,14 +324,12 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { m_stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { m_stack.Push(nested); continue; }
                 if (y is WaitForSeconds ws) { float until = Time.time + ws.m_seconds; m_wait = () => Time.time >= until - 1e-5f; }
-                else if (y is WaitForSecondsRealtime wr) { float until = Time.unscaledTime + wr.m_seconds; m_wait = () => Time.unscaledTime >= until - 1e-5f; }
                 else if (y is WaitForEndOfFrame) m_endOfFrame = true;
                 else if (y is Coroutine other) m_wait = () => other.m_done;
                 else if (y is AsyncOperation op) m_wait = () => op.isDone;
                 else if (y is WWW www) m_wait = () => www.isDone;
-                else if (y is CustomYieldInstruction cy) m_wait = () => !cy.keepWaiting;
                 return;
             }
         }
@@ -405,10 +351,6 @@ namespace UnityEngine
                     int n = m.GetParameters().Length;
                     if (n == 1 && withArg || n == 0 && found == null) found = m;
                     if (n == 1 && withArg) break;
-                }
-                if (found != null && withArg && found.GetParameters().Length == 0)
-                {
-                    // keep looking in this type only for an overload with an argument
                 }
             }
             if (found == null && withArg) found = Find(type, name, false);

@@ -264,9 +264,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -290,11 +287,8 @@ namespace UnityEngine
             if (Engine.LogToConsole) Console.WriteLine(line);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogException(Exception exception) { Write("Exception: ", exception); }
         public static void Break() { }
     }
 
@@ -409,7 +403,7 @@ namespace UnityEngine
             GameObject copy = new GameObject(src.name, true) { m_asset = false };
             made.Add(copy);
             copy.m_activeSelf = src.m_activeSelf;
-            copy.layer = src.layer; copy.tag = src.tag;
+            copy.layer = src.layer;
             copy.m_placeholder = src.m_placeholder;
             map[src] = copy;
             map[src.transform] = copy.transform;
@@ -435,7 +429,7 @@ namespace UnityEngine
         {
             to.localPosition = from.localPosition; to.localRotation = from.localRotation; to.localScale = from.localScale;
             if (from is RectTransform fr && to is RectTransform tr)
-            { tr.sizeDelta = fr.sizeDelta; tr.anchorMin = fr.anchorMin; tr.anchorMax = fr.anchorMax; tr.pivot = fr.pivot; }
+            { tr.sizeDelta = fr.sizeDelta; tr.pivot = fr.pivot; }
         }
 
         static IEnumerable<FieldInfo> EngineFields(Type type)

@@ -25,9 +25,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return Engine.Reachability; } }
         public static string persistentDataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get { return "1.0"; } }
         public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); }
         public static void Quit() { Engine.QuitRequested = true; Engine.SendToAll("OnApplicationQuit"); PlayerPrefs.Save(); }
     }
@@ -68,9 +66,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { s_values[key] = value; }
         public static void SetFloat(string key, float value) { s_values[key] = value; }
         public static void SetString(string key, string value) { s_values[key] = value ?? ""; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return s_values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return s_values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return s_values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -89,14 +85,11 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow = 273, DownArrow, RightArrow, LeftArrow }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     /// <summary>Keys and touches that the start program or a test queues are seen during the next frame.</summary>
@@ -133,7 +126,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return s_mouse.Contains(button); }
         public static Touch[] touches { get { return s_touches; } }
         public static int touchCount { get { return s_touches.Length; } }
@@ -150,15 +142,12 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         byte[] m_bytes;
-        public string url { get; }
         public string error { get; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
                 error = "Unsupported URL";
@@ -172,7 +161,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return m_bytes ?? new byte[0]; } }
         public string text { get { return m_bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF'); } }
         public Texture2D texture
         {
@@ -193,12 +181,8 @@ namespace UnityEngine
             return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, new Newtonsoft.Json.JsonSerializerSettings
             { ContractResolver = new FieldsResolver() });
         }
-        public static string ToJson(object obj)
-        {
-            return Newtonsoft.Json.JsonConvert.SerializeObject(obj, new Newtonsoft.Json.JsonSerializerSettings { ContractResolver = new FieldsResolver() });
-        }
 
-        // JsonUtility reads and writes the public and [SerializeField] fields, as Unity's serializer does
+        // JsonUtility reads the public and [SerializeField] fields, as Unity's serializer does
         class FieldsResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
         {
             protected override List<System.Reflection.MemberInfo> GetSerializableMembers(Type objectType)
@@ -301,12 +285,9 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, null); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, null); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             AsyncOperation op = new AsyncOperation();

@@ -26,7 +26,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
         public void RemoveListener(UnityAction call) { m_Calls.RemoveAll(c => c.Equals(call)); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         // As in Unity, listeners added or removed during the call take effect from the next Invoke.
         public void Invoke()
@@ -42,7 +41,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { if (call != null) m_Calls.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { m_Calls.RemoveAll(c => c.Equals(call)); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -126,9 +124,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public enum EventTriggerType
@@ -196,10 +191,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         private Color m_Color = new Color(1f, 1f, 1f, 1f);
-        private bool m_RaycastTarget = true;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -208,19 +201,16 @@ namespace UnityEngine.UI
     {
         private string m_Text = "";
         private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        private int m_FontSize = 14;
 
         // Unity keeps "" rather than null.
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Image : MaskableGraphic
     {
         private Sprite m_Sprite;
         private float m_FillAmount = 1f;
-        private bool m_PreserveAspect;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         // Clamped to 0..1 as in Unity.
@@ -229,7 +219,6 @@ namespace UnityEngine.UI
             get { return m_FillAmount; }
             set { m_FillAmount = value < 0f ? 0f : (value > 1f ? 1f : value); }
         }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
     }
 
     [Serializable]
@@ -238,9 +227,6 @@ namespace UnityEngine.UI
         public Color normalColor;
         public Color highlightedColor;
         public Color pressedColor;
-        public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
 
         // Unity's defaults.
         public static ColorBlock defaultColorBlock
@@ -251,9 +237,6 @@ namespace UnityEngine.UI
                 c.normalColor = new Color(1f, 1f, 1f, 1f);
                 c.highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f);
                 c.pressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f);
-                c.disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f);
-                c.colorMultiplier = 1f;
-                c.fadeDuration = 0.1f;
                 return c;
             }
         }
@@ -263,11 +246,9 @@ namespace UnityEngine.UI
     {
         private bool m_Interactable = true;
         private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-        private Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -306,7 +287,6 @@ namespace UnityEngine.UI
             try
             {
                 PointerEventData data = new PointerEventData(system);
-                data.pointerPress = gameObject;
                 foreach (MonoBehaviour c in Receivers()) if (c is IPointerDownHandler) Send(() => ((IPointerDownHandler)c).OnPointerDown(data));
                 foreach (MonoBehaviour c in Receivers()) if (c is IPointerUpHandler) Send(() => ((IPointerUpHandler)c).OnPointerUp(data));
                 foreach (MonoBehaviour c in Receivers()) if (c is IPointerClickHandler) Send(() => ((IPointerClickHandler)c).OnPointerClick(data));
@@ -466,7 +446,6 @@ namespace UnityEngine.UI
         public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         // Kept as set; with no layout there is no content position to derive them from.
-        public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
     }
 
