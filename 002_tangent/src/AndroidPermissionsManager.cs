@@ -12,12 +12,7 @@ public class AndroidPermissionsManager
     private static AndroidJavaObject GetActivity()
     {
         if (m_Activity == null)
-        {
-            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-            {
-                m_Activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            }
-        }
+            m_Activity = AndroidUtil.Activity;
         return m_Activity;
     }
 
