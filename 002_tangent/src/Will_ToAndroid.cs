@@ -64,12 +64,6 @@ public static class Will_ToAndroid
     private static void CallActivity(string strEvent)
     {
         Debug.Log("Will_ToAndroid_" + strEvent + "=============");
-        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-        {
-            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
-            {
-                jo.Call(strEvent);
-            }
-        }
+        AndroidUtil.Activity.Call(strEvent);
     }
 }

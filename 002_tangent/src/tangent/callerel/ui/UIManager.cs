@@ -151,13 +151,7 @@ namespace tangent.callerel.ui
                 }
                 PopupManager.Instance.i_objLoadingIndicator.Open();
                 m_fnAdRewardCallBack = callBack;
-                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-                {
-                    using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
-                    {
-                        jo.Call("ShowVideo", "Reward_Video");
-                    }
-                }
+                AndroidUtil.Activity.Call("ShowVideo", "Reward_Video");
                 yield return new WaitForEndOfFrame();
                 PopupManager.Instance.i_objLoadingIndicator.Close();
                 if (isSound)
