@@ -26,8 +26,8 @@ public static partial class Scenes
         // the language picker wakes (and hides itself) when the settings panel first opens
         Setting setting = Hidden(canvas, "Setting").AddComponent<Setting>();
         setting.m_Language = Child<SelectLanguagePopup>(setting, "SelectLanguagePopup");
-        setting.m_Language.i_objLanguageItem = Hidden(setting.m_Language, "LanguageItem");
-        setting.m_Language.i_objLanguageItem.AddComponent<LanguageItem>();
+        // the source row stands active under a hidden holder, so its copies show
+        setting.m_Language.i_objLanguageItem = Child<LanguageItem>(Hidden(setting.m_Language, "Source").transform, "LanguageItem").gameObject;
         setting.m_GDPR = Hidden(setting, "GDPR").AddComponent<GDPR>();
         lobby.i_objSetting = setting;
 

@@ -67,6 +67,7 @@ public static partial class Scenes
         Transform global = new GameObject("Global").transform;
         Child<BackButtonHandler>(global, "BackButtonHandler");
         Child<SoundManager>(global, "SoundManager");
+        Child<PlayerPrefsSaveManager>(global, "PlayerPrefsSaveManager");
         GameObject hidden = new GameObject("HiddenObjectContainer");
         hidden.transform.SetParent(global, false);
         Root<SharedData>("SharedData");
@@ -76,6 +77,11 @@ public static partial class Scenes
         loading.i_objGlobal = global.gameObject;
         loading.i_objHiddenObjectContainer = hidden;
         loading.i_objLoadData = Child<LoadData>(loading, "LoadData");
+        // the popups the loading opens when it needs them; terms and consent open the exit popup on the back key
+        loading.m_exitPopup = Hidden(loading, "ExitPopup").AddComponent<ExitPopup>();
+        loading.m_TermsOfUser = Hidden(loading, "TermsOfUser").AddComponent<TermsOfUser>();
+        loading.m_GDPR = Hidden(loading, "GDPR").AddComponent<GDPR>();
+        loading.m_moreGame = Hidden(loading, "MoreGame").AddComponent<Tangent_MoreGameManager>();
         Root<Logo>("Logo").i_objLoading = loading;
     }
 
@@ -99,7 +105,7 @@ public static partial class Scenes
         Running running = Child<Running>(game, "Running");
         running.i_objRunningUI = Hidden(running, "RunningUI");
         PopupManager popups = Root<PopupManager>("PopupManager");
-        StorePopup storePopup = Child<StorePopup>(popups, "StorePopup");
+        StorePopup storePopup = Hidden(popups, "StorePopup").AddComponent<StorePopup>();
         storePopup.i_objRegularProductList = List<RegularProductList, StoreProductItem>(storePopup, "ProductList");
         Root<ConfirmPopup>("ConfirmPopup");
         Root<TopNotificationManager>("TopNotificationManager");

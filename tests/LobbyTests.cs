@@ -62,7 +62,9 @@ public class LobbyTests : Fresh
         Setting setting = Lobby.i_objSetting;
         setting.Open();
         setting.OnClick_Language();
-        LanguageItem korean = setting.m_Language.GetComponentsInChildren<LanguageItem>(true).Single(i => i.currentLanguageText == "Korean");
+        LanguageItem[] rows = setting.m_Language.i_objLanguageHolder.GetComponentsInChildren<LanguageItem>();
+        Assert.Equal(LocalizationManager.Instance.GetLanguageList().Length, rows.Length);
+        LanguageItem korean = rows.Single(i => i.currentLanguageText == "Korean");
         korean.OnClick_Select();
         ConfirmPopup.Instance.OnClick_OK();
         Assert.Equal("Korean", PlayerPrefs.GetString("SelectLanguage"));
@@ -167,6 +169,7 @@ public class LobbyTests : Fresh
     {
         Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Engine.WwwRoot = WwwFolder();
+        Engine.InstalledPackages = new[] { "com.example.racing" };
         StartupTests.StartToLobby();
         Lobby.OnClick_MoreGameOpen();
         Tangent_MoreGameManager panel = Lobby.m_moreGame;
@@ -177,12 +180,30 @@ public class LobbyTests : Fresh
         Assert.Equal(3, packages.Distinct().Count());
         Assert.DoesNotContain("YOUR_ANDROID_PACKAGE_ID", packages);
         Assert.All(panel.gameIconInfos, i => Assert.NotNull(i.m_imgIcon.sprite));
-        // the stand-in activity finds a launch intent for every package: all are marked installed
-        Assert.All(panel.gameIconInfos, i => Assert.True(i.m_imgGotIt.gameObject.activeSelf));
+        Assert.Equal(new[] { "com.example.racing" }, panel.gameIconInfos.Where(i => i.m_imgGotIt.gameObject.activeSelf).Select(i => i.m_packageInfo.AOS_PACKAGE));
 
         panel.gameIconInfos[0].OnClick();
         Assert.Equal("market://details?id=" + packages[0], Engine.OpenedUrls.Last());
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MoreGamesImagesReopenedFromTheCacheKeepTheirSize()
+    {
+        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.WwwRoot = WwwFolder();
+        StartupTests.StartToLobby();
+        Lobby.OnClick_MoreGameOpen();
+        Assert.True(Engine.RunUntil(() => Lobby.m_moreGame.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60));
+
+        StartupTests.StartAgain();
+        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.WwwRoot = WwwFolder();
+        Lobby.OnClick_MoreGameOpen();
+        Tangent_MoreGameManager panel = Lobby.m_moreGame;
+        Assert.True(Engine.RunUntil(() => panel.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60));
+        Assert.All(panel.gameIconInfos, i => Assert.Equal((4, 4), (i.m_imgIcon.sprite.texture.width, i.m_imgIcon.sprite.texture.height)));
+        Assert.Equal(4, panel.m_imgBG.sprite.texture.width);
     }
 
     [Fact]

@@ -4,6 +4,9 @@ using System.Linq;
 using tangent.callerel.data;
 using tangent.callerel.item;
 using tangent.callerel.loading;
+using tangent.callerel.ui.game;
+using tangent.callerel.ui.lobby.store;
+using tangent.callerel.ui.popup;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.lobby.main;
 using tangent.gamelib.localization;
@@ -21,6 +24,16 @@ public class StartupTests : Fresh
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Main" && LobbyUIManager.Instance != null
             && LobbyUIManager.Instance.i_cvsLobby.activeInHierarchy, 3000), "the lobby did not open: " + string.Join("\n", Engine.Exceptions) + string.Join("\n", Engine.Logs.TakeLast(15)));
         Engine.Run(5);
+    }
+
+    /// <summary>Ends the process without a quit (as the system ends a paused app) and starts the game again on the saved values.</summary>
+    public static void StartAgain()
+    {
+        string data = Environment.GetEnvironmentVariable("TANGENT_DATA_PATH");
+        new StartupTests();   // a new process: the engine and the game's statics afresh (in a new folder) ...
+        Environment.SetEnvironmentVariable("TANGENT_DATA_PATH", data);   // ... on the saved values
+        Engine.Reset();
+        StartToLobby();
     }
 
     static string[] Column(string file, string language)
@@ -51,6 +64,41 @@ public class StartupTests : Fresh
     }
 
     [Fact]
+    public void PopupsStayHiddenUntilTheGameAsksForThem()
+    {
+        Scenes.Register();
+        Engine.LoadSceneNow(Scenes.First);
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Loading", 600));
+        Engine.Run(3);
+        Loading loading = UnityEngine.Object.FindObjectOfType<Loading>();
+        Component[] popups = { loading.m_TermsOfUser, loading.m_GDPR, loading.m_exitPopup, loading.m_moreGame };
+        Assert.All(popups, p => Assert.False(p.gameObject.activeSelf));
+
+        StartToLobby();
+        Assert.False(PopupManager.Instance.i_objStorePopup.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ABoosterBoughtInARunIsKeptWhenThePausedGameIsEnded()
+    {
+        StartToLobby();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 1000);
+        LobbyUIManager.Instance.OnClick_StartGame();
+        Engine.Step();
+        RunningStore running = UnityEngine.Object.FindObjectOfType<GameUIManager>().GetComponentInChildren<RunningStore>(true);
+        running.Open();
+        running.GetComponentsInChildren<SingleUseProductItem>().First(r => r.m_objProductData.ID == 201).OnClick_Purchase();
+        InGameTimeManager.Instance.gameObject.SendMessage("Reward");
+        long coins = Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
+
+        Engine.SendToAll("OnApplicationPause", true);
+        StartAgain();
+        Assert.Equal(1, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_MEGA_HEAD_START));
+        Assert.Equal(coins, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN));
+    }
+
+    [Fact]
     public void KoreanDeviceMustAgreeToTheTermsBeforeLoading()
     {
         Engine.Language = SystemLanguage.Korean;
@@ -64,6 +112,10 @@ public class StartupTests : Fresh
         Assert.Contains(tip, Column("StringData/1210375186.csv", "Korean"));
 
         TermsOfUser terms = UnityEngine.Object.FindObjectOfType<TermsOfUser>();
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Step();
+        Assert.True(terms.m_ExitPopup.gameObject.activeSelf);
+        terms.m_ExitPopup.OnClick_Close();
         terms.OnClick_FirstAgree();
         terms.OnClick_SecondAgree();
         StartToLobby();

@@ -86,7 +86,8 @@ namespace UnityEngine
             return true;
         }
         static int BigEndian(byte[] d, int i) { return d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3]; }
-        public byte[] EncodeToPNG() { return m_encoded ?? new byte[0]; }
+        /// <summary>The bytes it was loaded from, else a blank PNG of its size.</summary>
+        public byte[] EncodeToPNG() { return m_encoded ?? BigGustave.PngBuilder.Create(width, height, true).Save(); }
         public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {

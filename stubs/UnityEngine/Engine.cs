@@ -33,6 +33,8 @@ namespace UnityEngine
         public static NetworkReachability Reachability;
         public static string WwwRoot;
         public static string DataPath;
+        /// <summary>The Android packages installed on the device: the only ones with a launch intent.</summary>
+        public static string[] InstalledPackages;
 
         // What the game asked of the platform.
         public static readonly List<string> OpenedUrls = new List<string>();
@@ -66,6 +68,7 @@ namespace UnityEngine
             string reach = Environment.GetEnvironmentVariable("TANGENT_REACHABLE");
             Reachability = Enum.TryParse(reach, true, out NetworkReachability r) ? r : NetworkReachability.NotReachable;
             WwwRoot = Environment.GetEnvironmentVariable("TANGENT_WWW_ROOT");
+            InstalledPackages = (Environment.GetEnvironmentVariable("TANGENT_INSTALLED_PACKAGES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
             DataPath = Environment.GetEnvironmentVariable("TANGENT_DATA_PATH")
                 ?? System.IO.Path.Combine(AppContext.BaseDirectory, "PersistentData");
             Resources.Reset();

@@ -220,7 +220,12 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Record(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(m_className + "." + methodName); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            Record(methodName, args);
+            if (methodName == "getLaunchIntentForPackage" && Array.IndexOf(Engine.InstalledPackages, args[0]) < 0) return default(T);
+            return Answer<T>(m_className + "." + methodName);
+        }
         public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(m_className + "." + methodName); }
         public T Get<T>(string fieldName) { Record(fieldName, null); return Answer<T>(m_className + "." + fieldName); }
