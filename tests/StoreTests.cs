@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using tangent.callerel.data;
 using tangent.callerel.item;
+using tangent.callerel.ui.game;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.lobby.store;
 using tangent.callerel.ui.popup;
@@ -299,4 +300,21 @@ public class StoreTests : Fresh
         Assert.Equal(100000 - 500 - 1000 - 2000 - 4000 - 8000 - 16000 - 32000, Count(ITEM_PREDEFINED_ID.COIN));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void APurchaseInTheLobbyAfterHomeFromThePauseScreenIsKeptOverANewStart()
+    {
+        StartupTests.StartToLobby();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 700);
+        LobbyUIManager.Instance.OnClick_StartGame();
+        Engine.Run(10);
+        GameUIManager.Instance.OnClick_Pause();
+        GameUIManager.Instance.i_objPauseUI.OnClick_Home();
+        WatchAndBuy(Row<SingleUseProductItem>(OpenStore(1), 200));
+
+        Restart();
+        Assert.Equal(200, Count(ITEM_PREDEFINED_ID.COIN));
+        Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_USE_RIDE));
+    }
+
 }

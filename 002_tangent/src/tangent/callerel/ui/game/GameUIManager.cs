@@ -93,8 +93,8 @@ namespace tangent.callerel.ui.game {
 
 		public void StartGame(bool bRestart) {
 			Debug.Log("GameUIManager_StartGame============");
-			// Player prefs writes stay inhibited while running; OnTomDead allows them again and a
-			// successful continue inhibits them again.
+			// Player prefs writes stay inhibited while running; OnTomDead and ReturnToLobby allow them
+			// again and a successful continue inhibits them again.
 			PlayerPrefsManager.Instance.Inhibit_UpdatePlayerPrefs();
 			// On restart the running UI is closed first so Open starts it from a fresh state.
 			if (bRestart) {
@@ -296,6 +296,7 @@ namespace tangent.callerel.ui.game {
 		}
 
         public void ReturnToLobby() {
+			PlayerPrefsManager.Instance.Allow_UpdatePlayerPrefs(true);
 			GameDataManager.Instance.CloseGame();
 			UIManager.Instance.StartLobby();
 		}
