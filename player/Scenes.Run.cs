@@ -20,7 +20,7 @@ public static partial class Scenes
 
     static readonly TomInGameObject.TYPE[] s_items = {
         TomInGameObject.TYPE.Coin, TomInGameObject.TYPE.BigCoin, TomInGameObject.TYPE.Magnet, TomInGameObject.TYPE.Shoes,
-        TomInGameObject.TYPE.Jetpack, TomInGameObject.TYPE.DoubleScore, TomInGameObject.TYPE.GoldPocket };
+        TomInGameObject.TYPE.Jetpack, TomInGameObject.TYPE.DoubleScore, TomInGameObject.TYPE.GoldPocket, TomInGameObject.TYPE.WeeklyItem };
 
     static readonly TomInGameObject.TYPE[] s_obstacles = {
         TomInGameObject.TYPE.JumpObstacle, TomInGameObject.TYPE.SlideObstacle, TomInGameObject.TYPE.SlideObstacle2,

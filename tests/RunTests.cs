@@ -226,4 +226,30 @@ public class RunTests : Fresh
         Assert.Equal(1, bump.ProgressCount);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AWeeklyItemMetInARunCountsOnceTheHuntCompletesOnceAndNoneIsPlacedAfter()
+    {
+        StartupTests.StartToLobby();
+        for (int i = 0; i < 9; i++) WeeklyEventManager.Instance.ObtainItem();
+        Start();
+        Key(KeyCode.RightArrow);
+        RunTo(40f);     // the right lane's first weekly item is at 31.5
+        Assert.Equal(10, WeeklyEventManager.Instance.ObtainItemCount);
+
+        // the items placed before the hunt was done are still met, but its banner comes down once and no more are placed
+        RectTransform banner = TopNotificationManager.Instance.i_objCompleteWeeklyEvent.GetComponent<RectTransform>();
+        int plays = 0;
+        for (bool down = false; Z < 250f; Engine.Step())
+        {
+            Assert.False(Runner.isDead);
+            if (!down && banner.gameObject.activeSelf && banner.anchoredPosition.y < 150f) plays++;
+            down = banner.gameObject.activeSelf && banner.anchoredPosition.y < 150f;
+        }
+        Assert.True(WeeklyEventManager.Instance.ObtainItemCount > 10);
+        Assert.Equal(1, plays);
+        Assert.DoesNotContain(TomInGameItem.m_items, i => i.m_type == TomInGameObject.TYPE.WeeklyItem);
+        Assert.Empty(Engine.Exceptions);
+    }
+
 }

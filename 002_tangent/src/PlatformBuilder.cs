@@ -722,6 +722,8 @@ public class PlatformBuilder : MonoBehaviour
                     continue;
                 if (type == TomInGameObject.TYPE.DailyItem && DailyMissionDataManager.Instance.CurrentMissionSuccess)
                     continue;
+                if (type == TomInGameObject.TYPE.WeeklyItem && !GameDataManager.Instance.CanGenerateWeeklyEventItem())
+                    continue;
                 if (type == TomInGameObject.TYPE.None)
                     continue;
 

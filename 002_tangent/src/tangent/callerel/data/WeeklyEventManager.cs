@@ -88,13 +88,13 @@ namespace tangent.callerel.data
 				Event_OnObtainWeeklyEventItem();
 			}
 
-			// Completion is checked after each item; the event fires for every item at or past the target.
+			// Completion is checked after each item; the event fires once, when the count reaches the target.
 			CheckComplete();
 		}
 
 		private void CheckComplete()
 		{
-			if( IsDone && OnWeeklyEventComplete != null )
+			if( ObtainItemCount == TargetItemCount && OnWeeklyEventComplete != null )
 			{
 				OnWeeklyEventComplete();
 			}
