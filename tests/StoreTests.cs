@@ -317,4 +317,21 @@ public class StoreTests : Fresh
         Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_USE_RIDE));
     }
 
+    [Fact]
+    public void AnUpgradeLevelBoughtInTheBoostersTabIsShownAndSoldNextInTheUpgradesTab()
+    {
+        StartupTests.StartToLobby();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 10000);
+        Store store = OpenStore(2);
+        UpgradeProductItem row = Row<UpgradeProductItem>(store.i_listTabWindow[2], 410);
+        store.OpenTab(1);
+        Row<UpgradeProductItem>(store.i_listTabWindow[1], 410).OnClick_Purchase();
+
+        store.OpenTab(2);
+        Assert.Equal("1000", row.i_txtPrice.text);
+        Assert.Equal(1, row.i_tfmGageHolder.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        row.OnClick_Purchase();
+        Assert.Equal("2", PlayerPrefs.GetString("UpgradeShoes"));
+        Assert.Equal(10000 - 500 - 1000, Count(ITEM_PREDEFINED_ID.COIN));
+    }
 }

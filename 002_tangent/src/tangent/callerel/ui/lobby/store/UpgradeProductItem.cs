@@ -72,6 +72,14 @@ namespace tangent.callerel.ui.lobby.store
             this.i_txtFull.gameObject.SetActive(true);
         }
 
+        public override void SetPurchasable()
+        {
+            // Both store tabs list the upgrades: a shown row sells the next level the inventory holds.
+            ProductData objData = System.Array.Find(ProductDataManager.Instance.GetList(ITEM_CATEGORY_TYPE.UPGRADE), p => p.ItemData.ID == m_objProductData.ItemData.ID);
+            if (objData != null)
+                SetData(objData);
+        }
+
         public override void OnClick_Purchase()
         {
             InGameTimeManager.Instance.id = m_objProductData.ID;
