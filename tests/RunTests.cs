@@ -187,9 +187,9 @@ public class RunTests : Fresh
         Assert.Empty(Engine.Exceptions);
     }
 
-    static Mission Task(int index, USERTASK_EVENT_TYPE type, int target)
+    static Mission Task(int index, USERTASK_EVENT_TYPE type, int target, long goal = 10)
     {
-        Mission mission = new Mission(index, 10, (int)type, new HashSet<int> { target }, UserTask.PROGRESS_TYPE.ADD_COUNT, 0, 0, Mission.SkipType.COIN);
+        Mission mission = new Mission(index, goal, (int)type, new HashSet<int> { target }, UserTask.PROGRESS_TYPE.ADD_COUNT, 0, 0, Mission.SkipType.COIN);
         mission.UpdateState(0, UserTask.STATE_TYPE.CURRENT);
         return MissionManager.Instance.CurrentMissionSet.MissionList[index] = mission;
     }
@@ -252,4 +252,19 @@ public class RunTests : Fresh
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void AnItemsUseTimeStillRunningWhenTheRunEndsIsBackToZero()
+    {
+        StartupTests.StartToLobby();
+        Mission magnet = Task(0, USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND, (int)ITEM_PREDEFINED_ID.T_VACCUM_CLEANER, 100000);
+        Start();
+        Place("Magnet", 0f, Z + 5f);
+        Place("JO", 0f, Z + 20f);
+        Assert.True(Engine.RunUntil(() => Runner.isDead, 300));
+        Assert.True(magnet.ProgressCount > 0);
+        Engine.Run(20);
+        Continue.instance.OnClick_Blank();
+        Assert.Equal(0, magnet.ProgressCount);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
