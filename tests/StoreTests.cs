@@ -46,13 +46,8 @@ public class StoreTests : Fresh
     /// <summary>Quits and starts the game again on the same saved values.</summary>
     static void Restart()
     {
-        Engine.SendToAll("OnApplicationQuit");
-        PlayerPrefs.Save();
-        string data = Environment.GetEnvironmentVariable("TANGENT_DATA_PATH");
-        new StoreTests();   // a new process: the engine and the game's statics afresh (in a new folder) ...
-        Environment.SetEnvironmentVariable("TANGENT_DATA_PATH", data);   // ... on the saved values
-        Engine.Reset();
-        StartupTests.StartToLobby();
+        Application.Quit();
+        StartupTests.StartAgain();
     }
 
     [Fact]
@@ -312,7 +307,7 @@ public class StoreTests : Fresh
         GameUIManager.Instance.i_objPauseUI.OnClick_Home();
         WatchAndBuy(Row<SingleUseProductItem>(OpenStore(1), 200));
 
-        Restart();
+        StartupTests.StartAgain();
         Assert.Equal(200, Count(ITEM_PREDEFINED_ID.COIN));
         Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_USE_RIDE));
     }
