@@ -31,6 +31,17 @@ public class LobbyTests : Fresh
         throw new DirectoryNotFoundException("stubs/www");
     }
 
+    /// <summary>Opens the more-games panel online, served from stubs/www, and waits until its icons are shown.</summary>
+    static Tangent_MoreGameManager OpenMoreGames()
+    {
+        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.WwwRoot = WwwFolder();
+        Lobby.OnClick_MoreGameOpen();
+        Tangent_MoreGameManager panel = Lobby.m_moreGame;
+        Assert.True(Engine.RunUntil(() => panel.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60), string.Join("\n", Engine.Exceptions));
+        return panel;
+    }
+
     [Fact]
     public void SettingsSaveTheSoundSwitchesAndShowTheBuild()
     {
@@ -167,13 +178,9 @@ public class LobbyTests : Fresh
     [Fact]
     public void MoreGamesFillTheIconsFromThePromotionList()
     {
-        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Engine.WwwRoot = WwwFolder();
         Engine.InstalledPackages = new[] { "com.example.racing" };
         StartupTests.StartToLobby();
-        Lobby.OnClick_MoreGameOpen();
-        Tangent_MoreGameManager panel = Lobby.m_moreGame;
-        Assert.True(Engine.RunUntil(() => panel.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60), string.Join("\n", Engine.Exceptions));
+        Tangent_MoreGameManager panel = OpenMoreGames();
         Assert.True(panel.gameObject.activeSelf);
         Assert.NotNull(panel.m_imgBG.sprite);
         string[] packages = panel.gameIconInfos.Select(i => i.m_packageInfo.AOS_PACKAGE).ToArray();
@@ -190,18 +197,11 @@ public class LobbyTests : Fresh
     [Fact]
     public void MoreGamesImagesReopenedFromTheCacheKeepTheirSize()
     {
-        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Engine.WwwRoot = WwwFolder();
         StartupTests.StartToLobby();
-        Lobby.OnClick_MoreGameOpen();
-        Assert.True(Engine.RunUntil(() => Lobby.m_moreGame.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60));
+        OpenMoreGames();
 
         StartupTests.StartAgain();
-        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Engine.WwwRoot = WwwFolder();
-        Lobby.OnClick_MoreGameOpen();
-        Tangent_MoreGameManager panel = Lobby.m_moreGame;
-        Assert.True(Engine.RunUntil(() => panel.gameIconInfos.All(i => i.m_imgIcon.sprite != null), 60));
+        Tangent_MoreGameManager panel = OpenMoreGames();
         Assert.All(panel.gameIconInfos, i => Assert.Equal((4, 4), (i.m_imgIcon.sprite.texture.width, i.m_imgIcon.sprite.texture.height)));
         Assert.Equal(4, panel.m_imgBG.sprite.texture.width);
     }

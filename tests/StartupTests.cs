@@ -4,8 +4,6 @@ using System.Linq;
 using tangent.callerel.data;
 using tangent.callerel.item;
 using tangent.callerel.loading;
-using tangent.callerel.ui.game;
-using tangent.callerel.ui.lobby.store;
 using tangent.callerel.ui.popup;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.lobby.main;
@@ -77,25 +75,6 @@ public class StartupTests : Fresh
         StartToLobby();
         Assert.False(PopupManager.Instance.i_objStorePopup.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void ABoosterBoughtInARunIsKeptWhenThePausedGameIsEnded()
-    {
-        StartToLobby();
-        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 1000);
-        LobbyUIManager.Instance.OnClick_StartGame();
-        Engine.Step();
-        RunningStore running = UnityEngine.Object.FindObjectOfType<GameUIManager>().GetComponentInChildren<RunningStore>(true);
-        running.Open();
-        running.GetComponentsInChildren<SingleUseProductItem>().First(r => r.m_objProductData.ID == 201).OnClick_Purchase();
-        InGameTimeManager.Instance.gameObject.SendMessage("Reward");
-        long coins = Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
-
-        Engine.SendToAll("OnApplicationPause", true);
-        StartAgain();
-        Assert.Equal(1, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_MEGA_HEAD_START));
-        Assert.Equal(coins, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN));
     }
 
     [Fact]

@@ -119,6 +119,24 @@ public class StoreTests : Fresh
     }
 
     [Fact]
+    public void ABoosterBoughtInARunIsKeptWhenThePausedGameIsEnded()
+    {
+        StartupTests.StartToLobby();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 1000);
+        LobbyUIManager.Instance.OnClick_StartGame();
+        Engine.Step();
+        RunningStore running = GameUIManager.Instance.GetComponentInChildren<RunningStore>(true);
+        running.Open();
+        WatchAndBuy(Row<SingleUseProductItem>(running, 201));
+        long coins = Count(ITEM_PREDEFINED_ID.COIN);
+
+        Engine.SendToAll("OnApplicationPause", true);
+        StartupTests.StartAgain();
+        Assert.Equal(1, Count(ITEM_PREDEFINED_ID.T_MEGA_HEAD_START));
+        Assert.Equal(coins, Count(ITEM_PREDEFINED_ID.COIN));
+    }
+
+    [Fact]
     public void BundleAddsEachItemWithItsBonusAndItsMysteryBoxOpens()
     {
         StartupTests.StartToLobby();
