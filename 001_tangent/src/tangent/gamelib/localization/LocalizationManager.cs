@@ -36,6 +36,8 @@ namespace tangent.gamelib.localization
 
 				public LocalizationPhrase GetRandomPhrase()
 				{
+					if (m_phraseList.Count == 0) return null;
+
 					return m_phraseList.ElementAt(new System.Random().Next(0, m_phraseList.Count)).Value;
 				}
 
@@ -62,7 +64,7 @@ namespace tangent.gamelib.localization
 
 			public void AddCategory(string _idCategory)
 			{
-				m_categoryList.ContainsKey(_idCategory);
+				if (m_categoryList.ContainsKey(_idCategory) == true) return;
                 m_categoryList[_idCategory] = new LocalizationCategory(_idCategory);
 			}
 

@@ -75,9 +75,7 @@ namespace tangent.callerel.data {
 				PropertyInfo pi = typeof(CharacterNameDataCSV).GetProperty(strOsLanguage, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
 				if (pi == null) {
 					Debug.Log("There's no available string data for system language : " + strOsLanguage);
-					// Missing languages fall back to ChineseSimplified, not to DEFAULT_LANGUAGE as
-					// the log message says.
-					pi = typeof(CharacterNameDataCSV).GetProperty("ChineseSimplified", BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
+					pi = typeof(CharacterNameDataCSV).GetProperty(DEFAULT_LANGUAGE, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
 				}
 				if (pi == null) {
 					Debug.LogError("There's no available string data for default language : " + DEFAULT_LANGUAGE);
