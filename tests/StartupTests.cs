@@ -8,6 +8,7 @@ using tangent.callerel.ui.popup;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.lobby.main;
 using tangent.gamelib.localization;
+using tangent.gamelib.localization.component;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -133,5 +134,13 @@ public class StartupTests : Fresh
         Assert.Equal("c", rows.All[1].Name);
 
         Assert.Throws<IndexOutOfRangeException>(() => new Rows().Load("ID,Name,Other\n5,x"));
+    }
+
+    [Fact]
+    public void ALanguageSetInTheLobbyReachesItsLocalizedLabels()
+    {
+        StartToLobby();
+        LocalizationManager.Instance.SetLanguage("Korean");
+        Assert.Equal("설정", UnityEngine.Object.FindObjectOfType<LocalizedTextComponent>().GetComponent<Text>().text);
     }
 }

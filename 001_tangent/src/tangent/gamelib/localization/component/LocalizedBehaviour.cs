@@ -12,7 +12,13 @@ namespace tangent.gamelib.localization.component
 
 		public void Start()
 		{
+			LocalizationManager.Instance.OnLanguageChanged += OnLanguageChanged;
 			OnPropertyChanged();
+		}
+
+		private void OnDestroy()
+		{
+			LocalizationManager.Instance.OnLanguageChanged -= OnLanguageChanged;
 		}
 		
 		private void OnPropertyChanged()
