@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using tangent.callerel.data;
@@ -142,5 +143,20 @@ public class StartupTests : Fresh
         StartToLobby();
         LocalizationManager.Instance.SetLanguage("Korean");
         Assert.Equal("설정", UnityEngine.Object.FindObjectOfType<LocalizedTextComponent>().GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void ACommaDecimalDeviceReadsDotDecimalDataAsWritten()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StartToLobby();
+            Assert.Equal(0.8f, TomInGameConfig.config.rollingDuration);
+            new EtcConfigDataLoader().SetData("Key,Value\nMegaHeadStartDuration_Base,2.5");
+            Assert.Equal(2.5f, EtcConfigManager.Instance.GetFloat("MegaHeadStartDuration_Base"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

@@ -25,8 +25,9 @@ public class CSV2ClassBase
         }
         System.Type type = p != null ? p.PropertyType : f.FieldType;
         System.Action<object> set = (v) => { if(p != null) p.SetValue(this, v, null); else f.SetValue(this, v); };
-        // Empty cells become 0 or an empty string; other cells use Parse, which throws on bad text
-        // and follows the current culture. Members of other types are left unset.
+        // Empty cells become 0 or an empty string; other cells use Parse, which throws on bad text;
+        // decimals are read with a dot whatever the device's culture. Members of other types are
+        // left unset.
         if(type == typeof(int))
         {
             set(isEmpty ? 0 : int.Parse(value));
@@ -39,12 +40,12 @@ public class CSV2ClassBase
         }
         if(type == typeof(double))
         {
-            set(isEmpty ? 0.0 : double.Parse(value));
+            set(isEmpty ? 0.0 : double.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
             return;
         }
         if(type == typeof(float))
         {
-            set(isEmpty ? 0f : float.Parse(value));
+            set(isEmpty ? 0f : float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
             return;
         }
         if(type == typeof(long))

@@ -46,7 +46,7 @@ namespace tangent.callerel.data
 
         public float GetFloat(string strKey)
         {
-            return float.Parse(GetValue(strKey));
+            return float.Parse(GetValue(strKey), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public string GetString(string strKey)
