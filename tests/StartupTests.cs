@@ -134,7 +134,10 @@ public class StartupTests : Fresh
         Assert.Equal("\"a, b\"", rows.All[0].Name);
         Assert.Equal("c", rows.All[1].Name);
 
-        Assert.Throws<IndexOutOfRangeException>(() => new Rows().Load("ID,Name,Other\n5,x"));
+        Rows shortRow = new Rows();
+        shortRow.Load("ID,Other,Name\n5,x");
+        Assert.Equal(5, shortRow.All.Single().ID);
+        Assert.Equal(string.Empty, shortRow.All.Single().Name);
     }
 
     [Fact]

@@ -45,9 +45,10 @@ public class CSV2Class<T> where T : CSV2ClassBase, new()
         // A line with no comma, such as the blank last line, is skipped.
         if(0x01 == strArray.Length) return;
         
-        for( int i = 0 ; i < headerElements.Count ; i++ )
+        for( int i = 0 ; i < headerElements.Count && i < strArray.Length ; i++ )
         {
-            // Only the first headerElements.Count fields are kept; extra columns are ignored.
+            // Only the first headerElements.Count fields are kept; extra columns are ignored and
+            // missing ones stay empty.
             trimmed[i] = strArray[i];//時間がかかってしまったけど、欲しい所を抜き出して格納
         }
 
