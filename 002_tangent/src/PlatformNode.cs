@@ -127,7 +127,7 @@ public void ResetNormals(){
 		{
 			for (int i = 0; i < bones.Count; i++)
 			{
-				float t = 1f / (bones.Count - 1) * i;
+				float t = bones.Count > 1 ? 1f / (bones.Count - 1) * i : 0f;
 				this.GetPositionAndTangent(t, out var point, out var tangent, out var upv);
 				if (bones[i] != null)
 				{
@@ -153,15 +153,18 @@ public void ResetNormals(){
 			}
 			Mesh m = new Mesh();
 			smr.BakeMesh(m);
-			smr.gameObject.AddComponent<MeshRenderer>();
-			smr.gameObject.AddComponent<MeshFilter>();
-			smr.gameObject.GetComponent<MeshFilter>().mesh = m;
-			smr.gameObject.GetComponent<MeshRenderer>().sharedMaterials = smr.sharedMaterials;
-			var mc = smr.GetComponent<MeshCollider>();
+			// An object holds one renderer, so the skinned one goes before the MeshRenderer is added.
+			var go = smr.gameObject;
+			var materials = smr.sharedMaterials;
+			DestroyImmediate(smr);
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<MeshFilter>();
+			go.GetComponent<MeshFilter>().mesh = m;
+			go.GetComponent<MeshRenderer>().sharedMaterials = materials;
+			var mc = go.GetComponent<MeshCollider>();
 			if(mc != null){
 				mc.sharedMesh = m;
 			}
-			DestroyImmediate(smr);
 		} 
 
 	}
