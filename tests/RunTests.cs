@@ -267,4 +267,44 @@ public class RunTests : Fresh
         Assert.Equal(0, magnet.ProgressCount);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ATunnelsGoldPocketLeavesItsPatternAsReadAndAPooledObjectComesBackWherePlaced()
+    {
+        StartupTests.StartToLobby();
+        Start();
+        Key(KeyCode.RightArrow);
+        // a pattern object despawned in the middle of a move comes back from the pool where it is placed
+        PatternItemData data = PatternItemDataManager.Instance.GetPatternItemData("JO");
+        Vector3 pos = new Vector3(-1f, 0f, Z + 60f);
+        Transform placed = DynamicPlatform.Instance.AddItem(data, pos, data.type, DynamicPlatform.Instance.GetNode(pos).transform);
+        placed.GetComponent<TomInGameObject>().Move(pos + Vector3.forward * 30f, 10f);
+        placed.GetComponent<TomInGameObject>().Despawn();
+        Assert.Same(placed, DynamicPlatform.Instance.AddItem(data, pos, data.type, DynamicPlatform.Instance.GetNode(pos).transform));
+        Engine.Run(10);
+        Assert.Equal(pos, placed.GetComponent<TomInGameObject>().platformPos);
+
+        // the first tunnel pair starts near 1040; the easy patterns are held off so the right lane stays clear
+        while (Z < 1120f)
+        {
+            Game.m_StartGameTime = 0f;
+            Engine.Step();
+            Assert.False(Runner.isDead);
+        }
+        foreach (var (name, rows) in new[] { ("tunnel_mini 1", ",Coin, ,Coin,"), ("tunnel_mini", "Coin,,Coin Coin,,Coin") })
+            Assert.Equal(rows, string.Join(" ", PlatformDataLoader.Instance.GetPattern(name).Select(r => r.path0 + "," + r.path1 + "," + r.path2)));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AFriendDrawnAsTheRunnersOwnCharacterIsAnotherOfTheThreeWithItsModel()
+    {
+        StartupTests.StartToLobby();
+        MyInfo.Instance.ChangeCharacter(2, 0);
+        Start();
+        Random.InitState(8);    // draws character 2, the runner's own, then costume 0
+        Game.NewFriendEncounter();
+        Assert.Contains(Game.m_friend.transform.Cast<Transform>(), t => t.name == "Rocky_Basic_UI(Clone)");
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -103,6 +103,7 @@ public class TomInGameObject : MonoBehaviour
         }
         eq = false;
         isKinematic = false;
+        moving = false;
         m_velocity = Vector3.zero;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
