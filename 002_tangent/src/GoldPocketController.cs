@@ -73,17 +73,17 @@ public class GoldPocketController : MonoBehaviour
         int count = 0;
         while (count < 20 && InGameManager.Instance.GetState() == InGameManager.STATE.PLAYING)
         {
-            // One coin per frame for 20 frames. The count must match the score * 20 below.
+            // One coin per frame for up to 20 frames; the remainder below counts the coins dropped.
             CreateCoin().GetComponent<GoldPocketCoin>().Drop(State.End, m_effectParent, CoinSound);
             count++;
             yield return null;
         }
 
         yield return new WaitForSeconds(1f);
-        // 20 coins each give 5 percent, truncated. The remainder is paid here. For example, 107
-        // gives 5 per coin (100 total) plus 7 here.
+        // Each coin dropped gives 5 percent, truncated. The remainder is paid here. For example, 107
+        // with all 20 dropped gives 5 per coin (100 total) plus 7 here.
         int score = (int)(TomInGameConfig.config.goldPocketCoin * 0.05f);
-        int remain = TomInGameConfig.config.goldPocketCoin - score * 20;
+        int remain = TomInGameConfig.config.goldPocketCoin - score * count;
         GameUIManager.Instance.ObtainGoldPocketCoin(remain);
     }
 

@@ -426,7 +426,7 @@ public class PlatformBuilder : MonoBehaviour
                     // left or right by one lane.
                     currentX += 1.0f;
                 }
-                else if (pos.x >= DynamicPlatform.maxLineX)
+                else if (currentX >= DynamicPlatform.maxLineX)
                 {
                     currentX -= 1.0f;
                 }

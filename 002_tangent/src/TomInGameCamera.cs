@@ -150,7 +150,10 @@ public class TomInGameCamera : MonoBehaviour
 					viewType = 0;
 				}
 			}
-			viewType = 0;
+			else
+			{
+				viewType = 0;
+			}
 		}
 	}
 
