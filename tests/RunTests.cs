@@ -3,6 +3,7 @@ using System.Linq;
 using tangent.callerel.data;
 using tangent.callerel.item;
 using tangent.callerel.ui.game;
+using tangent.callerel.ui.game.result;
 using tangent.callerel.ui.game.running;
 using tangent.callerel.ui.lobby;
 using tangent.callerel.ui.popup;
@@ -265,6 +266,36 @@ public class RunTests : Fresh
         Engine.Run(20);
         Continue.instance.OnClick_Blank();
         Assert.Equal(0, magnet.ProgressCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheEndScreensAdRewardsComeOnlyAfterTheirAdOnceAndAsShown()
+    {
+        StartupTests.StartToLobby();
+        Start();
+        Assert.True(Engine.RunUntil(() => Runner.isDead, 900));
+        Engine.Run(20);
+        // the continue screen's reward: a return to the game grants it only after its ad was chosen, once per ad
+        foreach (var (ad, peanuts) in new[] { (false, 0), (true, 1), (false, 1) })
+        {
+            if (ad) Continue.instance.OnClick_AdRewardVideo();
+            Engine.SendToAll("OnApplicationPause", true);
+            Engine.SendToAll("OnApplicationPause", false);
+            Assert.Equal(peanuts, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.PEANUT));
+        }
+        PopupManager.Instance.i_objADRewardPopup.OnClick_Tap();
+        Continue.instance.OnClick_Blank();
+        Engine.Run(40);
+        PopupManager.Instance.i_objHighscore.OnClick_Tap();
+
+        // the result screen's reward is the one it shows
+        Result result = GameUIManager.Instance.i_objResultUI;
+        long coins = Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
+        EventSystem.current.SetSelectedGameObject(result.i_imgAd.gameObject);
+        result.OnClick_AdRewardVideo();
+        Assert.Equal("x50", result.i_txtAdCount.text);
+        Assert.Equal(coins + 50, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -44,6 +44,7 @@ namespace tangent.callerel.ui.game.running {
 		private long m_lShortageDia;
 		private bool isPause;
 		private bool m_bViewAD;
+		private bool m_bADRewarded;
 		public static Continue instance;
 
 		void Awake() {
@@ -246,7 +247,11 @@ namespace tangent.callerel.ui.game.running {
 		}
 		isPause = false;
 		
-		// Any resume, or any pause outside the DEAD state, grants the ad reward.
+		// Only the return from the ad the player chose grants the ad reward, once for that ad.
+		if (_isPause || !m_bViewAD || m_bADRewarded) {
+			return;
+		}
+		m_bADRewarded = true;
 		videoCallBack2(); // 아이템 보상
 		}
 		
@@ -265,6 +270,7 @@ namespace tangent.callerel.ui.game.running {
 				, () => {
 				// The clock is unblocked only when the reward popup calls back.
 				m_bViewAD = false;
+				m_bADRewarded = false;
 				}
 				);
 		}
