@@ -20,7 +20,7 @@ namespace tangent.callerel.ui.game.running
         List<InGameItem> m_listItem;
 
         /// <summary>
-        /// These static events are never unsubscribed here.
+        /// These static events are unsubscribed in OnDestroy.
         /// </summary>
         private void Awake ()
         {
@@ -28,6 +28,14 @@ namespace tangent.callerel.ui.game.running
             GameUIManager.OnResumeRunning += OnResume_Running;
 
             RunningData.Event_OnRunningItemBlock += OnChange_BlockState;
+        }
+
+        private void OnDestroy ()
+        {
+            GameUIManager.OnPauseRunning -= OnPause_Running;
+            GameUIManager.OnResumeRunning -= OnResume_Running;
+
+            RunningData.Event_OnRunningItemBlock -= OnChange_BlockState;
         }
 
         /// <summary>
