@@ -16,6 +16,7 @@ namespace  tangent.callerel.ui.game.result
         {
             // Weekly tab is the default each time this opens.
             i_objToggleGroup.NotifyToggleOn(i_objToggle_Weekly);
+            i_objToggle_Weekly.isOn = true;
         }
     }
 }
