@@ -89,11 +89,9 @@ namespace tangent.callerel.ui
         void D_HeyTom_ReadyToRun()
         {
             Debug.Log("UIManager_D_HeyTom_ReadyToRun==============");
-            // Writes the raw quaternion y component, not an Euler angle; the value is not a
-            // rotation in degrees.
-            Quaternion rotation = i_tfmTom.rotation;
+            Vector3 rotation = i_tfmTom.eulerAngles;
             rotation.y = 0f;
-            i_tfmTom.rotation = rotation;
+            i_tfmTom.eulerAngles = rotation;
             D_HeyTom_Pause();
         }
 
@@ -112,9 +110,9 @@ namespace tangent.callerel.ui
         void D_HeyTom_StopAndLookAtMe()
         {
             Debug.Log("UIManager_D_HeyTom_StopAndLookAtMe==============");
-            Quaternion rotation = i_tfmTom.rotation;
+            Vector3 rotation = i_tfmTom.eulerAngles;
             rotation.y = 180f;
-            i_tfmTom.rotation = rotation;
+            i_tfmTom.eulerAngles = rotation;
         }
 
         private Action<bool> m_fnAdRewardCallBack;

@@ -47,9 +47,11 @@ namespace tangent.callerel.ui.game.result
 				m_bPlay = true;
 			}
 
-			// These handlers are added on every Init and never removed, so repeated results stack
-			// duplicate StopEffect calls.
+			// Init runs for every result, so each handler is removed before it is added and is
+			// held once.
+			LobbyUIManager.Event_OnLobbyMainShow			-= StopEffect;
 			LobbyUIManager.Event_OnLobbyMainShow			+= StopEffect;
+			GameUIManager.OnStartRunning					-= StopEffect;
 			GameUIManager.OnStartRunning					+= StopEffect;
 		}
 
