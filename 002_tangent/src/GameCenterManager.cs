@@ -105,11 +105,13 @@ public class GameCenterManager : MonoBehaviour
 
     private void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.Q))
         {
             Debug.Log("删除");
             PlayerPrefs.DeleteAll();
         }
+#endif
     }
 
     /// <summary>
