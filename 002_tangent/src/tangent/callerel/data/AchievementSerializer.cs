@@ -64,16 +64,17 @@ namespace tangent.callerel.data {
 				// it.
 				string[] arrStrLineList = m_ppsSaveData.Value.Split(LINE_DELIMITER_CHAR_LIST, System.StringSplitOptions.RemoveEmptyEntries);
 				int verNumber = System.Convert.ToInt32(arrStrLineList[0]);
-				// Unknown versions leave the achievements without any applied state.
+				// Unknown versions apply no saved state.
 				switch (verNumber) {
 					case 1:
 						Load_Version_1(_achievementList, arrStrLineList);
 						break;
 				}
 			}
-			else {
-				// No save yet: every tier starts activated with zero progress.
-				foreach (var achievement in _achievementList) {
+			// Achievements with no saved line (no save yet, or added to the table since) start
+			// with every tier activated and zero progress.
+			foreach (var achievement in _achievementList) {
+				if (achievement.SaveStr == null) {
 					for (int i = 0; i < achievement.SubAchievementList.Length; ++i) {
 						achievement.SubAchievementList[i].UpdateState(0, UserTask.STATE_TYPE.ACTIVATED);
 					}
