@@ -267,18 +267,17 @@ namespace tangent.callerel.data {
 		}
 
 		/// <summary>
-		/// The reward is granted only while a listener is subscribed; without one the day counts as
-		/// done but no item is added.
+		/// The reward is granted whether or not a listener is subscribed.
 		/// </summary>
 		private void CompleteDailyMission() {
 			m_ppnCurrentMissionSuccess.SetValue(1);
 
+			DailyMissionRewardData cReward = CurrentRewardData;
+
+			// RewardItemID must be an exact ITEM_PREDEFINED_ID name or Enum.Parse throws.
+			Inventory.Instance.AddItem((ITEM_PREDEFINED_ID)System.Enum.Parse(typeof(ITEM_PREDEFINED_ID), cReward.RewardItemID), cReward.RewardItemCount);
+
 			if (OnCompleteDailyMission != null) {
-				DailyMissionRewardData cReward = CurrentRewardData;
-
-				// RewardItemID must be an exact ITEM_PREDEFINED_ID name or Enum.Parse throws.
-				Inventory.Instance.AddItem((ITEM_PREDEFINED_ID)System.Enum.Parse(typeof(ITEM_PREDEFINED_ID), cReward.RewardItemID), cReward.RewardItemCount);
-
 				OnCompleteDailyMission(cReward);
 			}
 
