@@ -144,12 +144,12 @@ namespace tangent.callerel.item
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException when the character is not owned. The removal is not written
-        /// back to preferences here, so it holds only until the next save.
+        /// Throws KeyNotFoundException when the character is not owned. The removal is saved at once.
         /// </summary>
         public void LoseCostume(int nCharacterID, int nCostumeID)
         {
             m_characterCostumeList[nCharacterID].Remove(nCostumeID);
+            m_ppstrCharacterList.SetValue(CreateCharacterListJsonString());
 
             if (Event_OnLoseCostume != null)
                 Event_OnLoseCostume(nCharacterID, nCostumeID);
