@@ -56,6 +56,7 @@ namespace tangent.callerel.data
 
         private MyInfo()
         {
+            m_ppsUserID = PlayerPrefsString.Create("UserID", string.Empty);
             m_ppnCurrentCharacterID = PlayerPrefsInteger.Create("CharacterID", 0);
             m_ppnCurrentCostumeID = PlayerPrefsInteger.Create("CostumeID", 0);
             m_ppnCurrentVehicleID = PlayerPrefsInteger.Create("VehicleID", 0);
