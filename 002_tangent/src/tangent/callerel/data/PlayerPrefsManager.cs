@@ -255,8 +255,6 @@ namespace tangent.callerel.data
                 {
                     SetValue(strDefaultValue);
                 }
-                // Only the string container removes its key from the cloud copy after reading it.
-                SharedData.Instance.RemoveLocalDataKey(strKey);
             }
             else
             {
@@ -318,9 +316,7 @@ namespace tangent.callerel.data
             {
                 if (SharedData.Instance.GetLocalDataKey(strKey) != null)
                 {
-                    // Converted through UInt32, so cloud values must fit 0..4294967295; a negative
-                    // or larger value throws.
-                    SetValue(Convert.ToUInt32(SharedData.Instance.GetLocalDataKey(strKey)));
+                    SetValue(Convert.ToInt64(SharedData.Instance.GetLocalDataKey(strKey)));
                 }
                 else
                 {
