@@ -17,23 +17,24 @@ namespace tangent.callerel.data {
 			get {
 				int beforeBaseDays;
 
-				DateTime localTime = DateTime.Now;
-				DayOfWeek thisDayOfWeek = localTime.DayOfWeek;
+				DateTime utcTime = DateTime.UtcNow;
+				DayOfWeek thisDayOfWeek = utcTime.DayOfWeek;
 
 				// Days back to Monday, e.g. Thursday (4) gives (4+7-1)%7 = 3.
 				beforeBaseDays = (((int)thisDayOfWeek + 7 - (int)DAYOFWEEK_BASE_DAY) % 7);
 
-				// On Monday before 4:00 the week still belongs to the Monday before.
+				// On Monday before 4:00 UTC the week still belongs to the Monday before.
 				if (thisDayOfWeek == DAYOFWEEK_BASE_DAY) {
-					localTime = DateTime.Now;
+					utcTime = DateTime.UtcNow;
 
-					if (localTime.TimeOfDay < TimeOfDay_Base) {
+					if (utcTime.TimeOfDay < TimeOfDay_Base) {
 						beforeBaseDays = 7;
 					}
 				}
 
-				localTime = DateTime.Now;
-				return localTime.Date.AddDays(-1 * (int)beforeBaseDays).Add(TimeOfDay_Base);
+				utcTime = DateTime.UtcNow;
+				// Monday 4:00 UTC, given in local time, as the weekly event counts from DateTime.Now.
+				return utcTime.Date.AddDays(-1 * (int)beforeBaseDays).Add(TimeOfDay_Base).ToLocalTime();
 			}
 		}
 	}
