@@ -38,8 +38,8 @@ namespace tangent.callerel.data
         private Dictionary<int, float> m_dicInstantItemDuration;
 
         /// <summary>
-        /// Listeners are registered once, when the singleton is first created; DataClear drops the
-        /// singleton, so the next Instance access registers them again on a fresh object.
+        /// Listeners are registered once, when the singleton is first created; DataClear removes them
+        /// and drops the singleton, so the next Instance access registers them again on a fresh object.
         /// </summary>
         private GameDataManager()
         {
@@ -92,6 +92,11 @@ namespace tangent.callerel.data
             OnObtainRunningItem_NeedTimeoutGauge = null;
             OnCancelRunningItem = null;
             Event_OnFinishRunning = null;
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_MEGA_HEAD_START, OnUseMegaHeadStart);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_2X_OBTAIN_START, OnUse2XObtainStart);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_RIDE_TIME_BOOSTER, OnUseRideTimeBooster);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.T_RIDE_COOLTIME_REDUCER, OnUseRideCooltimeReducer);
+            Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, ITEM_PREDEFINED_ID.S_MULTIPLY_SCORE, OnAdd_ScoreMultiplier_Base);
             WeeklyEventManager.Instance.OnWeeklyEventComplete -= OnComplete_WeeklyEvent;
 
             s_objSingleton = null;
