@@ -226,6 +226,7 @@ namespace tangent.callerel.data
                 // loading carries on.
                 UnityEngine.Debug.Break();
             }
+            objWWW.Dispose();
         }
 
         /// <summary>

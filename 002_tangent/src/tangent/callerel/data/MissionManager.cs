@@ -157,9 +157,7 @@ namespace tangent.callerel.data
                     else
                         return BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN;
                 case Mission.SkipType.ADS:
-                    // Returns at once and the skip happens later in the callback, so the
-                    // FAIL_INVALID_ARGUMENT below is returned for ADS even when the video later
-                    // succeeds; callers must rely on callBack.
+                    // Returns at once with WAIT_CALLBACK; the skip happens later in the callback.
                     UIManager.Instance.ShowAdRewardVideo(delegate (bool isSuccess)
                     {
                         if (isSuccess)
@@ -168,7 +166,7 @@ namespace tangent.callerel.data
                             callBack?.Invoke();
                         }
                     }, true);
-                    break;
+                    return BUY_RESULT_TYPE.WAIT_CALLBACK;
                 case Mission.SkipType.DIA:
                     // DIA skips cost PEANUT items; a shortage is reported as FAIL_NOT_ENOUGH_KEY.
                     if (Inventory.Instance.ConsumeItem(ITEM_PREDEFINED_ID.PEANUT, skipPrice))

@@ -128,8 +128,9 @@ namespace tangent.callerel.data {
             var mission = m_missionList[_index];
 
             if (mission.State == Mission.STATE_TYPE.CURRENT) {
+                long variance = mission.CompleteCount - mission.ProgressCount;
                 mission.UpdateState(mission.CompleteCount, Mission.STATE_TYPE.COMPLETED);
-                MissionManager.Instance.HandleMissionProgress(this, mission, mission.CompleteCount);
+                MissionManager.Instance.HandleMissionProgress(this, mission, variance);
                 MissionManager.Instance.HandleMissionComplete(this, mission);
                 ++m_completeCount;
                 // The last completed mission finishes the set, which saves and moves on; otherwise

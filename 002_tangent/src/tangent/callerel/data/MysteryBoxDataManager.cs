@@ -69,6 +69,7 @@ namespace tangent.callerel.data
             MysteryBoxWeightIndex[] m_arrMysteryBoxWeightIndex;
             List<int> m_listWeightSum;
             Dictionary<int, List<MysteryBoxWeightIndex>> m_dicWeightIndexList;
+            static System.Random s_random = new System.Random();
             public MysteryBoxLottery(List<MysteryBoxItemData> _arrMysteryBoxItemData, Type typeMysteryBoxType)
             {
                 m_listWeightSum = new List<int>();
@@ -108,7 +109,7 @@ namespace tangent.callerel.data
             {
                 MysteryBoxManager.MysteryBoxReward mysteryBoxReward = null;
 
-                System.Random rand = new System.Random();
+                System.Random rand = s_random;
                 int nWeightSum = m_listWeightSum[nMysteryBoxType];
                 // Draws 1..sum inclusive; with bounds 3, 8, 10 a roll of 4 to 8 picks the second
                 // row. A sum of 0 always draws 1 and matches no row, giving null.

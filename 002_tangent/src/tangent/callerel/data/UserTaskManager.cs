@@ -28,8 +28,7 @@ namespace tangent.callerel.data
 		
 		private UserTaskManager()
 		{
-			// Subscribes once per instance; DataClear drops the instance without unsubscribing, so
-			// a fresh instance adds another handler.
+			// Subscribes once per instance; DataClear unsubscribes before dropping the instance.
 			MissionManager.Instance.OnMissionSetComplete += new MissionManager.OnMissionSetCompleteDelegate( this.OnMissionSetComplete );
 		}
 
@@ -165,6 +164,7 @@ namespace tangent.callerel.data
 		{
 			// Drops the singleton so the next Instance call builds a new one with cleared running
 			// state.
+			MissionManager.Instance.OnMissionSetComplete -= new MissionManager.OnMissionSetCompleteDelegate( this.OnMissionSetComplete );
 			s_objSingleton = null;
 		}
 
