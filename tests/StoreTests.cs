@@ -347,4 +347,25 @@ public class StoreTests : Fresh
         Assert.Equal("2", PlayerPrefs.GetString("UpgradeShoes"));
         Assert.Equal(10000 - 500 - 1000, Count(ITEM_PREDEFINED_ID.COIN));
     }
+
+    [Fact]
+    public void ALostCostumeStaysLostOverANewStart()
+    {
+        StartupTests.StartToLobby();
+        Inventory.Instance.AddItem(ITEM_PREDEFINED_ID.COIN, 10000);
+        Assert.Equal(BUY_RESULT_TYPE.SUCCESS, ProductDataManager.Instance.BuyCostume(0, 1));
+        CharacterInventory.Instance.LoseCostume(0, 1);
+
+        StartupTests.StartAgain();
+        Assert.False(CharacterInventory.Instance.HasCostume(0, 1));
+    }
+
+    [Fact]
+    public void TheQKeyInPlayLeavesTheSavedValues()
+    {
+        StartupTests.StartToLobby();
+        Input.QueueKey(KeyCode.Q);
+        Engine.Step();
+        Assert.Equal("1", PlayerPrefs.GetString("FirstRun"));
+    }
 }
