@@ -46,7 +46,7 @@ namespace tangent.callerel.resource
 
         public void OnDestroy()
         {
-            if (Instance != null)
+            if (Instance == this)
                 Instance = null;
         }
 
@@ -129,7 +129,8 @@ namespace tangent.callerel.resource
                         // A missing resource gives a null asset; null is still cached so the file
                         // is not requested again, and creation skips it.
                         prefabModelUI = request.asset as GameObject;
-                        DontDestroyOnLoad(prefabModelUI);
+                        if (prefabModelUI != null)
+                            DontDestroyOnLoad(prefabModelUI);
 
                         //prefab모델을 재사용을 위해서 리스트에 추가
                         m_prefabCharacterModelList[costumeData.PrefabUIModelFile] = prefabModelUI;
@@ -190,8 +191,8 @@ namespace tangent.callerel.resource
         {
             yield return null;
 
-            // Only the game model file gates the branch; a vehicle with a UI model but no game
-            // model never has its UI model loaded.
+            // The game and UI model files are loaded each on its own, so a vehicle with a UI model
+            // but no game model still has its UI model loaded.
             VehicleData[] vehicleDataList = VehicleDataManager.Instance.GetVehicleDataList();
 
             foreach (VehicleData vehicleData in vehicleDataList)
@@ -214,7 +215,8 @@ namespace tangent.callerel.resource
                             yield return null;
 
                         prefabGameModel = request.asset as GameObject;
-                        DontDestroyOnLoad(prefabGameModel);
+                        if (prefabGameModel != null)
+                            DontDestroyOnLoad(prefabGameModel);
 
                         //prefab모델을 재사용을 위해서 리스트에 추가
                         m_prefabVehicleModelList.Add(vehicleOptionData.PrefabGameModelFile, prefabGameModel);
@@ -222,33 +224,33 @@ namespace tangent.callerel.resource
                         yield return null;
                         yield return null;
                     }
+                }
 
 
-                    if (vehicleOptionData.PrefabUIModelFile != null && vehicleOptionData.PrefabUIModelFile.Length > 0)
+                if (vehicleOptionData.PrefabUIModelFile != null && vehicleOptionData.PrefabUIModelFile.Length > 0)
+                {
+                    //UI Model 모델 Load
+
+                    GameObject prefabUIModel = null;
+
+                    // UI and game models share one cache, so a UI file that matches an already
+                    // loaded game file reuses that entry.
+                    if (m_prefabVehicleModelList.TryGetValue(vehicleOptionData.PrefabUIModelFile, out prefabUIModel) == false)
                     {
-                        //UI Model 모델 Load
+                        // 비었으면 새로 만듬
+                        ResourceRequest request = (ResourceRequest)Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + vehicleOptionData.PrefabUIModelFile);
+                        while (request.isDone == false)
+                            yield return null;
 
-                        GameObject prefabUIModel = null;
-
-                        // UI and game models share one cache, so a UI file that matches an already
-                        // loaded game file reuses that entry.
-                        if (m_prefabVehicleModelList.TryGetValue(vehicleOptionData.PrefabUIModelFile, out prefabUIModel) == false)
-                        {
-                            // 비었으면 새로 만듬
-                            ResourceRequest request = (ResourceRequest)Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + vehicleOptionData.PrefabUIModelFile);
-                            while (request.isDone == false)
-                                yield return null;
-
-                            prefabUIModel = request.asset as GameObject;
+                        prefabUIModel = request.asset as GameObject;
+                        if (prefabUIModel != null)
                             DontDestroyOnLoad(prefabUIModel);
 
-                            //prefab모델을 재사용을 위해서 리스트에 추가
-                            m_prefabVehicleModelList[vehicleOptionData.PrefabUIModelFile] = prefabUIModel;
+                        //prefab모델을 재사용을 위해서 리스트에 추가
+                        m_prefabVehicleModelList[vehicleOptionData.PrefabUIModelFile] = prefabUIModel;
 
-                            yield return null;
-                            yield return null;
-                        }
-
+                        yield return null;
+                        yield return null;
                     }
 
                 }
@@ -324,7 +326,8 @@ namespace tangent.callerel.resource
                         yield return null;
 
                     prefabToy = request.asset as GameObject;
-                    DontDestroyOnLoad(prefabToy);
+                    if (prefabToy != null)
+                        DontDestroyOnLoad(prefabToy);
 
                     //prefab모델을 재사용을 위해서 리스트에 추가
                     m_prefabToyModelList.Add(toyPrefabNameList[i], prefabToy);
