@@ -424,9 +424,10 @@ namespace tangent.callerel.ui.lobby.character_setting
 
                 case SELECTBUTTON_STATE.BUY:
                 case SELECTBUTTON_STATE.BUY_FACEBOOK:
-                    // This replaces the label set for BUY_FACEBOOK in the switch above, so both
-                    // buy states show the price.
-                    priceText = string.Format(LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text, optionData.Price);
+                    // BUY_FACEBOOK keeps the login phrase set in the switch above; only BUY shows
+                    // the price.
+                    if (m_selectBtnState == SELECTBUTTON_STATE.BUY)
+                        priceText = string.Format(LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text, optionData.Price);
                     i_imgVehiclePaymentIcon.gameObject.SetActive(true);
                     i_imgVehiclePaymentIcon.sprite = resource.ResourceManager.Instance.GetIcon((int)optionData.PaymentType);
                     i_txtVehiclePrice.GetComponent<RectTransform>().offsetMin = new Vector2(100f, txtPriceRect.offsetMin.y);
@@ -518,7 +519,7 @@ namespace tangent.callerel.ui.lobby.character_setting
             m_vehicleAnimator.ClearAllTarget();
             m_vehicleAnimator.Play();
 
-            i_objVehicleList.SelectItemForce(MyInfo.Instance.CurrentVehicleID);
+            i_objVehicleList.SelectItemForce(Array.IndexOf(m_arrVehicleIDByDiaplsyIndex, MyInfo.Instance.CurrentVehicleID));
 
             StartCoroutine(PlayVehicleAnimation());
         }

@@ -251,7 +251,7 @@ namespace tangent.callerel.ui.lobby.character_setting
 
         private void OnChange_DisplayVehicleFromVehicleList(int _selectedIndex)
         {
-            OnChange_DisplayWing(_selectedIndex);
+            OnChange_DisplayWing(m_arrWingIDByDiaplsyIndex[_selectedIndex]);
         }
 
         enum SELECTBUTTON_STATE
@@ -279,9 +279,7 @@ namespace tangent.callerel.ui.lobby.character_setting
 
             bool bButtonInteractable = true;
 
-            // Treats m_nCurrentDisplayWingIndex as a display position here, unlike the rest of the
-            // class where it is a wing ID.
-            int idWing = m_arrWingIDByDiaplsyIndex[m_nCurrentDisplayWingIndex];
+            int idWing = m_nCurrentDisplayWingIndex;
             var wingState = VehicleInventory.Instance.GetVehicleState(idWing);
             VehicleOptionData optionData = VehicleDataManager.Instance.GetVehicleData(idWing).GetOption();
 
@@ -393,9 +391,10 @@ namespace tangent.callerel.ui.lobby.character_setting
                 case SELECTBUTTON_STATE.BUY:
                 case SELECTBUTTON_STATE.BUY_FACEBOOK:
                     {
-                        // Overrides the text from the first switch, so BUY_FACEBOOK also shows the
-                        // price rather than the login phrase.
-                        strButtonText = string.Format(LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text, optionData.Price);
+                        // BUY_FACEBOOK keeps the login phrase from the first switch; only BUY shows
+                        // the price.
+                        if (m_selectBtnState == SELECTBUTTON_STATE.BUY)
+                            strButtonText = string.Format(LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_PRICE_FORMAT").Text, optionData.Price);
 
                         i_imgWingPaymentIcon.gameObject.SetActive(true);
                         i_imgWingPaymentIcon.sprite = ResourceManager.Instance.GetIcon((int)optionData.PaymentType);

@@ -18,13 +18,14 @@ namespace tangent.callerel.ui.lobby.character_setting
         int                                 m_nSelectedWingID = 0;
 
         /// <summary>
-        /// Removes existing children first, but m_listItem is never cleared, so calling Init again
-        /// keeps the old entries.
+        /// Removes existing children and their entries first, so calling Init again keeps only the
+        /// new toggles.
         /// </summary>
         public void Init()
         {
             Transform rtWingList = base.transform;
             GameObjectTool.RemoveAllChild(rtWingList);
+            m_listItem.Clear();
 
             foreach (var wingData in VehicleDataManager.Instance.GetVehicleDataList())
             {
