@@ -64,8 +64,9 @@ namespace tangent.callerel.ui.popup
 
         void OpenCostume()
         {
+            if (!gameObject.activeSelf)
+                BackButtonHandler.Instance.Push(this, false);
             gameObject.SetActive(true);
-            BackButtonHandler.Instance.Push(this, false);
 
             // Touch stays disabled until HoldTouchInteraction finishes, so the tap that caused the
             // unlock cannot also close the popup at once.
@@ -80,7 +81,8 @@ namespace tangent.callerel.ui.popup
             i_txtName.text = strName;
             
             // The model is acquired with this popup as owner, and Close releases it with the same
-            // owner.
+            // owner; a model still shown from an earlier unlock is released first.
+            ResourceManager.Instance.ReleaseCharacterModel(this, m_objCharacterModel);
             m_objCharacterModel = ResourceManager.Instance.AcquireUICharacterModel(this, m_nCharacterID, m_nCostumeID);
 
             if (m_objCharacterModel != null && i_objCostume != null)
@@ -95,8 +97,9 @@ namespace tangent.callerel.ui.popup
 
         void OpenWing()
         {
+            if (!gameObject.activeSelf)
+                BackButtonHandler.Instance.Push(this, false);
             gameObject.SetActive(true);
-            BackButtonHandler.Instance.Push(this, false);
 
             DisableTouch();
 
@@ -109,6 +112,7 @@ namespace tangent.callerel.ui.popup
             // hidden.
             i_txtUnlock.enabled = false;
 
+            ResourceManager.Instance.ReleaseVehicleModel(this, m_objWingModel);
             m_objWingModel = ResourceManager.Instance.AcquireUIVehicleModel(this, m_nWingID, 0);
 
             if (m_objWingModel != null)
