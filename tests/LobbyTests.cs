@@ -260,4 +260,47 @@ public class LobbyTests : Fresh
         Assert.Equal("Loading", Engine.ActiveScene);
         Assert.Contains(Engine.AndroidCalls, c => c.Contains("requestPermissions"));
     }
+
+    [Fact]
+    public void WingWhoseIDIsNotItsPlaceIsLoadedShownAndSelected()
+    {
+        // a wing with a UI model but no game model, whose ID (5) is not its place in the lists (3)
+        VehicleDataManager.Instance.SetData("VehicleID,Index,PrefabUIModelFile,PrefabGameModelFile,PaymentType,Price,Skills\n5,0,Wing_Glider_UI,,COIN,10,\n");
+        StartupTests.StartToLobby();
+        Assert.NotNull(tangent.callerel.resource.ResourceManager.Instance.AcquireUIVehicleModel(this, 5, 0));
+        VehicleInventory.Instance.AddVehicle(5, false);
+        MyInfo.Instance.ChangeVehicle(5);
+        string selected = LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_SELECTED").Text;
+        Tap(Lobby.i_objMain, () => Lobby.i_objCharacterSetting.Open(0));
+        Assert.Equal(selected, UnityEngine.Object.FindObjectOfType<TabSelectVehicle>().i_txtVehiclePrice.text);
+
+        Lobby.i_objCharacterSetting.OpenTab(1);
+        TabSelectWing tab = UnityEngine.Object.FindObjectOfType<TabSelectWing>();
+        tab.OnChange_Wing(tab.i_wingList.GetComponentsInChildren<WingToggleItem>(true).Single(i => i.Data != null && i.Data.ID == 2).gameObject);
+        tab.i_wingManager.OnClick_Next();
+        tab.OnChange_DisplayOption(0);
+        Assert.Equal(selected, tab.i_txtWingPrice.text);
+
+        tab.i_wingList.Init();
+        tab.i_wingList.SelectWingForce(2);
+        WingToggleItem rocket = tab.i_wingList.GetComponentsInChildren<WingToggleItem>(true).Single(i => i.Data != null && i.Data.ID == 2);
+        Assert.True(rocket.GetComponentInChildren<UnityEngine.UI.Toggle>(true).isOn);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TwoUnlocksInARowShowOneModelAndOneBackReturnsToTheLobby()
+    {
+        StartupTests.StartToLobby();
+        CharacterInventory.Instance.AddCostume(0, 1);
+        CharacterInventory.Instance.AddCostume(1, 0);
+        CurtainCall curtain = PopupManager.Instance.i_objCurtainCall;
+        Assert.Equal(1, curtain.i_objCostume.transform.childCount);
+
+        Engine.Run(40);
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Run(2);
+        Assert.False(curtain.gameObject.activeSelf);
+        Assert.True(Lobby.i_objMain.activeSelf);
+    }
 }
