@@ -260,4 +260,22 @@ public class LobbyTests : Fresh
         Assert.Equal("Loading", Engine.ActiveScene);
         Assert.Contains(Engine.AndroidCalls, c => c.Contains("requestPermissions"));
     }
+
+    [Fact]
+    public void ScreensAndButtonsWorkWithNothingSelected()
+    {
+        StartupTests.StartToLobby();
+        Assert.Null(EventSystem.current.currentSelectedGameObject);
+        Lobby.i_objStore.Open();   // as the result screen's shop button opens it, from code
+        Assert.True(Lobby.i_objStore.gameObject.activeSelf);
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Run(2);
+        Assert.False(Lobby.i_objStore.gameObject.activeSelf);
+        Lobby.i_objCharacterSetting.Open(1);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<TabSelectWing>());
+        Lobby.OnClick_AdRewardVideo();
+        Lobby.i_objSetting.OnClick_Suppot();
+        Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.ShowVideo(30_Coins)", Engine.AndroidCalls);
+        Assert.Equal("https://velrovo.zendesk.com/hc/en-us", Engine.OpenedUrls.Last());
+    }
 }

@@ -265,8 +265,7 @@ namespace tangent.callerel.ui.lobby
         public void OnClick_AdRewardVideo() // 보상 버튼 눌렀을때 사용
         {
             Debug.Log( "LobbyUIManager_OnClick_AdRewardVideo=============" );
-            // Throws if no UI object is currently selected, such as when this is called from code.
-            Debug.Log( EventSystem.current.currentSelectedGameObject.name + "---------------" );
+            Debug.Log( EventSystem.current.currentSelectedGameObject?.name + "---------------" );
             using ( AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ) )
             {
                 using ( AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" ) )

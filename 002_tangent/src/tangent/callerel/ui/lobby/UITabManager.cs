@@ -38,9 +38,7 @@ namespace tangent.callerel.ui.lobby
             // Only this overload notifies the Android side. Open(int, bool) skips it.
             Will_ToAndroid.CharacterOpen();
             Debug.Log( gameObject.name + "===TabManager_Open01------------" );
-            // Throws when nothing is selected in the EventSystem, so Open is only safe from a UI
-            // click.
-            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name+"------()()()---------"+i );
+            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name+"------()()()---------"+i );
             // isPrevClose is passed to the handler, which decides whether the window below is
             // closed.
             BackButtonHandler.Instance.Push( this, isPrevClose );
@@ -50,7 +48,7 @@ namespace tangent.callerel.ui.lobby
         public void Open(int n, bool isPrevClose = false)
         {
             Debug.Log( gameObject.name + "===TabManager_Open02------------" );
-            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name + "------()()()---------" +n );
+            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name + "------()()()---------" +n );
 
             BackButtonHandler.Instance.Push( this, isPrevClose );
             this.gameObject.SetActive( true );

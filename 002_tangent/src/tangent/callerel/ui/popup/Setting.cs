@@ -250,7 +250,7 @@ namespace tangent.callerel.ui.popup
         public void OnClick_Suppot()
         {
             Debug.Log("Setting_OnClick_Suppot---------------=========");
-            Debug.Log(EventSystem.current.currentSelectedGameObject.name + "---------------");
+            Debug.Log(EventSystem.current.currentSelectedGameObject?.name + "---------------");
 
             if (string.Compare(LocalizationManager.Instance.Language, "Korean") == 0)
             {
@@ -264,7 +264,7 @@ namespace tangent.callerel.ui.popup
 
         public void OnClick_CheckProcess()
         {
-            Debug.Log(EventSystem.current.currentSelectedGameObject.name + "---------------");
+            Debug.Log(EventSystem.current.currentSelectedGameObject?.name + "---------------");
             Debug.Log("Setting_OnClick_CheckProcess---------------=========");
             StartCoroutine(WaitCheckProcess());
         }
