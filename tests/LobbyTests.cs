@@ -278,4 +278,15 @@ public class LobbyTests : Fresh
         Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.ShowVideo(30_Coins)", Engine.AndroidCalls);
         Assert.Equal("https://velrovo.zendesk.com/hc/en-us", Engine.OpenedUrls.Last());
     }
+
+    [Fact]
+    public void ARunStartedWithAPopupOverTheLobbyLeavesTheLobbyMainHidden()
+    {
+        StartupTests.StartToLobby();
+        Lobby.i_objSetting.Open();
+        Lobby.OnClick_StartGame();
+        Assert.False(Lobby.i_objSetting.gameObject.activeSelf);
+        Assert.False(Lobby.i_objMain.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

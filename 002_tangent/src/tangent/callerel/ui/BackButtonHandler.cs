@@ -116,7 +116,8 @@ namespace tangent.callerel.ui
                 {
                     // Closing the lobby unwinds the whole stack: non-lobby receivers are asked to
                     // close themselves, which pops them through their own Close, and lobby entries
-                    // are popped directly. Runs once per entry counted at the start.
+                    // are popped directly. Runs once per entry counted at the start. A receiver's
+                    // own Pop re-shows the lobby main view, so it is hidden again afterwards.
                     for (int i = m_stackReceiver.Count; i > 0; i--)
                     {
                         if (!(m_stackReceiver.Peek() is lobby.LobbyUIManager))
@@ -124,6 +125,7 @@ namespace tangent.callerel.ui
                         else
                             m_stackReceiver.Pop();
                     }
+                    lobby.LobbyUIManager.Instance.OnLobbyMainHide();
                     return;
                 }
             }
