@@ -289,4 +289,19 @@ public class LobbyTests : Fresh
         Assert.False(Lobby.i_objMain.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AConfirmOpenedByAConfirmsCallbackStaysShownAndTakesTheBackKey()
+    {
+        StartupTests.StartToLobby();
+        ConfirmPopup confirm = ConfirmPopup.Instance;
+        confirm.Open("", "first", r => confirm.Open("", "second", null, ConfirmPopup.BUTTON_TYPE.OK));
+        confirm.OnClick_OK();
+        Assert.True(confirm.i_objConfirmPopup.activeSelf);
+        Assert.Equal("second", confirm.i_txtContents.text);
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Run(2);
+        Assert.False(confirm.i_objConfirmPopup.activeSelf);
+        Assert.True(Lobby.i_objMain.activeSelf);
+    }
 }

@@ -118,8 +118,7 @@ namespace tangent.callerel.ui.popup
         }
 
         /// <summary>
-        /// Swaps content while open without pushing again. The OK and CANCEL_OK cases do not touch
-        /// the Exit buttons, so Exit buttons from an earlier Exit layout stay visible.
+        /// Swaps content while open without pushing again.
         /// </summary>
         public void ChangeContent(string strTitle, string strContents, ON_CLOSE_CONFIRMPOPUP fnOnCloseConfirmPopup = null, BUTTON_TYPE eButtonType = BUTTON_TYPE.CANCEL_OK, bool _isNextOK = false, bool _isNextCancel = false)
         {
@@ -135,12 +134,14 @@ namespace tangent.callerel.ui.popup
                 case BUTTON_TYPE.OK:
                     i_objButtonType_CancelOK.SetActive(false);
                     i_objButtonType_OK.SetActive(true);
+                    i_objButtonType_Exit.SetActive(false);
                     break;
 
                 case BUTTON_TYPE.CANCEL_OK:
                 default:
                     i_objButtonType_CancelOK.SetActive(true);
                     i_objButtonType_OK.SetActive(false);
+                    i_objButtonType_Exit.SetActive(false);
                     break;
                 case BUTTON_TYPE.Exit:
                     i_objButtonType_CancelOK.SetActive(false);
@@ -155,18 +156,18 @@ namespace tangent.callerel.ui.popup
         }
 
         /// <summary>
-        /// Pops before the callback so a callback that opens another popup pushes onto a consistent
-        /// stack.
+        /// Pops and hides before the callback so a callback that opens another popup, this one
+        /// included, pushes onto a consistent stack and stays shown.
         /// </summary>
         void Close(RESULT eResult)
         {
             Debug.Log("ConfirmPopup_Close=========");
             BackButtonHandler.Instance.Pop(this);
+            Hide();
             if (m_fnOnCloseConfirmPopup != null)
             {
                 m_fnOnCloseConfirmPopup(eResult);
             }
-            Hide();
         }
 
         void Hide()
