@@ -25,8 +25,8 @@ namespace tangent.callerel.ui.common
 		
 		private void Awake()
 		{
-			// The listeners are added in Awake and never removed, since OnDestroy is empty, so
-			// they outlive this object.
+			// The listeners are added in Awake and removed in OnDestroy, so they live as long as
+			// this object.
 			Inventory.Instance.EventManager.AddListener( InventoryEventType.ADD, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount );
 			Inventory.Instance.EventManager.AddListener( InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount );
 			Inventory.Instance.EventManager.AddListener( InventoryEventType.ADD, ITEM_PREDEFINED_ID.PEANUT, OnChangeKeyAmount );
@@ -35,6 +35,10 @@ namespace tangent.callerel.ui.common
 
 		void OnDestroy()
 		{
+			Inventory.Instance.EventManager.RemoveListener( InventoryEventType.ADD, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount );
+			Inventory.Instance.EventManager.RemoveListener( InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.COIN, OnChangeCoinAmount );
+			Inventory.Instance.EventManager.RemoveListener( InventoryEventType.ADD, ITEM_PREDEFINED_ID.PEANUT, OnChangeKeyAmount );
+			Inventory.Instance.EventManager.RemoveListener( InventoryEventType.CONSUME, ITEM_PREDEFINED_ID.PEANUT, OnChangeKeyAmount );
 		}
 
 		/// <summary>

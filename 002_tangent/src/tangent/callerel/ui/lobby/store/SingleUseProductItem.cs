@@ -50,6 +50,15 @@ namespace tangent.callerel.ui.lobby.store
             Inventory.Instance.EventManager.AddListener(InventoryEventType.CONSUME, nItemID, OnChange_ItemAmount);
         }
 
+        void OnDestroy()
+        {
+            if (m_objProductData != null)
+            {
+                Inventory.Instance.EventManager.RemoveListener(InventoryEventType.ADD, m_objProductData.ItemData.ID, OnChange_ItemAmount);
+                Inventory.Instance.EventManager.RemoveListener(InventoryEventType.CONSUME, m_objProductData.ItemData.ID, OnChange_ItemAmount);
+            }
+        }
+
         public void OnChange_ItemAmount(Item objItem, long lCountDelta)
         {
             SetStateString();
