@@ -20,10 +20,13 @@ public class ButtonSound : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the button effect on every click.
+    /// Plays the button effect on a click, unless the button was inactive or non-interactable
+    /// when pressed.
     /// </summary>
     public void OnPointerClick( PointerEventData eventData )
     {
+        if ( m_bInhibitClickSound )
+            return;
         var e = SoundManager.EFFECT.Button;
         SoundManager.Instance.PlayEffect( e );
     }

@@ -53,6 +53,8 @@ namespace tangent.callerel.ui.popup
         }
         private void OnDestroy()
         {
+            LobbyUIManager.Event_OnLobbyMainShow -= new LobbyUIManager.ON_LOBBY_MAIN_SHOW( StopEffect );
+            GameUIManager.OnStartRunning -= new GameUIManager.ON_START_RUNNING( StopEffect );
         }
         
         /// <summary>
@@ -63,7 +65,7 @@ namespace tangent.callerel.ui.popup
         {
             Debug.Log("WeeklyEventReward_Open================");
             // The lobby and running events are subscribed only once per instance, so repeated Open
-            // calls do not stack StopEffect handlers. Nothing unsubscribes them here.
+            // calls do not stack StopEffect handlers. OnDestroy unsubscribes them.
             if ( !m_bInit )
             {
                 LobbyUIManager.Event_OnLobbyMainShow += new LobbyUIManager.ON_LOBBY_MAIN_SHOW( StopEffect );
