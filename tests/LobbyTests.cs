@@ -303,4 +303,48 @@ public class LobbyTests : Fresh
         Assert.False(curtain.gameObject.activeSelf);
         Assert.True(Lobby.i_objMain.activeSelf);
     }
+
+    [Fact]
+    public void ScreensAndButtonsWorkWithNothingSelected()
+    {
+        StartupTests.StartToLobby();
+        Assert.Null(EventSystem.current.currentSelectedGameObject);
+        Lobby.i_objStore.Open();   // as the result screen's shop button opens it, from code
+        Assert.True(Lobby.i_objStore.gameObject.activeSelf);
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Run(2);
+        Assert.False(Lobby.i_objStore.gameObject.activeSelf);
+        Lobby.i_objCharacterSetting.Open(1);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<TabSelectWing>());
+        Lobby.OnClick_AdRewardVideo();
+        Lobby.i_objSetting.OnClick_Suppot();
+        Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.ShowVideo(30_Coins)", Engine.AndroidCalls);
+        Assert.Equal("https://velrovo.zendesk.com/hc/en-us", Engine.OpenedUrls.Last());
+    }
+
+    [Fact]
+    public void ARunStartedWithAPopupOverTheLobbyLeavesTheLobbyMainHidden()
+    {
+        StartupTests.StartToLobby();
+        Lobby.i_objSetting.Open();
+        Lobby.OnClick_StartGame();
+        Assert.False(Lobby.i_objSetting.gameObject.activeSelf);
+        Assert.False(Lobby.i_objMain.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AConfirmOpenedByAConfirmsCallbackStaysShownAndTakesTheBackKey()
+    {
+        StartupTests.StartToLobby();
+        ConfirmPopup confirm = ConfirmPopup.Instance;
+        confirm.Open("", "first", r => confirm.Open("", "second", null, ConfirmPopup.BUTTON_TYPE.OK));
+        confirm.OnClick_OK();
+        Assert.True(confirm.i_objConfirmPopup.activeSelf);
+        Assert.Equal("second", confirm.i_txtContents.text);
+        Input.QueueKey(KeyCode.Escape);
+        Engine.Run(2);
+        Assert.False(confirm.i_objConfirmPopup.activeSelf);
+        Assert.True(Lobby.i_objMain.activeSelf);
+    }
 }
