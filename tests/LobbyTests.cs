@@ -260,4 +260,29 @@ public class LobbyTests : Fresh
         Assert.Equal("Loading", Engine.ActiveScene);
         Assert.Contains(Engine.AndroidCalls, c => c.Contains("requestPermissions"));
     }
+
+    [Fact]
+    public void MoreGamesImageThatFailsToLoadClosesThePanelUncachedAndItReopens()
+    {
+        StartupTests.StartToLobby();
+        string from = WwwFolder(), root = Path.Combine(Application.persistentDataPath, "www"), cache = Path.Combine(Application.persistentDataPath, "DnImages");
+        foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(dir.Replace(from, root));
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(file, file.Replace(from, root));
+        string arcade = Path.Combine(root, "promo-cdn.example", "new_morelist", "arcade");
+        File.Move(Path.Combine(arcade, "img", "x.png"), Path.Combine(root, "x.png"));
+        File.Delete(Path.Combine(arcade, "icon", "puzzle.png"));
+        Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.WwwRoot = root;
+
+        // the panel's close button image fails, then (with it back) a game's icon: each closes the panel and is not cached
+        foreach (string missing in new[] { "x", "puzzle" })
+        {
+            Lobby.OnClick_MoreGameOpen();
+            Assert.True(Engine.RunUntil(() => !Lobby.m_moreGame.gameObject.activeSelf, 60), string.Join("\n", Engine.Exceptions));
+            Assert.False(File.Exists(Path.Combine(cache, missing + ".png")));
+            if (missing == "x") File.Move(Path.Combine(root, "x.png"), Path.Combine(arcade, "img", "x.png"));
+        }
+        OpenMoreGames();
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -85,13 +85,19 @@ public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
 
             if (downResult != null)
                 downResult(false);
+
+            www.Dispose();
+            yield break;
         }
 
-        if (www.texture != null)
+        Texture2D texture = www.texture;
+
+        if (texture != null)
         {
-            Texture2D texture2d = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, false);
-            texture2d.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+            Texture2D texture2d = new Texture2D(texture.width, texture.height, TextureFormat.ARGB32, false);
+            texture2d.SetPixels(0, 0, texture.width, texture.height, texture.GetPixels());
             texture2d.Apply();
+            Destroy(texture);
 
             var bytes = texture2d.EncodeToPNG();
             File.WriteAllBytes(string.Format("{0}{1}.png", this.DownloadDirectory, name), bytes);
@@ -102,6 +108,8 @@ public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
             if (imgResult != null)
                 imgResult(texture2d);
         }
+
+        www.Dispose();
     }
 
     private string GetName(string url)

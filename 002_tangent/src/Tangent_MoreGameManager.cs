@@ -359,12 +359,16 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
             {
                 downResult(obj: false);
             }
+            www.Dispose();
+            yield break;
         }
-        if (www.texture != null)
+        Texture2D texture = www.texture;
+        if (texture != null)
         {
-            Texture2D texture2D = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, mipChain: false);
-            texture2D.SetPixels(0, 0, www.texture.width, www.texture.height, www.texture.GetPixels());
+            Texture2D texture2D = new Texture2D(texture.width, texture.height, TextureFormat.RGB24, mipChain: false);
+            texture2D.SetPixels(0, 0, texture.width, texture.height, texture.GetPixels());
             texture2D.Apply();
+            Destroy(texture);
             byte[] buffer = texture2D.EncodeToPNG();
             File.WriteAllBytes($"{DownloadDirectory}{name}.png", buffer);
             if (downResult != null)
@@ -376,6 +380,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
                 imgResult(texture2D);
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
