@@ -319,7 +319,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
         }
         // The body is parsed only when it starts with '{'. Otherwise the existing jsonDataInfo is
         // used.
-        if (www.text[0] == '{')
+        if (www.text.Length > 0 && www.text[0] == '{')
         {
             jsonDataInfo = JsonUtility.FromJson<JsonDataInfo>(www.text);
         }
