@@ -121,7 +121,7 @@ namespace tangent.callerel.loading
             {
                 if (stepOfLoading == StepOfLoading.FinishInitBilling)
                 {
-                    // Maps the scene phase onto 50..100. With 0.4 read back, 50 + (int)(0.4 * 50)
+                    // Maps the scene phase onto 50..100. With 0.4 progress, 50 + (int)(0.4 * 50)
                     // = 70.
                     int percent = (int)stepOfLoading + (int)(fillAmountOfFillImage * (100 - (int)stepOfLoading));
                     setfillAmountOfFillImage(percent);
@@ -462,9 +462,8 @@ namespace tangent.callerel.loading
 
             while (objLoadingScene.isDone == false)
             {
-                // Reads back the value Update writes, so the bar builds on itself each frame and
-                // climbs toward 100.
-                fillAmountOfFillImage = sliderLoading.value;
+                // Update maps the scene's load progress onto the bar's upper half.
+                fillAmountOfFillImage = objLoadingScene.progress;
                 yield return null;
             }
 
