@@ -34,7 +34,7 @@ public abstract class Fresh
             if (value is ICollection && !(value is Array))
             {
                 if (initial.Key.IsInitOnly) { (value as IList)?.Clear(); (value as IDictionary)?.Clear(); continue; }
-                value = Activator.CreateInstance(value.GetType());
+                value = ((ICollection)value).Count > 0 ? Activator.CreateInstance(value.GetType(), value) : Activator.CreateInstance(value.GetType());
             }
             if (!initial.Key.IsInitOnly) initial.Key.SetValue(null, value);
         }
