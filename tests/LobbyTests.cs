@@ -67,6 +67,26 @@ public class LobbyTests : Fresh
     }
 
     [Fact]
+    public void ALanguagePickedAfterARestartFromTheConsentScreenIsTaken()
+    {
+        StartupTests.StartToLobby();
+        Setting setting = Lobby.i_objSetting;
+        setting.Open();
+        setting.OnClick_Language();
+        setting.m_Language.OnClick_Close();   // left without a pick
+        setting.OnClick_GDPR();
+        setting.m_GDPR.OnClick_Quit_Yes();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "Main" && Lobby != null && Lobby.i_objSetting != setting && Lobby.i_cvsLobby.activeInHierarchy, 3000));
+
+        Lobby.i_objSetting.Open();
+        Lobby.i_objSetting.OnClick_Language();
+        Lobby.i_objSetting.m_Language.i_objLanguageHolder.GetComponentsInChildren<LanguageItem>().Single(i => i.currentLanguageText == "Japanese").OnClick_Select();
+        ConfirmPopup.Instance.OnClick_OK();
+        Assert.Equal("Japanese", PlayerPrefs.GetString("SelectLanguage"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ChosenLanguageRestartsTheGameInThatLanguage()
     {
         StartupTests.StartToLobby();
