@@ -45,7 +45,7 @@ public class TermsOfUser : MonoBehaviour, BackButtonHandler.IBackButtonReceiver
 	public void OnClick_FirstAgree()
 	{
 		isFirstAgreed = !isFirstAgreed;
-		if (isSecondAgreed)
+		if (isFirstAgreed && isSecondAgreed)
 		{
 			Close();
 		}
@@ -54,7 +54,7 @@ public class TermsOfUser : MonoBehaviour, BackButtonHandler.IBackButtonReceiver
 	public void OnClick_SecondAgree()
 	{
 		isSecondAgreed = !isSecondAgreed;
-		if (isFirstAgreed)
+		if (isFirstAgreed && isSecondAgreed)
 		{
 			Close();
 		}
