@@ -332,7 +332,6 @@ public class RunTests : Fresh
         // the result screen's reward is the one it shows
         Result result = GameUIManager.Instance.i_objResultUI;
         long coins = Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN);
-        EventSystem.current.SetSelectedGameObject(result.i_imgAd.gameObject);
         result.OnClick_AdRewardVideo();
         Assert.Equal("x50", result.i_txtAdCount.text);
         Assert.Equal(coins + 50, Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN));

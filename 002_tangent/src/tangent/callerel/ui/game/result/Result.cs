@@ -204,9 +204,7 @@ namespace tangent.callerel.ui.game.result
 		public void OnClick_AdRewardVideo()
 		{
 			Debug.Log("Result_OnClick_AdRewardVideo=============");
-			// Throws if no UI object is currently selected, for example when this is called from
-			// code rather than a click.
-			Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name + "---------------" );
+			Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name + "---------------" );
 			videoCallBack();
 		}
 
