@@ -184,9 +184,7 @@ namespace tangent.gamelib.localization
 
 		public string[] GetLanguageList()
 		{
-			string[] arrLanguageName = new string[m_languageList.Count];
-			Array.Copy(m_languageList.Keys.ToArray(), 0, arrLanguageName, 0, m_languageList.Count);
-			return arrLanguageName;
+			return m_languageList.Keys.ToArray();
 		}
 
 		public LocalizationLanguage GetLanguageInfo(string _language)
