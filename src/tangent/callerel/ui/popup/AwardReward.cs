@@ -23,9 +23,6 @@ namespace tangent.callerel.ui.popup
         public delegate void ONCLOSE();
         private ONCLOSE m_fnOnClose;
         private bool m_bOpened;
-        /// <summary>
-        /// Not assigned in the shown code.
-        /// </summary>
         private GameObject m_characterModel;
 
         void Awake()
