@@ -31,8 +31,8 @@ namespace tangent.callerel.ui.popup
             currentLanguageText = strLanguage;
             // The label is looked up in the row's own language, so each language shows its own
             // name.
-            string str = LocalizationManager.Instance.GetPhrase_Language("UI", "SETTING_LANGUAGE", strLanguage).Text;
-            i_txtDisable.text = i_txtEnable.text = str;
+            string strLanguageName = LocalizationManager.Instance.GetPhrase_Language("UI", "SETTING_LANGUAGE", strLanguage).Text;
+            i_txtDisable.text = i_txtEnable.text = strLanguageName;
         }
 
         public void OnClick_Select()
