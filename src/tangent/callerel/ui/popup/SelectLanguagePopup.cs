@@ -83,10 +83,10 @@ namespace tangent.callerel.ui.popup
 
         private void SetUI()
         {
-            string[] source = LocalizationManager.Instance.GetLanguageList();
+            string[] languages = LocalizationManager.Instance.GetLanguageList();
 
             // 데이터 개수 보다 LanguageList 가 부족하다면 데이터 개수만큼 개수를 맞추어준다.
-            int dataCount = source.Length;
+            int dataCount = languages.Length;
             int listCount = m_languageList.Count;
             if (listCount < dataCount)
             {
@@ -104,18 +104,18 @@ namespace tangent.callerel.ui.popup
                 }
             }
 
-            // Loops over the list, not the source array, so the list must never hold more items
+            // Loops over the list, not the languages array, so the list must never hold more items
             // than there are languages.
             for (int i = 0; i < m_languageList.Count; i++)
             {
                 // Exactly one item, the language now in use, is shown as enabled.
-                if (string.Compare(LocalizationManager.Instance.Language, source[i]) == 0)
+                if (string.Compare(LocalizationManager.Instance.Language, languages[i]) == 0)
                 {
-                    m_languageList[i].SetUI(LanguageItem.State.Enable, source[i]);
+                    m_languageList[i].SetUI(LanguageItem.State.Enable, languages[i]);
                 }
                 else
                 {
-                    m_languageList[i].SetUI(LanguageItem.State.Disable, source[i]);
+                    m_languageList[i].SetUI(LanguageItem.State.Disable, languages[i]);
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace tangent.callerel.ui.popup
         {
             // The index is -1 if the item is not in this popup's list, and the read below would
             // then throw.
-            int index = m_languageList.FindIndex(i => i == languageItem);
+            int index = m_languageList.FindIndex(item => item == languageItem);
 
             for (int i = 0; i < m_languageList.Count; i++)
             {
