@@ -48,71 +48,71 @@ namespace tangent.callerel.ui.popup
         {
             Debug.Log("Setting_Awake---------------=========");
 
-            Button[] btn = this.gameObject.GetComponentsInChildren<Button>(true);
-            for (int i = 0; i < btn.Length; i++)
+            Button[] buttons = this.gameObject.GetComponentsInChildren<Button>(true);
+            for (int i = 0; i < buttons.Length; i++)
             {
-                Debug.Log(btn[i].name + "=====99999999999====-------");
+                Debug.Log(buttons[i].name + "=====99999999999====-------");
 
-                if ("Button_Save" == btn[i].name)
+                if ("Button_Save" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
-                if ("Button_Load" == btn[i].name)
+                if ("Button_Load" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
-                if ("Button_Facebook" == btn[i].name)
+                if ("Button_Facebook" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
 
-                if ("Button_Google" == btn[i].name)
+                if ("Button_Google" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
-                if ("Button_Facebook" == btn[i].name)
+                if ("Button_Facebook" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                     
                 }
 
-                if ("Button_Suppot" == btn[i].name)
+                if ("Button_Suppot" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
-                if ("Button_CheckProcess" == btn[i].name)
+                if ("Button_CheckProcess" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
-                if ("Button_GDPR" == btn[i].name)
+                if ("Button_GDPR" == buttons[i].name)
                 {
-                    btn[i].gameObject.SetActive(false);
+                    buttons[i].gameObject.SetActive(false);
                 }
 
             }
-            Text[] text = this.gameObject.GetComponentsInChildren<Text>(true);
-            for (int i = 0; i < text.Length; i++)
+            Text[] texts = this.gameObject.GetComponentsInChildren<Text>(true);
+            for (int i = 0; i < texts.Length; i++)
             {
-                Debug.Log(text[i].name + "=====()()()====-------");
+                Debug.Log(texts[i].name + "=====()()()====-------");
 
-                if ("Text_ver" == text[i].name)
+                if ("Text_ver" == texts[i].name)
                 {
-                    text[i].gameObject.SetActive(false);
+                    texts[i].gameObject.SetActive(false);
                 }
 
-                if ("Text_UserID_Value" == text[i].name)
+                if ("Text_UserID_Value" == texts[i].name)
                 {
-                    text[i].gameObject.SetActive(false);
+                    texts[i].gameObject.SetActive(false);
                 }
 
-                if ("Text_UserID" == text[i].name)
+                if ("Text_UserID" == texts[i].name)
                 {
-                    text[i].gameObject.SetActive(false);
+                    texts[i].gameObject.SetActive(false);
                 }
 
             }
