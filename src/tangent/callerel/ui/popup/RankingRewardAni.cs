@@ -126,14 +126,14 @@ namespace tangent.callerel.ui.popup
             // 트로피 오브젝트가 없을 경우 Slot에 집어 넣는다.
             if(objCreatedTrophy == null)
             {
-                objCreatedTrophy = Instantiate(ObjTrophy, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                objCreatedTrophy = Instantiate(ObjTrophy, Vector3.zero, Quaternion.identity) as GameObject;
                 objCreatedTrophy.name = ObjTrophy.name;
                 // Setting transform.parent keeps the world transform, so the local rotation,
                 // position and scale are reset afterwards.
                 objCreatedTrophy.transform.parent = objSlot_Trophy.transform;
 
                 objCreatedTrophy.transform.localRotation = Quaternion.identity;
-                objCreatedTrophy.transform.localPosition = new Vector3(0f, 0f, 0f);
+                objCreatedTrophy.transform.localPosition = Vector3.zero;
                 // The trophy is scaled to 0.7 of the prefab size inside the hand slot.
                 objCreatedTrophy.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
             }
