@@ -189,8 +189,7 @@ namespace tangent.callerel.ui.popup
         private void GoNextState()
         {
             // Relies on the enum order; State values must stay in the order they are shown.
-            OpenMysteryBox.State eState = this.m_eState + 1;
-            this.ChangeState(eState);
+            this.ChangeState(this.m_eState + 1);
         }
 
         private void Start_PrepareToStart()
