@@ -99,7 +99,7 @@ namespace tangent.callerel.ui.popup
             if (tsRemainTime < System.TimeSpan.Zero)
                 tsRemainTime = System.TimeSpan.Zero;
             
-            string strExpectedText = (WeeklyEventManager.Instance.IsDone == true) ? "Next: " : "Time: ";
+            string strPrefix = (WeeklyEventManager.Instance.IsDone == true) ? "Next: " : "Time: ";
 
             this.m_tsRemainTime = tsRemainTime;
             long lTotalDayCount = (long)tsRemainTime.TotalDays;
@@ -114,7 +114,7 @@ namespace tangent.callerel.ui.popup
             {
                 strRemainTime = string.Format("{0:00}:{1:00}:{2:00}", tsRemainTime.Hours, tsRemainTime.Minutes, tsRemainTime.Seconds);
             }
-            i_txtRemainTime.text = strExpectedText + strRemainTime;
+            i_txtRemainTime.text = strPrefix + strRemainTime;
 
         }
     }
