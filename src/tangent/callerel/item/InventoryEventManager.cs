@@ -98,15 +98,15 @@ namespace tangent.callerel.item
             }
         }
 
-        private void DispatchEventToListeners(Dictionary<int, HashSet<ON_ITEM_EVENT_DELEGATE>> _listener, Item _item, long _deltaCount)
+        private void DispatchEventToListeners(Dictionary<int, HashSet<ON_ITEM_EVENT_DELEGATE>> _listenerByItemId, Item _item, long _deltaCount)
         {
-            if (_listener == null)
+            if (_listenerByItemId == null)
             {
                 return;
             }
 
             HashSet<ON_ITEM_EVENT_DELEGATE> listenerList = null;
-            if (_listener.TryGetValue(_item.ID, out listenerList) == true)
+            if (_listenerByItemId.TryGetValue(_item.ID, out listenerList) == true)
             {
                 // add새로운 리스너? or remove할때 문제가 생기더라. 복사해서 그냥 반복해서 처리.
                 var listenerArray = listenerList.ToArray();
