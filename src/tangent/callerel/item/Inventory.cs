@@ -77,7 +77,7 @@ namespace tangent.callerel.item
 
         private PlayerPrefsLong m_pplCoin2XObtain;
 
-        private PlayerPrefsString m_pplEventProductsByID;
+        private PlayerPrefsString m_ppstrEventProductsByID;
 
         private InventoryEventManager m_eventManager = new InventoryEventManager();   
 
@@ -112,7 +112,7 @@ namespace tangent.callerel.item
             m_pplCoin2XObtain = InitPrefLongValueItem(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN, "Coin2XObtain", 0);
 
             m_ppstrNotPredefinedItemList = PlayerPrefsString.Create("ItemList", string.Empty);
-            m_pplEventProductsByID = PlayerPrefsString.Create("EventProduct", string.Empty);
+            m_ppstrEventProductsByID = PlayerPrefsString.Create("EventProduct", string.Empty);
 
             // An empty string means nothing has been saved yet, so parsing is skipped.
             string stdJson = m_ppstrNotPredefinedItemList.Value;
@@ -370,7 +370,7 @@ namespace tangent.callerel.item
         {
             bool retval = false;
 
-            var splitResults = m_pplEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
+            var splitResults = m_ppstrEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < splitResults.Length; ++i)
             {
                 if (splitResults[i] == _idItem.ToString())
@@ -387,7 +387,7 @@ namespace tangent.callerel.item
         public void AddEventProduct(int _idItem)
         {
             // A duplicate id leaves the stored list unchanged.
-            var splitResults = m_pplEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
+            var splitResults = m_ppstrEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < splitResults.Length; ++i)
             {
                 TLog.Log("parsing Event id :" + splitResults[i]);
@@ -398,13 +398,13 @@ namespace tangent.callerel.item
             }
 
             System.Text.StringBuilder stringbuilder = new System.Text.StringBuilder();
-            stringbuilder.Append(m_pplEventProductsByID.Value);
+            stringbuilder.Append(m_ppstrEventProductsByID.Value);
             stringbuilder.Append(_idItem.ToString());
             // Appends the delimiter after each id, so adding 7 to "12," gives "12,7,".
             stringbuilder.Append(multipleIDsDelimiterCharList);
 
-            m_pplEventProductsByID.SetValue(stringbuilder.ToString());
-            TLog.Log("AddEventItem :" + m_pplEventProductsByID.Value);
+            m_ppstrEventProductsByID.SetValue(stringbuilder.ToString());
+            TLog.Log("AddEventItem :" + m_ppstrEventProductsByID.Value);
 
         }
 
