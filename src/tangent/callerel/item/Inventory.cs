@@ -115,11 +115,11 @@ namespace tangent.callerel.item
             m_ppstrEventProductsByID = PlayerPrefsString.Create("EventProduct", string.Empty);
 
             // An empty string means nothing has been saved yet, so parsing is skipped.
-            string stdJson = m_ppstrNotPredefinedItemList.Value;
-            if (string.IsNullOrEmpty(stdJson) == false)
+            string csvStr = m_ppstrNotPredefinedItemList.Value;
+            if (string.IsNullOrEmpty(csvStr) == false)
             {
                 CSV2Class<InventoryItemCSVData> csvParser = new CSV2Class<InventoryItemCSVData>();
-                csvParser.Load(stdJson);
+                csvParser.Load(csvStr);
 
                 var dataList = csvParser.All;
                 if (dataList != null && dataList.Count > 0)
