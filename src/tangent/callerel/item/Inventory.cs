@@ -414,8 +414,8 @@ namespace tangent.callerel.item
         /// </summary>
         private PlayerPrefsLong InitPrefLongValueItem(ITEM_PREDEFINED_ID _idItem, string _key, long _defaultValue)
         {
-            var value = PlayerPrefsLong.Create(_key, _defaultValue);
-            PrefLongValueItem item = new PrefLongValueItem(data.ItemDataManager.Instance.GetById(_idItem), value);
+            var pplCount = PlayerPrefsLong.Create(_key, _defaultValue);
+            PrefLongValueItem item = new PrefLongValueItem(data.ItemDataManager.Instance.GetById(_idItem), pplCount);
 
             // add.
             m_itemById[(int)_idItem] = item;
@@ -433,7 +433,7 @@ namespace tangent.callerel.item
             }
             itemInCategory.Add(item);
 
-            return value;
+            return pplCount;
         }
 
         /// <summary>
