@@ -90,7 +90,7 @@ namespace tangent.callerel.item
         /// An existing vehicle is kept as is with its options. Only when bAddNew is true is the
         /// list saved and the obtain event raised.
         /// </summary>
-        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bRead = false)
+        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bReadd = false)
         {
             VehicleState retVal = GetVehicleState(_vehicleID);
             if (retVal == null)
@@ -104,7 +104,7 @@ namespace tangent.callerel.item
             {
                 m_ppstrVehicleList.SetValue(CreateVehicleListJsonString());
                 if (Event_OnObtainWing != null)
-                    Event_OnObtainWing(_vehicleID, bRead);
+                    Event_OnObtainWing(_vehicleID, bReadd);
             }
 
             return retVal;
