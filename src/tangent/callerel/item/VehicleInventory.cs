@@ -178,7 +178,7 @@ namespace tangent.callerel.item
                     textwriter.Write(state.VehicleID);
                     textwriter.WritePropertyName("optPList");
                     textwriter.WriteArrayStart();
-                    for (int option = 0; option < 3; ++option)
+                    for (int option = 0; option < VehicleState.MAX_OPTION_COUNT; ++option)
                     {
                         if(state.HasOption(option))
                         {
@@ -193,7 +193,7 @@ namespace tangent.callerel.item
 
                     textwriter.WritePropertyName("optAList");
                     textwriter.WriteArrayStart();
-                    for (int option = 0; option < 3; ++option)
+                    for (int option = 0; option < VehicleState.MAX_OPTION_COUNT; ++option)
                     {
                         if (state.IsOptionActivated(option))
                         {
