@@ -18,12 +18,12 @@ namespace tangent.callerel.item
         /// </summary>
         static public int GetInstantItemStartIndex()
         {
-            return 15;
+            return (int)ITEM_PREDEFINED_ID.T_2X_SCORE;
         }
 
         static public int GetUpgradeItemStartIndex()
         {
-            return 19;
+            return (int)ITEM_PREDEFINED_ID.U_2X_OBTAIN;
         }
 
 
