@@ -120,7 +120,7 @@ namespace tangent.callerel.resource
                     if (m_prefabCharacterModelList.TryGetValue(costumeData.PrefabUIModelFile, out prefabModelUI) == false)
                     {
                         // 비었으면 새로 만듬
-                        ResourceRequest request =(ResourceRequest) Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Character/" + costumeData.PrefabUIModelFile);
+                        ResourceRequest request = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Character/" + costumeData.PrefabUIModelFile);
                         // Polling isDone one frame at a time keeps the load spread across frames
                         // instead of blocking.
                         while (request.isDone == false)
@@ -210,7 +210,7 @@ namespace tangent.callerel.resource
                     if (m_prefabVehicleModelList.TryGetValue(vehicleOptionData.PrefabGameModelFile, out prefabGameModel) == false)
                     {
                         // 비었으면 새로 만듬
-                        ResourceRequest request = (ResourceRequest)Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" +vehicleOptionData.PrefabGameModelFile);
+                        ResourceRequest request = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" +vehicleOptionData.PrefabGameModelFile);
                         while (request.isDone == false)
                             yield return null;
 
@@ -238,7 +238,7 @@ namespace tangent.callerel.resource
                     if (m_prefabVehicleModelList.TryGetValue(vehicleOptionData.PrefabUIModelFile, out prefabUIModel) == false)
                     {
                         // 비었으면 새로 만듬
-                        ResourceRequest request = (ResourceRequest)Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + vehicleOptionData.PrefabUIModelFile);
+                        ResourceRequest request = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Wing/" + vehicleOptionData.PrefabUIModelFile);
                         while (request.isDone == false)
                             yield return null;
 
@@ -321,7 +321,7 @@ namespace tangent.callerel.resource
                 if (m_prefabToyModelList.TryGetValue(toyPrefabNameList[i], out prefabToy) == false)
                 {
                     // 비었으면 새로 만듬
-                    ResourceRequest request = (ResourceRequest)Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Toy/" +toyPrefabNameList[i]);
+                    ResourceRequest request = Resources.LoadAsync<GameObject>("ArtResources/Prefabs/Toy/" +toyPrefabNameList[i]);
                     while (request.isDone == false)
                         yield return null;
 
