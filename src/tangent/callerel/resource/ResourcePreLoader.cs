@@ -32,7 +32,7 @@ namespace tangent.callerel.resource
         private Dictionary<string, GameObject> m_prefabToyModelList = new Dictionary<string, GameObject>();
 
         internal delegate void OnCompleteLoadDelegate(Dictionary<string, GameObject> dicCharacterModel_UI, Dictionary<string, GameObject> dicCharacterModel_InGame,
-            Dictionary<string, GameObject> dicVehicleModel_UI, Dictionary<string, GameObject> dicVehicleModel_InGame, Dictionary<string, GameObject> m_dicToyModel_InGame);
+            Dictionary<string, GameObject> dicVehicleModel_UI, Dictionary<string, GameObject> dicVehicleModel_InGame, Dictionary<string, GameObject> dicToyModel_InGame);
 
         internal event OnCompleteLoadDelegate OnCompleteLoadEvent;
 
