@@ -473,14 +473,14 @@ namespace tangent.callerel.loading
         void SetTipRandomText()
         {
             Debug.Log("Loading_SetTipRandomText=============");
-            LocalizationPhrase rangeMainRangeMainTip = LocalizationManager.Instance.GetRandomPhrase(DataGID.StringDataGID.TIP.ToString());
+            LocalizationPhrase tipPhrase = LocalizationManager.Instance.GetRandomPhrase(DataGID.StringDataGID.TIP.ToString());
 
-            if (rangeMainRangeMainTip == null)
+            if (tipPhrase == null)
             {
                 Debug.LogError("Not Tip Phrase!!!, Check Tip Phrase Data");
                 return;
             }
-            i_objLoadingText.GetComponent<Text>().text = rangeMainRangeMainTip.Text;
+            i_objLoadingText.GetComponent<Text>().text = tipPhrase.Text;
         }
 
         void setfillAmountOfFillImage(int percent)
