@@ -486,8 +486,7 @@ namespace tangent.callerel.loading
         void setfillAmountOfFillImage(int percent)
         {
             // Converts the 0..100 percent into the slider's 0..1 value, e.g. 30 becomes 0.3.
-            float precent = (((float)percent) / 100);
-            sliderLoading.value = precent;
+            sliderLoading.value = (((float)percent) / 100);
         }
 
     }
