@@ -86,13 +86,13 @@ namespace tangent.callerel.loading
             Debug.Log("Loading_Start=============");
 
             Debug.Log(i_txtVersion.text + "**************()()()===");
-            GameObject[] obj = ((GameObject[])FindObjectsOfType(typeof(GameObject)));
+            GameObject[] allObjects = ((GameObject[])FindObjectsOfType(typeof(GameObject)));
 
-            foreach (GameObject temp in obj)
+            foreach (GameObject gameObj in allObjects)
             {
-                if ("Canvas" == temp.name)
+                if ("Canvas" == gameObj.name)
                 {
-                    Text[] txts = temp.GetComponentsInChildren<Text>(true);
+                    Text[] txts = gameObj.GetComponentsInChildren<Text>(true);
                     foreach (Text txt in txts)
                     {
 
