@@ -324,10 +324,7 @@ namespace tangent.callerel.loading
         public void OnClick_ShowGDPRDetails()
         {
             Debug.Log("Loading_OnClick_ShowGDPRDetails=============");
-            string url = string.Empty;
-            url = "http://gdprinfo.example:33364/GdprServer/aosdesc.html";
-
-            Application.OpenURL(url);
+            Application.OpenURL("http://gdprinfo.example:33364/GdprServer/aosdesc.html");
         }
         #endregion GDPR
 
