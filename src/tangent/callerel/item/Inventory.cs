@@ -77,7 +77,7 @@ namespace tangent.callerel.item
 
         private PlayerPrefsLong m_pplCoin2XObtain;
 
-        private PlayerPrefsString m_pplEventProductsByID;
+        private PlayerPrefsString m_ppstrEventProductsByID;
 
         private InventoryEventManager m_eventManager = new InventoryEventManager();   
 
@@ -112,14 +112,14 @@ namespace tangent.callerel.item
             m_pplCoin2XObtain = InitPrefLongValueItem(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN, "Coin2XObtain", 0);
 
             m_ppstrNotPredefinedItemList = PlayerPrefsString.Create("ItemList", string.Empty);
-            m_pplEventProductsByID = PlayerPrefsString.Create("EventProduct", string.Empty);
+            m_ppstrEventProductsByID = PlayerPrefsString.Create("EventProduct", string.Empty);
 
             // An empty string means nothing has been saved yet, so parsing is skipped.
-            string stdJson = m_ppstrNotPredefinedItemList.Value;
-            if (string.IsNullOrEmpty(stdJson) == false)
+            string csvStr = m_ppstrNotPredefinedItemList.Value;
+            if (string.IsNullOrEmpty(csvStr) == false)
             {
                 CSV2Class<InventoryItemCSVData> csvParser = new CSV2Class<InventoryItemCSVData>();
-                csvParser.Load(stdJson);
+                csvParser.Load(csvStr);
 
                 var dataList = csvParser.All;
                 if (dataList != null && dataList.Count > 0)
@@ -370,7 +370,7 @@ namespace tangent.callerel.item
         {
             bool retval = false;
 
-            var splitResults = m_pplEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
+            var splitResults = m_ppstrEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < splitResults.Length; ++i)
             {
                 if (splitResults[i] == _idItem.ToString())
@@ -387,7 +387,7 @@ namespace tangent.callerel.item
         public void AddEventProduct(int _idItem)
         {
             // A duplicate id leaves the stored list unchanged.
-            var splitResults = m_pplEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
+            var splitResults = m_ppstrEventProductsByID.Value.Split(multipleIDsDelimiterCharList, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < splitResults.Length; ++i)
             {
                 TLog.Log("parsing Event id :" + splitResults[i]);
@@ -398,13 +398,13 @@ namespace tangent.callerel.item
             }
 
             System.Text.StringBuilder stringbuilder = new System.Text.StringBuilder();
-            stringbuilder.Append(m_pplEventProductsByID.Value);
+            stringbuilder.Append(m_ppstrEventProductsByID.Value);
             stringbuilder.Append(_idItem.ToString());
             // Appends the delimiter after each id, so adding 7 to "12," gives "12,7,".
             stringbuilder.Append(multipleIDsDelimiterCharList);
 
-            m_pplEventProductsByID.SetValue(stringbuilder.ToString());
-            TLog.Log("AddEventItem :" + m_pplEventProductsByID.Value);
+            m_ppstrEventProductsByID.SetValue(stringbuilder.ToString());
+            TLog.Log("AddEventItem :" + m_ppstrEventProductsByID.Value);
 
         }
 
@@ -414,8 +414,8 @@ namespace tangent.callerel.item
         /// </summary>
         private PlayerPrefsLong InitPrefLongValueItem(ITEM_PREDEFINED_ID _idItem, string _key, long _defaultValue)
         {
-            var value = PlayerPrefsLong.Create(_key, _defaultValue);
-            PrefLongValueItem item = new PrefLongValueItem(data.ItemDataManager.Instance.GetById(_idItem), value);
+            var pplCount = PlayerPrefsLong.Create(_key, _defaultValue);
+            PrefLongValueItem item = new PrefLongValueItem(data.ItemDataManager.Instance.GetById(_idItem), pplCount);
 
             // add.
             m_itemById[(int)_idItem] = item;
@@ -433,7 +433,7 @@ namespace tangent.callerel.item
             }
             itemInCategory.Add(item);
 
-            return value;
+            return pplCount;
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace tangent.callerel.item
         /// An existing vehicle is kept as is with its options. Only when bAddNew is true is the
         /// list saved and the obtain event raised.
         /// </summary>
-        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bRead = false)
+        public VehicleState AddVehicle(int _vehicleID, bool bAddNew = true, bool bReadd = false)
         {
             VehicleState retVal = GetVehicleState(_vehicleID);
             if (retVal == null)
@@ -104,7 +104,7 @@ namespace tangent.callerel.item
             {
                 m_ppstrVehicleList.SetValue(CreateVehicleListJsonString());
                 if (Event_OnObtainWing != null)
-                    Event_OnObtainWing(_vehicleID, bRead);
+                    Event_OnObtainWing(_vehicleID, bReadd);
             }
 
             return retVal;
@@ -178,7 +178,7 @@ namespace tangent.callerel.item
                     textwriter.Write(state.VehicleID);
                     textwriter.WritePropertyName("optPList");
                     textwriter.WriteArrayStart();
-                    for (int option = 0; option < 3; ++option)
+                    for (int option = 0; option < VehicleState.MAX_OPTION_COUNT; ++option)
                     {
                         if(state.HasOption(option))
                         {
@@ -193,7 +193,7 @@ namespace tangent.callerel.item
 
                     textwriter.WritePropertyName("optAList");
                     textwriter.WriteArrayStart();
-                    for (int option = 0; option < 3; ++option)
+                    for (int option = 0; option < VehicleState.MAX_OPTION_COUNT; ++option)
                     {
                         if (state.IsOptionActivated(option))
                         {

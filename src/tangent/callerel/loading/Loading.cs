@@ -86,13 +86,13 @@ namespace tangent.callerel.loading
             Debug.Log("Loading_Start=============");
 
             Debug.Log(i_txtVersion.text + "**************()()()===");
-            GameObject[] obj = ((GameObject[])FindObjectsOfType(typeof(GameObject)));
+            GameObject[] allObjects = ((GameObject[])FindObjectsOfType(typeof(GameObject)));
 
-            foreach (GameObject temp in obj)
+            foreach (GameObject gameObj in allObjects)
             {
-                if ("Canvas" == temp.name)
+                if ("Canvas" == gameObj.name)
                 {
-                    Text[] txts = temp.GetComponentsInChildren<Text>(true);
+                    Text[] txts = gameObj.GetComponentsInChildren<Text>(true);
                     foreach (Text txt in txts)
                     {
 
@@ -324,10 +324,7 @@ namespace tangent.callerel.loading
         public void OnClick_ShowGDPRDetails()
         {
             Debug.Log("Loading_OnClick_ShowGDPRDetails=============");
-            string url = string.Empty;
-            url = "http://gdprinfo.example:33364/GdprServer/aosdesc.html";
-
-            Application.OpenURL(url);
+            Application.OpenURL("http://gdprinfo.example:33364/GdprServer/aosdesc.html");
         }
         #endregion GDPR
 
@@ -473,21 +470,20 @@ namespace tangent.callerel.loading
         void SetTipRandomText()
         {
             Debug.Log("Loading_SetTipRandomText=============");
-            LocalizationPhrase rangeMainRangeMainTip = LocalizationManager.Instance.GetRandomPhrase(DataGID.StringDataGID.TIP.ToString());
+            LocalizationPhrase tipPhrase = LocalizationManager.Instance.GetRandomPhrase(DataGID.StringDataGID.TIP.ToString());
 
-            if (rangeMainRangeMainTip == null)
+            if (tipPhrase == null)
             {
                 Debug.LogError("Not Tip Phrase!!!, Check Tip Phrase Data");
                 return;
             }
-            i_objLoadingText.GetComponent<Text>().text = rangeMainRangeMainTip.Text;
+            i_objLoadingText.GetComponent<Text>().text = tipPhrase.Text;
         }
 
         void setfillAmountOfFillImage(int percent)
         {
             // Converts the 0..100 percent into the slider's 0..1 value, e.g. 30 becomes 0.3.
-            float precent = (((float)percent) / 100);
-            sliderLoading.value = precent;
+            sliderLoading.value = (((float)percent) / 100);
         }
 
     }
