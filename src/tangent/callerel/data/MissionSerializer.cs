@@ -88,15 +88,14 @@ namespace tangent.callerel.data {
             for (int i = 0; i < missionSet.MissionList.Length; ++i)
             {
                 var mission = missionSet.MissionList[i];
-                var missionData = mission;
                 var loadedMissionState = Mission.STATE_TYPE.CURRENT;
 
                 var missionProgress = missionCentProgress[i];
                 // Progress at or above the goal is capped to CompleteCount and the mission marked
                 // complete.
-                if ((missionProgress == PROGRESS_COUNT_VALUE_FOR_COMPLTET) || (missionProgress >= missionData.CompleteCount))
+                if ((missionProgress == PROGRESS_COUNT_VALUE_FOR_COMPLTET) || (missionProgress >= mission.CompleteCount))
                 {
-                    missionProgress = missionData.CompleteCount;
+                    missionProgress = mission.CompleteCount;
                     loadedMissionState = Mission.STATE_TYPE.COMPLETED;
                     ++finishedMissionCount;
                 }
