@@ -75,10 +75,10 @@ namespace tangent.callerel.data {
             // below may go out of range.
             var payloadSpilted = _savedPayload.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             var mainIndex = System.Convert.ToInt32(payloadSpilted[0]);
-            var missionCentProgress = new System.Int64[3] { 0L, 0L, 0L, }; ;
+            var savedMissionProgress = new System.Int64[3] { 0L, 0L, 0L, }; ;
             for (int i = 0; i < 3; ++i)
             {
-                missionCentProgress[i] = System.Convert.ToInt64(payloadSpilted[i + 1]);
+                savedMissionProgress[i] = System.Convert.ToInt64(payloadSpilted[i + 1]);
             }
 
             // Goes through GetMissionSet so saved indices beyond the table resolve to their
@@ -90,7 +90,7 @@ namespace tangent.callerel.data {
                 var mission = missionSet.MissionList[i];
                 var loadedMissionState = Mission.STATE_TYPE.CURRENT;
 
-                var missionProgress = missionCentProgress[i];
+                var missionProgress = savedMissionProgress[i];
                 // Progress at or above the goal is capped to CompleteCount and the mission marked
                 // complete.
                 if ((missionProgress == PROGRESS_COUNT_VALUE_FOR_COMPLTET) || (missionProgress >= mission.CompleteCount))
