@@ -75,20 +75,20 @@ namespace tangent.callerel.data
                 m_listWeightSum = new List<int>();
                 m_dicWeightIndexList = new Dictionary<int, List<MysteryBoxWeightIndex>>();
                 string[] names = Enum.GetNames(typeMysteryBoxType);
-                foreach (string item in names)
+                foreach (string boxTypeName in names)
                 {
                     int nWeightSum = 0;
                     List<MysteryBoxWeightIndex> listMysteryBoxWeightIndex = new List<MysteryBoxWeightIndex>();
 
-                    int nItemID = (int)Enum.Parse(typeMysteryBoxType, item);
+                    int nMysteryBoxType = (int)Enum.Parse(typeMysteryBoxType, boxTypeName);
                     // Each enum name needs a matching public field, e.g. COMMON reads
-                    // Weight_COMMON; with no such field, type is null and GetValue throws.
-                    string fieldName = string.Format("Weight_{0}", item);
+                    // Weight_COMMON; with no such field, weightField is null and GetValue throws.
+                    string fieldName = string.Format("Weight_{0}", boxTypeName);
 
-                    FieldInfo type = typeof(MysteryBoxItemData).GetField(fieldName);
+                    FieldInfo weightField = typeof(MysteryBoxItemData).GetField(fieldName);
                     foreach (MysteryBoxItemData itemData in _arrMysteryBoxItemData)
                     {
-                        int nWeight = (int)type.GetValue(itemData);
+                        int nWeight = (int)weightField.GetValue(itemData);
                         // Zero-weight rows are left out, so they can never be drawn.
                         if (nWeight == 0)
                             continue;
@@ -98,7 +98,7 @@ namespace tangent.callerel.data
                         listMysteryBoxWeightIndex.Add(new MysteryBoxWeightIndex(itemData, nWeightSum));
                     }
 
-                    m_dicWeightIndexList[nItemID] = listMysteryBoxWeightIndex;
+                    m_dicWeightIndexList[nMysteryBoxType] = listMysteryBoxWeightIndex;
                     // This list is indexed by enum order while the dictionary is keyed by enum
                     // value, so PickReward relies on values running 0, 1, 2 in name order.
                     m_listWeightSum.Add(nWeightSum);
