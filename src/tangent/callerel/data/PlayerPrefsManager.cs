@@ -395,9 +395,9 @@ namespace tangent.callerel.data
 	                SetValue(dtDefaultValue);
 	                return;
 	            }
-	            string strDateDeltaValue = PlayerPrefsManager.Instance.GetString(strKey);
+	            string strDateBinaryValue = PlayerPrefsManager.Instance.GetString(strKey);
 	            // Local values are stored as DateTime.ToBinary text and read back with FromBinary.
-	            m_dtValue = System.DateTime.FromBinary(System.Convert.ToInt64(strDateDeltaValue));
+	            m_dtValue = System.DateTime.FromBinary(System.Convert.ToInt64(strDateBinaryValue));
 			}
         }
 
