@@ -64,15 +64,15 @@ namespace tangent.callerel.data
 			csv.Load( strCSV );
 
 			foreach( var item in csv.All ) {
-				VehicleOptionData _optionData = new VehicleOptionData( item );
+				VehicleOptionData optionData = new VehicleOptionData( item );
 
-				VehicleData	 _vehicleData = GetVehicleData( _optionData.VehicleID );
-				if( _vehicleData == null ) {
-					_vehicleData					= new VehicleData( _optionData.VehicleID );
-					m_dicVehicleData[ _vehicleData.ID ] = _vehicleData;
+				VehicleData	 vehicleData = GetVehicleData( optionData.VehicleID );
+				if( vehicleData == null ) {
+					vehicleData					= new VehicleData( optionData.VehicleID );
+					m_dicVehicleData[ vehicleData.ID ] = vehicleData;
 				}
 
-				_vehicleData.AddOption( _optionData );
+				vehicleData.AddOption( optionData );
 			}
 
 			// Applies display strings that arrived before the vehicle data.
