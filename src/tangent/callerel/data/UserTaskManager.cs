@@ -186,8 +186,8 @@ namespace tangent.callerel.data
 			m_isRunning = false;
 			// Coin total and run completion are reported after the running flag clears, so they
 			// never count as obtained while running.
-			foreach( int _itemID in m_activeItemListInRunning ) {
-				ResetProgressByEventType( USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND, _itemID );
+			foreach( int itemID in m_activeItemListInRunning ) {
+				ResetProgressByEventType( USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND, itemID );
 			}
 			m_activeItemListInRunning.Clear();
 
