@@ -60,9 +60,9 @@ namespace tangent.callerel.data
 			int result = 0;
 
 			if( _strEventTypeIDList != null && _strEventTypeIDList.Length > 0 ) {
-				string[] itemIDList = _strEventTypeIDList.Split( ITEM_ID_DELIMITER_CHAR_LIST, StringSplitOptions.RemoveEmptyEntries );
-				for( int i = 0; i < itemIDList.Length; ++i ) {
-					string strEventTypeID = itemIDList[ i ];
+				string[] eventTypeIDList = _strEventTypeIDList.Split( ITEM_ID_DELIMITER_CHAR_LIST, StringSplitOptions.RemoveEmptyEntries );
+				for( int i = 0; i < eventTypeIDList.Length; ++i ) {
+					string strEventTypeID = eventTypeIDList[ i ];
 					
 
 
