@@ -290,12 +290,12 @@ namespace tangent.callerel.data
         }
         public RunningItemState GetRunningItem(int nID)
         {
-            RunningItemState eReturn = null;
+            RunningItemState objReturn = null;
             if (m_dicRunningItemState.ContainsKey(nID))
             {
-                eReturn = m_dicRunningItemState[nID];
+                objReturn = m_dicRunningItemState[nID];
             }
-            return eReturn;
+            return objReturn;
         }
         public RunningItemState.State GetRunningItemState(int nID)
         {
