@@ -269,8 +269,7 @@ namespace tangent.callerel.data
         {
             // Truncated to a whole number of hundredths per call, so very small steps can add
             // nothing.
-            long lDeltaAmplefiedScore = (long)((this.m_fScoreDelta * this.ScoreMultiplier) * fDeltaDistance * 100);
-            m_lAmplifiedScore += lDeltaAmplefiedScore;
+            m_lAmplifiedScore += (long)((this.m_fScoreDelta * this.ScoreMultiplier) * fDeltaDistance * 100);
         }
 
         public void AddCoin(long lAdd = 1)
