@@ -308,7 +308,7 @@ namespace tangent.callerel.data
         {
             // Riding is refused while angel mode or super jump is in any state other than INVALID,
             // INHIBIT included.
-            bool bBlockedByAngelMode = ((int)GetRunningItemState((int)ITEM_PREDEFINED_ID.ANGEL_MODE) != (int)RunningItemState.State.INVALID) ? true : false;
+            bool bBlockedByAngelMode = (GetRunningItemState((int)ITEM_PREDEFINED_ID.ANGEL_MODE) != RunningItemState.State.INVALID) ? true : false;
             var stateUseSuperJump = GetRunningItemState((int)ITEM_PREDEFINED_ID.USE_SUPER_JUMP);
             return bBlockedByAngelMode == false && stateUseSuperJump == RunningItemState.State.INVALID;
         }
