@@ -244,10 +244,10 @@ namespace tangent.callerel.data
             }
             else
             {
-                int nEndWorkIndex = nMissionSetIndex - m_missionSetList.Length;
+                int nIndexPastEnd = nMissionSetIndex - m_missionSetList.Length;
                 // If the round base equals the list length this is zero and the modulo throws.
                 int nRoundLength = m_missionSetList.Length - m_nMissionSetRoundBaseIndex;
-                int nSetIndex = nEndWorkIndex % nRoundLength;
+                int nSetIndex = nIndexPastEnd % nRoundLength;
                 // The copy shares the reference set's Mission objects, so progress on a repeated
                 // set also changes the stored one.
                 objMissionSet = new MissionSet(m_missionSetList[m_nMissionSetRoundBaseIndex + nSetIndex], nMissionSetIndex);
