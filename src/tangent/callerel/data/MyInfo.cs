@@ -139,7 +139,6 @@ namespace tangent.callerel.data
 
         private string CreateUserId()
         {
-            string strUserID = string.Empty;
             AndroidJavaClass current_activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject context_resolver = current_activity.GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getContentResolver");
             AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
