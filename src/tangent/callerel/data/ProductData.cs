@@ -16,9 +16,6 @@ namespace tangent.callerel.data
 
         public static char[] multipleItemDelimiterCharList = { ';' };
 
-        /// <summary>
-        /// Public constant; nothing shown here reads it.
-        /// </summary>
         public const int PRODUCT_IT_COIN_2X_OBTAIN = 1000000;
 
         int m_id;
