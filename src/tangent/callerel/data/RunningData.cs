@@ -269,8 +269,7 @@ namespace tangent.callerel.data
         {
             // Truncated to a whole number of hundredths per call, so very small steps can add
             // nothing.
-            long lDeltaAmplefiedScore = (long)((this.m_fScoreDelta * this.ScoreMultiplier) * fDeltaDistance * 100);
-            m_lAmplifiedScore += lDeltaAmplefiedScore;
+            m_lAmplifiedScore += (long)((this.m_fScoreDelta * this.ScoreMultiplier) * fDeltaDistance * 100);
         }
 
         public void AddCoin(long lAdd = 1)
@@ -290,12 +289,12 @@ namespace tangent.callerel.data
         }
         public RunningItemState GetRunningItem(int nID)
         {
-            RunningItemState eReturn = null;
+            RunningItemState objReturn = null;
             if (m_dicRunningItemState.ContainsKey(nID))
             {
-                eReturn = m_dicRunningItemState[nID];
+                objReturn = m_dicRunningItemState[nID];
             }
-            return eReturn;
+            return objReturn;
         }
         public RunningItemState.State GetRunningItemState(int nID)
         {
@@ -309,7 +308,7 @@ namespace tangent.callerel.data
         {
             // Riding is refused while angel mode or super jump is in any state other than INVALID,
             // INHIBIT included.
-            bool bBlockedByAngelMode = ((int)GetRunningItemState((int)ITEM_PREDEFINED_ID.ANGEL_MODE) != (int)RunningItemState.State.INVALID) ? true : false;
+            bool bBlockedByAngelMode = (GetRunningItemState((int)ITEM_PREDEFINED_ID.ANGEL_MODE) != RunningItemState.State.INVALID) ? true : false;
             var stateUseSuperJump = GetRunningItemState((int)ITEM_PREDEFINED_ID.USE_SUPER_JUMP);
             return bBlockedByAngelMode == false && stateUseSuperJump == RunningItemState.State.INVALID;
         }

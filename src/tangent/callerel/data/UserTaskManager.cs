@@ -60,9 +60,9 @@ namespace tangent.callerel.data
 			int result = 0;
 
 			if( _strEventTypeIDList != null && _strEventTypeIDList.Length > 0 ) {
-				string[] itemIDList = _strEventTypeIDList.Split( ITEM_ID_DELIMITER_CHAR_LIST, StringSplitOptions.RemoveEmptyEntries );
-				for( int i = 0; i < itemIDList.Length; ++i ) {
-					string strEventTypeID = itemIDList[ i ];
+				string[] eventTypeIDList = _strEventTypeIDList.Split( ITEM_ID_DELIMITER_CHAR_LIST, StringSplitOptions.RemoveEmptyEntries );
+				for( int i = 0; i < eventTypeIDList.Length; ++i ) {
+					string strEventTypeID = eventTypeIDList[ i ];
 					
 
 
@@ -186,8 +186,8 @@ namespace tangent.callerel.data
 			m_isRunning = false;
 			// Coin total and run completion are reported after the running flag clears, so they
 			// never count as obtained while running.
-			foreach( int _itemID in m_activeItemListInRunning ) {
-				ResetProgressByEventType( USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND, _itemID );
+			foreach( int itemID in m_activeItemListInRunning ) {
+				ResetProgressByEventType( USERTASK_EVENT_TYPE.USE_ITEM_CONSECUTIVE_MILLISECOND, itemID );
 			}
 			m_activeItemListInRunning.Clear();
 
