@@ -91,7 +91,7 @@ public class TomInGameInputManager : MonoBehaviour
 		}
 		// A second tap within 0.25 s counts as a double tap and triggers a ride. A tap that ended
 		// a swipe does not count, because m_bDrag is reset only after this check.
-		if (!m_bDrag && !runner.IsGoldPocket && !runner.isTouchDelay && Time.time - lastTouchDownTime < 0.25f)
+		if (!m_bDrag && !runner.IsGoldPocket && !runner.isTouchDelay && Time.time - lastTouchDownTime < doubleClickTimeLimit)
 		{
 			runner.TryRide();
 		}
