@@ -40,21 +40,21 @@ public class TomInGameInputManager : MonoBehaviour
 			entry.eventID = EventTriggerType.PointerDown;
 			entry.callback.AddListener(delegate(BaseEventData data)
 			{
-				OnPointerDown((PointerEventData)(object)data);
+				OnPointerDown((PointerEventData)data);
 			});
 			i_eventTrigger.triggers.Add(entry);
 			EventTrigger.Entry entry2 = new EventTrigger.Entry();
 			entry2.eventID = EventTriggerType.PointerUp;
 			entry2.callback.AddListener(delegate(BaseEventData data)
 			{
-				OnPointerUp((PointerEventData)(object)data);
+				OnPointerUp((PointerEventData)data);
 			});
 			i_eventTrigger.triggers.Add(entry2);
 			EventTrigger.Entry entry3 = new EventTrigger.Entry();
 			entry3.eventID = EventTriggerType.Drag;
 			entry3.callback.AddListener(delegate(BaseEventData data)
 			{
-				Drag((PointerEventData)(object)data);
+				Drag((PointerEventData)data);
 			});
 			i_eventTrigger.triggers.Add(entry3);
 		}
