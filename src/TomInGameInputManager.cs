@@ -36,27 +36,27 @@ public class TomInGameInputManager : MonoBehaviour
 		runner = GetComponent<TomRunnerController>();
 		try
 		{
-			EventTrigger.Entry entry = new EventTrigger.Entry();
-			entry.eventID = EventTriggerType.PointerDown;
-			entry.callback.AddListener(delegate(BaseEventData data)
+			EventTrigger.Entry pointerDownEntry = new EventTrigger.Entry();
+			pointerDownEntry.eventID = EventTriggerType.PointerDown;
+			pointerDownEntry.callback.AddListener(delegate(BaseEventData data)
 			{
 				OnPointerDown((PointerEventData)data);
 			});
-			i_eventTrigger.triggers.Add(entry);
-			EventTrigger.Entry entry2 = new EventTrigger.Entry();
-			entry2.eventID = EventTriggerType.PointerUp;
-			entry2.callback.AddListener(delegate(BaseEventData data)
+			i_eventTrigger.triggers.Add(pointerDownEntry);
+			EventTrigger.Entry pointerUpEntry = new EventTrigger.Entry();
+			pointerUpEntry.eventID = EventTriggerType.PointerUp;
+			pointerUpEntry.callback.AddListener(delegate(BaseEventData data)
 			{
 				OnPointerUp((PointerEventData)data);
 			});
-			i_eventTrigger.triggers.Add(entry2);
-			EventTrigger.Entry entry3 = new EventTrigger.Entry();
-			entry3.eventID = EventTriggerType.Drag;
-			entry3.callback.AddListener(delegate(BaseEventData data)
+			i_eventTrigger.triggers.Add(pointerUpEntry);
+			EventTrigger.Entry dragEntry = new EventTrigger.Entry();
+			dragEntry.eventID = EventTriggerType.Drag;
+			dragEntry.callback.AddListener(delegate(BaseEventData data)
 			{
 				Drag((PointerEventData)data);
 			});
-			i_eventTrigger.triggers.Add(entry3);
+			i_eventTrigger.triggers.Add(dragEntry);
 		}
 		catch
 		{
