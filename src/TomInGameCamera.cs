@@ -101,14 +101,14 @@ public class TomInGameCamera : MonoBehaviour
 		cameraY = Mathf.MoveTowards(cameraY, current, deltaTime * followSpeed * m_target.speedRatio);
 		if (m_cameraBase != null && m_target.running)
 		{
-			Transform transform = m_target.transform;
-			Vector3 vector = ingameCenter + transform.right * cameraX * 3.3f * 1f + cameraY * m_target.GetGravity();
-			m_cameraBase.position = vector;
+			Transform targetTransform = m_target.transform;
+			Vector3 basePosition = ingameCenter + targetTransform.right * cameraX * 3.3f * 1f + cameraY * m_target.GetGravity();
+			m_cameraBase.position = basePosition;
 			// A step of 10 per frame with offsets near 100 means the look target settles within a
 			// few frames.
 			currentCameraTargetOffset = Vector3.MoveTowards(currentCameraTargetOffset, cameraTargetOffset, 10f);
-			Vector3 vector2 = ingameCenter + transform.forward * currentCameraTargetOffset.z + transform.up * currentCameraTargetOffset.y + transform.right * currentCameraTargetOffset.x;
-			m_cameraBase.rotation = Quaternion.LookRotation(vector2 - vector, transform.up);
+			Vector3 lookTarget = ingameCenter + targetTransform.forward * currentCameraTargetOffset.z + targetTransform.up * currentCameraTargetOffset.y + targetTransform.right * currentCameraTargetOffset.x;
+			m_cameraBase.rotation = Quaternion.LookRotation(lookTarget - basePosition, targetTransform.up);
 		}
 		// The lookup samples 10 units ahead of the runner, so a bridge counts as soon as it is
 		// that close.
