@@ -61,7 +61,7 @@ public class TomInGameCamera : MonoBehaviour
 		// The lateral offset is damped to 80%, then scaled by 3.3 below. For example, x = 1 gives
 		// cameraX = 0.8 and a sideways shift of 2.64.
 		cameraX = x * 0.8f;
-		float current = cameraY;
+		float targetY = cameraY;
 		float followSpeed = 5f;
 		TomRunnerController.JUMPTYPE jumpType = m_target.GetJumpType();
 		if (!m_target.isGoingDown)
@@ -69,36 +69,36 @@ public class TomInGameCamera : MonoBehaviour
 			if (m_target.isGrounded)
 			{
 				followSpeed = 10f;
-				current = platformPos.y;
+				targetY = platformPos.y;
 			}
 			else if (jumpType == TomRunnerController.JUMPTYPE.POGO)
 			{
 				followSpeed = 100f;
-				current = platformPos.y - TomRunnerController.sphereRadius;
+				targetY = platformPos.y - TomRunnerController.sphereRadius;
 			}
 			else if (m_target.m_movingType == TomRunnerController.MovingType.Delay)
 			{
 				followSpeed = 100f;
-				current = platformPos.y - TomRunnerController.sphereRadius;
+				targetY = platformPos.y - TomRunnerController.sphereRadius;
 			}
 			else if (jumpType == TomRunnerController.JUMPTYPE.SHOES)
 			{
-				current = platformPos.y - TomRunnerController.sphereRadius;
+				targetY = platformPos.y - TomRunnerController.sphereRadius;
 			}
 			else if (m_target.GetJumpType() != TomRunnerController.JUMPTYPE.SPECIAL)
 			{
 				followSpeed = 100f;
-				current = platformPos.y - TomRunnerController.sphereRadius;
+				targetY = platformPos.y - TomRunnerController.sphereRadius;
 			}
 		}
 		else if (cameraY > platformPos.y)
 		{
 			followSpeed = 100f;
-			current = platformPos.y;
+			targetY = platformPos.y;
 		}
 		// The step is scaled by speedRatio so the follow rate keeps pace with the game speed. At
 		// followSpeed 10 and speedRatio 1, the camera moves at most 10 units per second.
-		cameraY = Mathf.MoveTowards(cameraY, current, deltaTime * followSpeed * m_target.speedRatio);
+		cameraY = Mathf.MoveTowards(cameraY, targetY, deltaTime * followSpeed * m_target.speedRatio);
 		if (m_cameraBase != null && m_target.running)
 		{
 			Transform targetTransform = m_target.transform;
