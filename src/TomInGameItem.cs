@@ -72,10 +72,10 @@ public class TomInGameItem : TomInGameObject
         {
             if (m_magnetizedTarget != null)
             {
-                Vector3 b = m_magnetizedTarget.TransformPoint(m_magnetizedTargetOffset);
+                Vector3 targetPosition = m_magnetizedTarget.TransformPoint(m_magnetizedTargetOffset);
                 // The lerp factor reaches 1 after 0.5 s, at which point the item locks onto the
                 // target.
-                base.transform.position = Vector3.Lerp(base.transform.position, b, (Time.time - m_magnetizedTime) / 0.5f);
+                base.transform.position = Vector3.Lerp(base.transform.position, targetPosition, (Time.time - m_magnetizedTime) / 0.5f);
             }
             if (isRotating)
             {
