@@ -82,7 +82,7 @@ public class TomInGameItem : TomInGameObject
                 float phase = Time.time;
                 // Keeps only the fraction of Time.time, so each coin makes one eased full turn per
                 // second, offset by animationOffset.
-                phase -= (float)(int)phase;
+                phase -= (int)phase;
                 Vector3 eulerAngles = new Vector3(0f, Mathf.SmoothStep(0f, 360f, phase) + animationOffset, 0f);
                 base.transform.localRotation = Quaternion.Euler(eulerAngles);
             }
