@@ -265,13 +265,13 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
         {
             return;
         }
-        string value = string.Empty;
-        string value2 = string.Empty;
+        string allowCodes = string.Empty;
+        string denyCodes = string.Empty;
         for (int i = 0; i < gameIconInfos.Count; i++)
         {
             int index = UnityEngine.Random.Range(0, jsonDataInfo.PACKAGE.Count);
-            value = jsonDataInfo.PACKAGE[index].AOS_ALLOW_CONTRY_CODE;
-            value2 = jsonDataInfo.PACKAGE[index].AOS_DENY_CONTRY_CODE;
+            allowCodes = jsonDataInfo.PACKAGE[index].AOS_ALLOW_CONTRY_CODE;
+            denyCodes = jsonDataInfo.PACKAGE[index].AOS_DENY_CONTRY_CODE;
             if (string.Compare(AOSID, jsonDataInfo.PACKAGE[index].AOS_PACKAGE) == 0)
             {
                 jsonDataInfo.PACKAGE.RemoveAt(index);
@@ -284,13 +284,13 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
             {
                 // An allow list that does not contain the MCC rejects the entry. A deny list that
                 // does contain it also rejects.
-                if (!string.IsNullOrEmpty(value) && !CheckContryCode(value))
+                if (!string.IsNullOrEmpty(allowCodes) && !CheckContryCode(allowCodes))
                 {
                     jsonDataInfo.PACKAGE.RemoveAt(index);
                     i--;
                     continue;
                 }
-                if (!string.IsNullOrEmpty(value2) && CheckContryCode(value2))
+                if (!string.IsNullOrEmpty(denyCodes) && CheckContryCode(denyCodes))
                 {
                     jsonDataInfo.PACKAGE.RemoveAt(index);
                     i--;
