@@ -394,12 +394,10 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
 
     private bool CheckDenyApp()
     {
-        string @string = string.Empty;
-        @string = AOSID;
         string[] array = jsonDataInfo.DENY_APPID.Split('|');
         for (int i = 0; i < array.Length; i++)
         {
-            if (string.Compare(@string, array[i]) == 0)
+            if (string.Compare(AOSID, array[i]) == 0)
             {
                 return true;
             }
