@@ -388,16 +388,16 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
     /// </summary>
     private string GetName(string url)
     {
-        string[] array = url.Split('/');
-        return array[array.Length - 1];
+        string[] segments = url.Split('/');
+        return segments[segments.Length - 1];
     }
 
     private bool CheckDenyApp()
     {
-        string[] array = jsonDataInfo.DENY_APPID.Split('|');
-        for (int i = 0; i < array.Length; i++)
+        string[] deniedIds = jsonDataInfo.DENY_APPID.Split('|');
+        for (int i = 0; i < deniedIds.Length; i++)
         {
-            if (string.Compare(AOSID, array[i]) == 0)
+            if (string.Compare(AOSID, deniedIds[i]) == 0)
             {
                 return true;
             }
@@ -411,10 +411,10 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
     /// </summary>
     private bool CheckContryCode(string cc)
     {
-        string[] array = cc.Split('|');
-        for (int i = 0; i < array.Length; i++)
+        string[] codes = cc.Split('|');
+        for (int i = 0; i < codes.Length; i++)
         {
-            if (string.Compare(SharedData.Instance.currentMCC, array[i]) == 0)
+            if (string.Compare(SharedData.Instance.currentMCC, codes[i]) == 0)
             {
                 return true;
             }
