@@ -176,8 +176,8 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
         foreach (KeyValuePair<string, string> item in bgURL)
         {
             string url = item.Value;
-            string n = GetName(url);
-            if (CheckImage(item.Key, n))
+            string imageName = GetName(url);
+            if (CheckImage(item.Key, imageName))
             {
                 loadCount--;
             }
@@ -185,7 +185,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
             {
                 // downResult runs before imgResult, so the last download to arrive sees zero and
                 // applies the images.
-                StartCoroutine(LoadImageFromWWW(url, n, delegate (bool success)
+                StartCoroutine(LoadImageFromWWW(url, imageName, delegate (bool success)
                 {
                     if (success)
                     {
