@@ -71,9 +71,9 @@ public class TomInGameConfig : DataLoader
 	public override void SetData(string strCSV)
 	{
 		Debug.Log("In-Game Config Data Loaded : " + strCSV);
-		CSV2Class<Config> cSV2Class = new CSV2Class<Config>();
-		cSV2Class.Load(strCSV);
-		config = cSV2Class.All[0];
+		CSV2Class<Config> csv = new CSV2Class<Config>();
+		csv.Load(strCSV);
+		config = csv.All[0];
 	}
 
 	public override void DataClear()
