@@ -32,12 +32,11 @@ public class InGameTimeManager : MonoBehaviour
         // itself is being changed.
         if (endTime != 0)
         {
-            var t = endTime;
             float currentTime = Time.unscaledTime;
-            if (t > currentTime)
+            if (endTime > currentTime)
             {
                 // Resume(2) from 0 at unscaled time 10 gives a scale of 0.5 at time 11.
-                float progress = (currentTime - startTime) / ((t - startTime));
+                float progress = (currentTime - startTime) / (endTime - startTime);
                 Time.timeScale = Mathf.Lerp(startValue, endValue, Mathf.Clamp01(progress));
             }
             else
