@@ -60,15 +60,15 @@ public class GoldPocketCoin : MonoBehaviour
     IEnumerator Pos()
     {
         // The time argument starts at zero and grows by deltaTime each frame.
-        int rindex = Random.Range(0, m_BezierPoints.Count);
-        float count = 0f;
+        int curveIndex = Random.Range(0, m_BezierPoints.Count);
+        float elapsed = 0f;
 
         while (InGameManager.Instance.GetState() == InGameManager.STATE.PLAYING)
         {
-            m_tran.position = Util.CalculateBezierCurve(count += Time.deltaTime, m_BezierPoints[rindex].points);
+            m_tran.position = Util.CalculateBezierCurve(elapsed += Time.deltaTime, m_BezierPoints[curveIndex].points);
             // Arrival is within about 0.32 units, since the square root of 0.1 is about 0.32. The
             // loop keeps running afterwards, so Despawn can run again later or when play stops.
-            if ((m_tran.localPosition - m_BezierPoints[rindex].points[3].localPosition).sqrMagnitude <= 0.1f)
+            if ((m_tran.localPosition - m_BezierPoints[curveIndex].points[3].localPosition).sqrMagnitude <= 0.1f)
             {
                 Despawn();
             }
@@ -83,13 +83,13 @@ public class GoldPocketCoin : MonoBehaviour
     {
         // The random control point makes each coin burst out in a different direction before
         // curving in.
-        Vector3 rPos = Random.insideUnitSphere * 10f; //어느정도 튀어나오게
+        Vector3 burstPoint = Random.insideUnitSphere * 10f; //어느정도 튀어나오게
         Vector3 originPos = m_tran.localPosition;
-        float count = 0f;
+        float elapsed = 0f;
 
         while (InGameManager.Instance.GetState() == InGameManager.STATE.PLAYING)
         {
-            m_tran.localPosition = Util.CalculateQuadraticBezierCurve(count += Time.deltaTime, originPos, rPos, m_effectParent.localPosition);
+            m_tran.localPosition = Util.CalculateQuadraticBezierCurve(elapsed += Time.deltaTime, originPos, burstPoint, m_effectParent.localPosition);
             if ((m_tran.localPosition - m_effectParent.localPosition).sqrMagnitude <= 0.1f)
             {
                 Despawn();
