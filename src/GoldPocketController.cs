@@ -102,10 +102,10 @@ public class GoldPocketController : MonoBehaviour
     {
         // Coins within 0.3 s of each other raise the pitch by 0.01 per coin, up to 1.5. A longer
         // gap resets it to 1.
-        bool p = (Time.time - coinPitchTimer < 0.3f);
+        bool isQuickSuccession = (Time.time - coinPitchTimer < 0.3f);
         coinPitchTimer = Time.time;
 
-        if (p)
+        if (isQuickSuccession)
         {
             coinPitch = Mathf.Min(coinPitch+0.01f, 1.5f);
         }
