@@ -13,11 +13,11 @@ public class TomInGameItemAlphabet : TomInGameItem
 		alphabet = new Transform[26];
 		for (int i = 0; i < alphabet.Length; i++)
 		{
-			string text = ((char)(i + 65)).ToString();
-			alphabet[i] = Util.FindChildIncludingDeactivated(base.transform, string.Format("Alphabet_{0}", text));
+			string childLetter = ((char)(i + 65)).ToString();
+			alphabet[i] = Util.FindChildIncludingDeactivated(base.transform, string.Format("Alphabet_{0}", childLetter));
 			if (alphabet[i] != null)
 			{
-				alphabet[i].gameObject.SetActive(letter == text);
+				alphabet[i].gameObject.SetActive(letter == childLetter);
 			}
 		}
 	}
