@@ -27,11 +27,11 @@ public class FarAwayObject : MonoBehaviour
         m_renderer.material.color = new Color(1, 1, 1, a);
 
         //스웨이 애니
-        Quaternion combinedRot = Quaternion.AngleAxis(t * 20f - 10f, Vector3.up);
+        Quaternion swayRot = Quaternion.AngleAxis(t * 20f - 10f, Vector3.up);
 
         Quaternion camRot = TomInGameCamera.Instance.GetInGameRotation();
         // Follows the in-game camera each frame, so the object keeps a fixed offset from the view.
-        Vector3 pos = camRot * combinedRot * initLocalPosition + TomInGameCamera.Instance.GetInGameCenter();
+        Vector3 pos = camRot * swayRot * initLocalPosition + TomInGameCamera.Instance.GetInGameCenter();
 
         transform.position = pos;
         transform.rotation = camRot;
