@@ -7,17 +7,17 @@ public class CostumeItem : MonoBehaviour
     public Toggle   i_objToggle;
     private int i_nIndex = 0;
 
-    private CostumeData m_objCharacterData = null;
+    private CostumeData m_objCostumeData = null;
 
     public CostumeData Data
     {
-        get { return m_objCharacterData; }
+        get { return m_objCostumeData; }
     }
     
 
-    public void SetData(CostumeData objCharacterData)
+    public void SetData(CostumeData objCostumeData)
     {
-        m_objCharacterData = objCharacterData;
+        m_objCostumeData = objCostumeData;
         // The toggle is on only for the costume currently set in MyInfo.
         i_objToggle.isOn = Data.CostumeID == MyInfo.Instance.CurrentCostumeID;
     }
