@@ -8,8 +8,8 @@ public class CustomeItemList : MonoBehaviour
 
     public void Init()
     {
-        CostumeItem[] types = GetComponentsInChildren<CostumeItem>();
-        foreach(CostumeItem v in types)
+        CostumeItem[] items = GetComponentsInChildren<CostumeItem>();
+        foreach(CostumeItem item in items)
         {
         }
 
