@@ -186,9 +186,9 @@ public class GameCenterManager : MonoBehaviour
         isSave = _isSave;
         if (!Social.localUser.authenticated)
         {
-            PlatformLogin((isSucceess) =>
+            PlatformLogin((isSuccess) =>
             {
-                if (!isSucceess)
+                if (!isSuccess)
                 {
                     callBack.Invoke(false);
                     return;
