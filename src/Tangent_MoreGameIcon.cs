@@ -121,13 +121,13 @@ public class Tangent_MoreGameIcon : UIMoreGameIcon_UGUI
 
     private void SetGotItIcon()
     {
-        AndroidJavaObject pm = AndroidUtil.Activity.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaObject packageManager = AndroidUtil.Activity.Call<AndroidJavaObject>("getPackageManager");
 
         AndroidJavaObject launchIntent = null;
 
         try
         {
-            launchIntent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", this.m_packageInfo.AOS_PACKAGE);
+            launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", this.m_packageInfo.AOS_PACKAGE);
         }
         catch (System.Exception e)
         {
