@@ -5,15 +5,15 @@ public class HPObject : MonoBehaviour
     int m_maxHP;
     int m_curHP;
 
-    public void Init(int m)
+    public void Init(int maxHP)
     {
-        m_maxHP = m;
-        m_curHP = m;
+        m_maxHP = maxHP;
+        m_curHP = maxHP;
     }
 
-    public void SetCurrentHP(int c)
+    public void SetCurrentHP(int currentHP)
     {
-        m_curHP = c;
+        m_curHP = currentHP;
     }
 
     public void Damaged(int amount)
