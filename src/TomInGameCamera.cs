@@ -33,10 +33,10 @@ public class TomInGameCamera : MonoBehaviour
 		Instance = this;
 	}
 
-	public void SetInGameCenter(Vector3 c, Quaternion rot)
+	public void SetInGameCenter(Vector3 center, Quaternion rot)
 	{
 		ingameRot = rot;
-		ingameCenter = c;
+		ingameCenter = center;
 	}
 
 	public Vector3 GetInGameCenter()
