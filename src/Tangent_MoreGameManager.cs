@@ -176,8 +176,8 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
         foreach (KeyValuePair<string, string> item in bgURL)
         {
             string url = item.Value;
-            string n = GetName(url);
-            if (CheckImage(item.Key, n))
+            string imageName = GetName(url);
+            if (CheckImage(item.Key, imageName))
             {
                 loadCount--;
             }
@@ -185,7 +185,7 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
             {
                 // downResult runs before imgResult, so the last download to arrive sees zero and
                 // applies the images.
-                StartCoroutine(LoadImageFromWWW(url, n, delegate (bool success)
+                StartCoroutine(LoadImageFromWWW(url, imageName, delegate (bool success)
                 {
                     if (success)
                     {
@@ -265,13 +265,13 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
         {
             return;
         }
-        string value = string.Empty;
-        string value2 = string.Empty;
+        string allowCodes = string.Empty;
+        string denyCodes = string.Empty;
         for (int i = 0; i < gameIconInfos.Count; i++)
         {
             int index = UnityEngine.Random.Range(0, jsonDataInfo.PACKAGE.Count);
-            value = jsonDataInfo.PACKAGE[index].AOS_ALLOW_CONTRY_CODE;
-            value2 = jsonDataInfo.PACKAGE[index].AOS_DENY_CONTRY_CODE;
+            allowCodes = jsonDataInfo.PACKAGE[index].AOS_ALLOW_CONTRY_CODE;
+            denyCodes = jsonDataInfo.PACKAGE[index].AOS_DENY_CONTRY_CODE;
             if (string.Compare(AOSID, jsonDataInfo.PACKAGE[index].AOS_PACKAGE) == 0)
             {
                 jsonDataInfo.PACKAGE.RemoveAt(index);
@@ -284,13 +284,13 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
             {
                 // An allow list that does not contain the MCC rejects the entry. A deny list that
                 // does contain it also rejects.
-                if (!string.IsNullOrEmpty(value) && !CheckContryCode(value))
+                if (!string.IsNullOrEmpty(allowCodes) && !CheckContryCode(allowCodes))
                 {
                     jsonDataInfo.PACKAGE.RemoveAt(index);
                     i--;
                     continue;
                 }
-                if (!string.IsNullOrEmpty(value2) && CheckContryCode(value2))
+                if (!string.IsNullOrEmpty(denyCodes) && CheckContryCode(denyCodes))
                 {
                     jsonDataInfo.PACKAGE.RemoveAt(index);
                     i--;
@@ -388,18 +388,16 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
     /// </summary>
     private string GetName(string url)
     {
-        string[] array = url.Split('/');
-        return array[array.Length - 1];
+        string[] segments = url.Split('/');
+        return segments[segments.Length - 1];
     }
 
     private bool CheckDenyApp()
     {
-        string @string = string.Empty;
-        @string = AOSID;
-        string[] array = jsonDataInfo.DENY_APPID.Split('|');
-        for (int i = 0; i < array.Length; i++)
+        string[] deniedIds = jsonDataInfo.DENY_APPID.Split('|');
+        for (int i = 0; i < deniedIds.Length; i++)
         {
-            if (string.Compare(@string, array[i]) == 0)
+            if (string.Compare(AOSID, deniedIds[i]) == 0)
             {
                 return true;
             }
@@ -413,10 +411,10 @@ public class Tangent_MoreGameManager : UIMoreGameIcon_UGUI, BackButtonHandler.IB
     /// </summary>
     private bool CheckContryCode(string cc)
     {
-        string[] array = cc.Split('|');
-        for (int i = 0; i < array.Length; i++)
+        string[] codes = cc.Split('|');
+        for (int i = 0; i < codes.Length; i++)
         {
-            if (string.Compare(SharedData.Instance.currentMCC, array[i]) == 0)
+            if (string.Compare(SharedData.Instance.currentMCC, codes[i]) == 0)
             {
                 return true;
             }

@@ -72,17 +72,17 @@ public class TomInGameItem : TomInGameObject
         {
             if (m_magnetizedTarget != null)
             {
-                Vector3 b = m_magnetizedTarget.TransformPoint(m_magnetizedTargetOffset);
+                Vector3 targetPosition = m_magnetizedTarget.TransformPoint(m_magnetizedTargetOffset);
                 // The lerp factor reaches 1 after 0.5 s, at which point the item locks onto the
                 // target.
-                base.transform.position = Vector3.Lerp(base.transform.position, b, (Time.time - m_magnetizedTime) / 0.5f);
+                base.transform.position = Vector3.Lerp(base.transform.position, targetPosition, (Time.time - m_magnetizedTime) / 0.5f);
             }
             if (isRotating)
             {
                 float phase = Time.time;
                 // Keeps only the fraction of Time.time, so each coin makes one eased full turn per
                 // second, offset by animationOffset.
-                phase -= (float)(int)phase;
+                phase -= (int)phase;
                 Vector3 eulerAngles = new Vector3(0f, Mathf.SmoothStep(0f, 360f, phase) + animationOffset, 0f);
                 base.transform.localRotation = Quaternion.Euler(eulerAngles);
             }
