@@ -36,11 +36,11 @@ namespace tangent.callerel.ui.game.result
         private void Check ()
         {
             // Owning any count counts as sold.
-            bool bSelled = ( Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN) > 0);
+            bool bSold = ( Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.COIN_2X_OBTAIN) > 0);
 
-            i_btnDoubleCoin.interactable = !bSelled;
-            i_btnDoubleCoin.gameObject.SetActive(!bSelled);
-            i_objDisable.SetActive(bSelled);
+            i_btnDoubleCoin.interactable = !bSold;
+            i_btnDoubleCoin.gameObject.SetActive(!bSold);
+            i_objDisable.SetActive(bSold);
         }
     }
 }
