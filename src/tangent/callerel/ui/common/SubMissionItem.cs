@@ -46,8 +46,6 @@ namespace tangent.callerel.ui.common
 			// objMission is dereferenced even when null was just logged, so a null mission throws
 			// here.
 			string strTitle							= objMission.DisplayString;
-			long iMissionAmount						= objMission.CompleteCount;
-			long iMissionAmountAchieved				= objMission.ProgressCount;
 
 			i_txtDescription.text					= strTitle;
 
