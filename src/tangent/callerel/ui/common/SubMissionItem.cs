@@ -91,9 +91,9 @@ namespace tangent.callerel.ui.common
 
 		private void SkipMission()
 		{
-			BUY_RESULT_TYPE eBR	= MissionManager.Instance.SkipMission( m_SubMission, SetDataList );
+			BUY_RESULT_TYPE eBuyResult	= MissionManager.Instance.SkipMission( m_SubMission, SetDataList );
 
-			switch( eBR )
+			switch( eBuyResult )
 			{
 				case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN:
 				{
