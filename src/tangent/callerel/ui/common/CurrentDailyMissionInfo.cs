@@ -88,7 +88,7 @@ namespace tangent.callerel.ui.common
 			
 			// Only Hours, Minutes and Seconds are shown, so days are dropped. For example, 1 day
 			// 2:03:04 shows 02:03:04.
-			m_strRemainTime										= string.Format( " : {0:00}:{1:00}:{2:00}", ( int )objRemain.Hours, ( int )objRemain.Minutes, ( int )objRemain.Seconds );
+			m_strRemainTime										= string.Format( " : {0:00}:{1:00}:{2:00}", objRemain.Hours, objRemain.Minutes, objRemain.Seconds );
 			
 			strDescription										+= m_strRemainTime;
 			
