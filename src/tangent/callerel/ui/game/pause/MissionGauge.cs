@@ -28,12 +28,12 @@ namespace tangent.callerel.ui.game.pause
 			float fRatio			= 0.0f;
 			long lReward			= 0;
 
-			MissionSet objMS		= MissionManager.Instance.CurrentMissionSet;
+			MissionSet objMissionSet		= MissionManager.Instance.CurrentMissionSet;
 
-			if( null != objMS )
+			if( null != objMissionSet )
 			{
-				int iMissionCount	= objMS.Count;
-				int iMissionComplete= objMS.CompleteCount;
+				int iMissionCount	= objMissionSet.Count;
+				int iMissionComplete= objMissionSet.CompleteCount;
 				
 				// An empty set shows 0% instead of dividing by zero.
 				if( 0 != iMissionCount )
@@ -41,7 +41,7 @@ namespace tangent.callerel.ui.game.pause
 					fRatio			= ( float )iMissionComplete / ( float )iMissionCount;
 				}
 
-				lReward				= objMS.RewardResultCount;
+				lReward				= objMissionSet.RewardResultCount;
 			}
 
 			string strRatio 		= LocalizationManager.Instance.GetPhrase( "UI", "MISSION_COMPLETE_RATIO" ).Text;
