@@ -101,7 +101,7 @@ namespace tangent.callerel.ui.game.running
         {
             m_bDisable = true;
 
-            float blinkFrequency = 0.3f;
+            float blinkInterval = 0.3f;
             int blinkCount = 0;
             int blinkLimit = 8;
 
@@ -113,7 +113,7 @@ namespace tangent.callerel.ui.game.running
             while(blinkCount++ < blinkLimit) 
             {
                 i_imgDisable.gameObject.SetActive(ONOFF = !ONOFF);
-                yield return new WaitForSeconds(blinkFrequency);
+                yield return new WaitForSeconds(blinkInterval);
             }
 
             Hide();
