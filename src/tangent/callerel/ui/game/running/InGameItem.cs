@@ -105,14 +105,14 @@ namespace tangent.callerel.ui.game.running
             int blinkCount = 0;
             int blinkLimit = 8;
 
-            bool ONOFF = true;
+            bool bOnOff = true;
             i_imgIcon.gameObject.SetActive(true);
             i_imgGauge.transform.parent.gameObject.SetActive(false);
-            // Starting with ONOFF true, the first toggle turns the overlay off, so eight toggles
+            // Starting with bOnOff true, the first toggle turns the overlay off, so eight toggles
             // end with it shown just before Hide.
             while(blinkCount++ < blinkLimit) 
             {
-                i_imgDisable.gameObject.SetActive(ONOFF = !ONOFF);
+                i_imgDisable.gameObject.SetActive(bOnOff = !bOnOff);
                 yield return new WaitForSeconds(blinkInterval);
             }
 
