@@ -187,7 +187,7 @@ namespace tangent.callerel.ui.game.running
 
         private bool ExistDisableItem (int nID)
         {
-            return m_listItem.Exists ( (obj) => { return (obj.IsDisable && obj.ID == nID); } );
+            return m_listItem.Exists ( (item) => { return (item.IsDisable && item.ID == nID); } );
            
         }
 
