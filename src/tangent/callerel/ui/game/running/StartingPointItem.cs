@@ -28,7 +28,7 @@ namespace tangent.callerel.ui.game.running
         Item m_objGameItem;
         int m_nUseCount;
 
-        public void Init(Item objGameItem, float fLeft_X, float fRight_X, float fMovetime, float fWiatTime)
+        public void Init(Item objGameItem, float fLeft_X, float fRight_X, float fMoveTime, float fWaitTime)
         {
             m_objGameItem = objGameItem;
             i_imgIcon.sprite = objGameItem.IconSprite;
@@ -36,8 +36,8 @@ namespace tangent.callerel.ui.game.running
 
             m_fLeft_X = fLeft_X;
             m_fRight_X = fRight_X;
-            m_fMoveTime = fMovetime;
-            m_fWaitTime = fWiatTime;
+            m_fMoveTime = fMoveTime;
+            m_fWaitTime = fWaitTime;
 
             UpdateUI_RemainCount();
         }
