@@ -50,10 +50,10 @@ namespace tangent.callerel.ui.game.running
                 return;
             }
 
-            foreach(Item obj in objStartingPointItemList)
+            foreach(Item objItem in objStartingPointItemList)
             {
                 GameObject objNew = GameObjectTool.CreateAndAttach (i_objItem, i_tfmGrid, true);
-                objNew.GetComponent<StartingPointItem>().Init(obj, i_fLeft_X, i_fRight_X, i_fMoveTime, i_fWaitTime);
+                objNew.GetComponent<StartingPointItem>().Init(objItem, i_fLeft_X, i_fRight_X, i_fMoveTime, i_fWaitTime);
             }
         }
 
