@@ -136,9 +136,9 @@ namespace tangent.callerel.ui.game.running
             }
 
             // Width is 36 per character plus 52; "03" gives 124.
-            float fPadding = 36f* length + 52f;
+            float fWidth = 36f* length + 52f;
 
-            i_rtfmScoreMultiplier.sizeDelta = new Vector2 (fPadding, i_rtfmScoreMultiplier.sizeDelta.y);   
+            i_rtfmScoreMultiplier.sizeDelta = new Vector2 (fWidth, i_rtfmScoreMultiplier.sizeDelta.y);   
         }
 
         private void UpdateUI_Score ()
@@ -149,9 +149,9 @@ namespace tangent.callerel.ui.game.running
             int length = str.Length;
 
             // Width is 23 per digit plus 42; a score of 12345 gives 157.
-            float fPadding = 23f* length + 42f;
+            float fWidth = 23f* length + 42f;
 
-            i_rtfmScore.sizeDelta = new Vector2 (fPadding, i_rtfmScore.sizeDelta.y);
+            i_rtfmScore.sizeDelta = new Vector2 (fWidth, i_rtfmScore.sizeDelta.y);
         }
 
         public void OnObtainRunningItem_NeedTimeoutGauge ( int nID, float fDuration )
@@ -198,9 +198,9 @@ namespace tangent.callerel.ui.game.running
             int length = str.Length;
 
             // Same rule as score, but plus 61; 999 coins give 130.
-            float fPadding = 23f* length + 61f;
+            float fWidth = 23f* length + 61f;
 
-            i_rtfmCoin.sizeDelta = new Vector2 (fPadding, i_rtfmCoin.sizeDelta.y);
+            i_rtfmCoin.sizeDelta = new Vector2 (fWidth, i_rtfmCoin.sizeDelta.y);
         }
 
         public void UpdateUI_WeeklyEventItemCount()
