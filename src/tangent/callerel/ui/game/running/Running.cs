@@ -124,10 +124,10 @@ namespace tangent.callerel.ui.game.running
         private void UpdateUI_ScoreMultiplier ()
         {
             // At least two digits, so 3 shows as "03".
-            string str = string.Format("{0:00}", GameDataManager.Instance.RunningData.ScoreMultiplier);
-            i_txtScoreMultiplier.text = str;
+            string strMultiplier = string.Format("{0:00}", GameDataManager.Instance.RunningData.ScoreMultiplier);
+            i_txtScoreMultiplier.text = strMultiplier;
 
-            int length = str.Length;
+            int length = strMultiplier.Length;
 
             // The two-digit minimum keeps the width steady for values below ten.
             if(length < 2)
@@ -143,10 +143,10 @@ namespace tangent.callerel.ui.game.running
 
         private void UpdateUI_Score ()
         {
-            string str = GameDataManager.Instance.RunningData.Score.ToString();
-            i_txtScore.text = str;
+            string strScore = GameDataManager.Instance.RunningData.Score.ToString();
+            i_txtScore.text = strScore;
 
-            int length = str.Length;
+            int length = strScore.Length;
 
             // Width is 23 per digit plus 42; a score of 12345 gives 157.
             float fWidth = 23f* length + 42f;
@@ -192,10 +192,10 @@ namespace tangent.callerel.ui.game.running
 
         public void UpdateUI_Coin ()
         {
-            string str = GameDataManager.Instance.RunningData.Coin.ToString();
-            i_txtCoin.text = str;
+            string strCoin = GameDataManager.Instance.RunningData.Coin.ToString();
+            i_txtCoin.text = strCoin;
 
-            int length = str.Length;
+            int length = strCoin.Length;
 
             // Same rule as score, but plus 61; 999 coins give 130.
             float fWidth = 23f* length + 61f;
