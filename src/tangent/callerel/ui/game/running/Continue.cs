@@ -51,9 +51,9 @@ namespace tangent.callerel.ui.game.running {
 			Debug.Log("Continue_Awake===================");
 			instance = this;
 
-			var values = gameObject.GetComponentsInChildren<UI.Text>();
-			foreach (var value in values) {
-				Debug.Log(value.text + "--------==========--------" + value.name);
+			var texts = gameObject.GetComponentsInChildren<UI.Text>();
+			foreach (var txt in texts) {
+				Debug.Log(txt.text + "--------==========--------" + txt.name);
 			}
 
 			if (!m_bOpened) {
