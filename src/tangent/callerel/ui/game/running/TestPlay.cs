@@ -42,8 +42,7 @@ namespace tangent.callerel.ui.game.running
             // Grants the item only when the weekly event allows one to spawn.
             if(GameDataManager.Instance.CanGenerateWeeklyEventItem())
             {
-                int nItem = 25;
-                GameUIManager.Instance.ObtainItem(nItem);
+                GameUIManager.Instance.ObtainItem(ITEM_PREDEFINED_ID.WEEKLY_EVENT_ITEM);
             }
         }
 
