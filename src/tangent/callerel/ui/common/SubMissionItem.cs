@@ -46,8 +46,6 @@ namespace tangent.callerel.ui.common
 			// objMission is dereferenced even when null was just logged, so a null mission throws
 			// here.
 			string strTitle							= objMission.DisplayString;
-			long iMissionAmount						= objMission.CompleteCount;
-			long iMissionAmountAchieved				= objMission.ProgressCount;
 
 			i_txtDescription.text					= strTitle;
 
@@ -93,9 +91,9 @@ namespace tangent.callerel.ui.common
 
 		private void SkipMission()
 		{
-			BUY_RESULT_TYPE eBR	= MissionManager.Instance.SkipMission( m_SubMission, SetDataList );
+			BUY_RESULT_TYPE eBuyResult	= MissionManager.Instance.SkipMission( m_SubMission, SetDataList );
 
-			switch( eBR )
+			switch( eBuyResult )
 			{
 				case BUY_RESULT_TYPE.FAIL_NOT_ENOUGH_COIN:
 				{

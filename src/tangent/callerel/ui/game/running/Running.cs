@@ -124,10 +124,10 @@ namespace tangent.callerel.ui.game.running
         private void UpdateUI_ScoreMultiplier ()
         {
             // At least two digits, so 3 shows as "03".
-            string str = string.Format("{0:00}", GameDataManager.Instance.RunningData.ScoreMultiplier);
-            i_txtScoreMultiplier.text = str;
+            string strMultiplier = string.Format("{0:00}", GameDataManager.Instance.RunningData.ScoreMultiplier);
+            i_txtScoreMultiplier.text = strMultiplier;
 
-            int length = str.Length;
+            int length = strMultiplier.Length;
 
             // The two-digit minimum keeps the width steady for values below ten.
             if(length < 2)
@@ -136,22 +136,22 @@ namespace tangent.callerel.ui.game.running
             }
 
             // Width is 36 per character plus 52; "03" gives 124.
-            float fPadding = 36f* length + 52f;
+            float fWidth = 36f* length + 52f;
 
-            i_rtfmScoreMultiplier.sizeDelta = new Vector2 (fPadding, i_rtfmScoreMultiplier.sizeDelta.y);   
+            i_rtfmScoreMultiplier.sizeDelta = new Vector2 (fWidth, i_rtfmScoreMultiplier.sizeDelta.y);   
         }
 
         private void UpdateUI_Score ()
         {
-            string str = GameDataManager.Instance.RunningData.Score.ToString();
-            i_txtScore.text = str;
+            string strScore = GameDataManager.Instance.RunningData.Score.ToString();
+            i_txtScore.text = strScore;
 
-            int length = str.Length;
+            int length = strScore.Length;
 
             // Width is 23 per digit plus 42; a score of 12345 gives 157.
-            float fPadding = 23f* length + 42f;
+            float fWidth = 23f* length + 42f;
 
-            i_rtfmScore.sizeDelta = new Vector2 (fPadding, i_rtfmScore.sizeDelta.y);
+            i_rtfmScore.sizeDelta = new Vector2 (fWidth, i_rtfmScore.sizeDelta.y);
         }
 
         public void OnObtainRunningItem_NeedTimeoutGauge ( int nID, float fDuration )
@@ -192,15 +192,15 @@ namespace tangent.callerel.ui.game.running
 
         public void UpdateUI_Coin ()
         {
-            string str = GameDataManager.Instance.RunningData.Coin.ToString();
-            i_txtCoin.text = str;
+            string strCoin = GameDataManager.Instance.RunningData.Coin.ToString();
+            i_txtCoin.text = strCoin;
 
-            int length = str.Length;
+            int length = strCoin.Length;
 
             // Same rule as score, but plus 61; 999 coins give 130.
-            float fPadding = 23f* length + 61f;
+            float fWidth = 23f* length + 61f;
 
-            i_rtfmCoin.sizeDelta = new Vector2 (fPadding, i_rtfmCoin.sizeDelta.y);
+            i_rtfmCoin.sizeDelta = new Vector2 (fWidth, i_rtfmCoin.sizeDelta.y);
         }
 
         public void UpdateUI_WeeklyEventItemCount()
