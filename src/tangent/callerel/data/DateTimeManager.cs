@@ -34,7 +34,7 @@ namespace tangent.callerel.data {
 
 				utcTime = DateTime.UtcNow;
 				// Monday 4:00 UTC, given in local time, as the weekly event counts from DateTime.Now.
-				return utcTime.Date.AddDays(-1 * (int)beforeBaseDays).Add(TimeOfDay_Base).ToLocalTime();
+				return utcTime.Date.AddDays(-1 * beforeBaseDays).Add(TimeOfDay_Base).ToLocalTime();
 			}
 		}
 	}
