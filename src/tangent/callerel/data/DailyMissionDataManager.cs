@@ -161,8 +161,7 @@ namespace tangent.callerel.data {
 		public TimeSpan TimeSpanToExpire() {
 			CheckExpire();
 
-			TimeSpan cTimeSpan = CurrentMissionExpireDateTime - DateTime.UtcNow;
-			return cTimeSpan;
+			return CurrentMissionExpireDateTime - DateTime.UtcNow;
 		}
 
 		/// <summary>
@@ -222,15 +221,11 @@ namespace tangent.callerel.data {
 		}
 
 		private int PickOne_DailyMissionID() {
-			int nID;
-
 			// Unity's int Range excludes the maximum, so every index is valid; an empty list
 			// throws.
 			int nRandom = UnityEngine.Random.Range(0, m_aDailyMissionData.Count);
 
-			nID = m_aDailyMissionData[nRandom].ID;
-
-			return nID;
+			return m_aDailyMissionData[nRandom].ID;
 		}
 
 		/// <summary>
