@@ -209,15 +209,15 @@ namespace tangent.callerel.data {
 		/// Next 04:00 UTC: at 03:00 it is today's 04:00, at 05:00 it is tomorrow's.
 		/// </summary>
 		private DateTime NextExpireDateTime() {
-			DateTime cTomorrow;
+			DateTime cNextExpire;
 
-			cTomorrow = DateTime.UtcNow.Date.Add(DateTimeManager.TimeOfDay_Base);
+			cNextExpire = DateTime.UtcNow.Date.Add(DateTimeManager.TimeOfDay_Base);
 
-			if (cTomorrow < DateTime.UtcNow) {
-				cTomorrow = cTomorrow.AddDays(1);
+			if (cNextExpire < DateTime.UtcNow) {
+				cNextExpire = cNextExpire.AddDays(1);
 			}
 
-			return cTomorrow;
+			return cNextExpire;
 		}
 
 		private int PickOne_DailyMissionID() {
