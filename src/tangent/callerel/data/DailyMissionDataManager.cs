@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using tangent.callerel.item;
+using tangent.callerel.constant;
 
 namespace tangent.callerel.data {
 	/// <summary>
@@ -56,8 +57,8 @@ namespace tangent.callerel.data {
 		public int DayCount {
 			get {
 				int nValue = m_ppnDayCount.Value;
-				if (nValue > 5) {
-					nValue = 5;
+				if (nValue > GameConstant.MAX_DAILY_MISSION_DAY_COUNT) {
+					nValue = GameConstant.MAX_DAILY_MISSION_DAY_COUNT;
 				}
 				return nValue;
 			}
@@ -148,7 +149,7 @@ namespace tangent.callerel.data {
 					}
 				} 
 
-				if (nCurrentDayCount > 5) {
+				if (nCurrentDayCount > GameConstant.MAX_DAILY_MISSION_DAY_COUNT) {
 					CompleteWholeDailyMission();
 				}
 
