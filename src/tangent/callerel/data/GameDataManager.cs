@@ -5,6 +5,7 @@ using UnityEngine;
 
 using tangent.callerel.item;
 using tangent.callerel.resource;
+using tangent.callerel.constant;
 
 namespace tangent.callerel.data
 {
@@ -257,7 +258,7 @@ namespace tangent.callerel.data
 
         public void AddSpecialCoin(int nAddSpecialCoin = 1)
         {
-            AddCoin(nAddSpecialCoin * 5);
+            AddCoin(nAddSpecialCoin * GameConstant.COIN_COUNT_PER_SPECIAL_COIN);
         }
 
         /// <summary>
