@@ -45,12 +45,10 @@ namespace tangent.callerel.data
             CSV2Class<InstantItemDurationDataFromCSV> objCSV = new CSV2Class<InstantItemDurationDataFromCSV>();
             objCSV.Load(strCSV);
 
-            InstantItemDurationData objWorkingData;
             for (int i = 0; i < objCSV.All.Count; ++i)
             {
-                InstantItemDurationDataFromCSV objData = objCSV.All[i] as InstantItemDurationDataFromCSV;
-                objWorkingData = new InstantItemDurationData(objData);
-                m_aInstantItemDurationData.Add(objWorkingData);
+                InstantItemDurationDataFromCSV objData = objCSV.All[i];
+                m_aInstantItemDurationData.Add(new InstantItemDurationData(objData));
             }
         }
 
