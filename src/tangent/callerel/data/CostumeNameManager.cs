@@ -15,9 +15,9 @@ namespace tangent.callerel.data {
             public string CostumeID;
             public string Name;
 
-            public CostumeNameData(string nID, string strName)
+            public CostumeNameData(string strID, string strName)
             {
-                CostumeID = nID;
+                CostumeID = strID;
                 Name = strName;
             }
         }
