@@ -127,10 +127,10 @@ namespace tangent.callerel.data {
 				bool bProgressed = false;
 				// Throws if the reset type is NONE, MAX or not a member, since no key exists for
 				// it.
-				var usertaskList = this.m_achievementListByResetEventTypeID[_resetEventTypeID];
-				if (usertaskList != null && usertaskList.Count > 0) {
-					foreach (var usertask in usertaskList) {
-						if (usertask.OnResetEvent(_resetEventTypeID)) {
+				var achievementList = this.m_achievementListByResetEventTypeID[_resetEventTypeID];
+				if (achievementList != null && achievementList.Count > 0) {
+					foreach (var achievement in achievementList) {
+						if (achievement.OnResetEvent(_resetEventTypeID)) {
 							bProgressed = true;
 						}
 					}
