@@ -37,7 +37,6 @@ namespace tangent.callerel.data
         /// </summary>
         public static int ConvertItemId(string _idItem)
         {
-            // void __val = null;로 설정되면 인식하지 못해서, 알맞는 형식의 값으로 고침.
             if (string.IsNullOrEmpty(_idItem))
             {
                 // Null or empty input becomes "0", which resolves to 0 (or to the enum member with
