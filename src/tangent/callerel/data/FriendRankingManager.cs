@@ -1,7 +1,7 @@
 namespace tangent.callerel.data
 {
     /// <summary>
-    /// Holds no state or behaviour in the shown code.
+    /// Holds no state or behaviour.
     /// </summary>
     public class FriendRankingManager
     {

@@ -26,7 +26,7 @@ namespace tangent.callerel.data
         private void Awake()
         {
             Debug.Log("GameCenterMenu_Awake============");
-            // The m_bInit guard is never set in the shown code, so Init runs on every Awake.
+            // The m_bInit guard is never set, so Init runs on every Awake.
             if (m_bInit == false)
             {
                 Init();
