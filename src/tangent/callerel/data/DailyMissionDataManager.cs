@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using tangent.callerel.item;
+using tangent.callerel.constant;
 
 namespace tangent.callerel.data {
 	/// <summary>
@@ -56,8 +57,8 @@ namespace tangent.callerel.data {
 		public int DayCount {
 			get {
 				int nValue = m_ppnDayCount.Value;
-				if (nValue > 5) {
-					nValue = 5;
+				if (nValue > GameConstant.MAX_DAILY_MISSION_DAY_COUNT) {
+					nValue = GameConstant.MAX_DAILY_MISSION_DAY_COUNT;
 				}
 				return nValue;
 			}
@@ -148,7 +149,7 @@ namespace tangent.callerel.data {
 					}
 				} 
 
-				if (nCurrentDayCount > 5) {
+				if (nCurrentDayCount > GameConstant.MAX_DAILY_MISSION_DAY_COUNT) {
 					CompleteWholeDailyMission();
 				}
 
@@ -161,8 +162,7 @@ namespace tangent.callerel.data {
 		public TimeSpan TimeSpanToExpire() {
 			CheckExpire();
 
-			TimeSpan cTimeSpan = CurrentMissionExpireDateTime - DateTime.UtcNow;
-			return cTimeSpan;
+			return CurrentMissionExpireDateTime - DateTime.UtcNow;
 		}
 
 		/// <summary>
@@ -210,27 +210,23 @@ namespace tangent.callerel.data {
 		/// Next 04:00 UTC: at 03:00 it is today's 04:00, at 05:00 it is tomorrow's.
 		/// </summary>
 		private DateTime NextExpireDateTime() {
-			DateTime cTomorrow;
+			DateTime cNextExpire;
 
-			cTomorrow = DateTime.UtcNow.Date.Add(DateTimeManager.TimeOfDay_Base);
+			cNextExpire = DateTime.UtcNow.Date.Add(DateTimeManager.TimeOfDay_Base);
 
-			if (cTomorrow < DateTime.UtcNow) {
-				cTomorrow = cTomorrow.AddDays(1);
+			if (cNextExpire < DateTime.UtcNow) {
+				cNextExpire = cNextExpire.AddDays(1);
 			}
 
-			return cTomorrow;
+			return cNextExpire;
 		}
 
 		private int PickOne_DailyMissionID() {
-			int nID;
-
 			// Unity's int Range excludes the maximum, so every index is valid; an empty list
 			// throws.
 			int nRandom = UnityEngine.Random.Range(0, m_aDailyMissionData.Count);
 
-			nID = m_aDailyMissionData[nRandom].ID;
-
-			return nID;
+			return m_aDailyMissionData[nRandom].ID;
 		}
 
 		/// <summary>
