@@ -9,25 +9,24 @@ public class PlatformNodeArc : PlatformNode
 	{
 		// Keeps radius and sweep angle, but moves the center so the arc starts tangent to local
 		// +z, then rotates controls[0] by the angle to place controls[1].
-		Vector3 vector = this.controls[0] - this.center;
-		Vector3 vector2 = this.controls[1] - this.center;
-		float num = Vector3.Angle(vector, vector2);
-		float num2 = vector.magnitude;
-		Vector3 worldForward2 = Vector3.forward;
-		Vector3.OrthoNormalize(ref worldForward2, ref vector);
-		this.center = this.controls[0] - vector * num2;
-		Vector3 vector3 = Quaternion.AngleAxis(num, Vector3.Cross(vector,worldForward2)) * (this.controls[0] - this.center) + this.center;
-		this.controls[1] = vector3;
+		Vector3 toStart = this.controls[0] - this.center;
+		Vector3 toEnd = this.controls[1] - this.center;
+		float angle = Vector3.Angle(toStart, toEnd);
+		float radius = toStart.magnitude;
+		Vector3 forward = Vector3.forward;
+		Vector3.OrthoNormalize(ref forward, ref toStart);
+		this.center = this.controls[0] - toStart * radius;
+		this.controls[1] = Quaternion.AngleAxis(angle, Vector3.Cross(toStart,forward)) * (this.controls[0] - this.center) + this.center;
 		this.normals[0] = base.transform.InverseTransformVector(worldUp);
 	}
 
 	protected override float GetLength() {
-		Vector3 vector = this.controls[0] - this.center;
-		Vector3 vector2 = this.controls[1] - this.center;
-		float num = vector.magnitude;
-		float num2 = Vector3.Angle(vector, vector2);
+		Vector3 toStart = this.controls[0] - this.center;
+		Vector3 toEnd = this.controls[1] - this.center;
+		float radius = toStart.magnitude;
+		float angle = Vector3.Angle(toStart, toEnd);
 		// Arc length is 2πr·angle/360, e.g. radius 300 and 90 degrees give about 471.2.
-		return 6.2831855f * num * num2 / 360f;
+		return 6.2831855f * radius * angle / 360f;
 	}
 
 	protected override Vector3 CalculatePosition(float t)
@@ -37,12 +36,12 @@ public class PlatformNodeArc : PlatformNode
 
 	protected override Vector3 CalculateTangent(float t)
 	{
-		Vector3 worldForward = this.CalculatePosition(t) - this.center;
-		Vector3 worldForward2 = this.controls[1] - this.controls[0];
+		Vector3 radial = this.CalculatePosition(t) - this.center;
+		Vector3 chord = this.controls[1] - this.controls[0];
 		// The chord is made perpendicular to the radius, which gives the direction along the arc
 		// at t.
-		Vector3.OrthoNormalize(ref worldForward, ref worldForward2);
-		return worldForward2;
+		Vector3.OrthoNormalize(ref radial, ref chord);
+		return chord;
 	}
 
 	protected override Vector3 CalculateNormal(float t)
