@@ -26,7 +26,7 @@ public class PlatformNodeArc : PlatformNode
 		float radius = toStart.magnitude;
 		float angle = Vector3.Angle(toStart, toEnd);
 		// Arc length is 2πr·angle/360, e.g. radius 300 and 90 degrees give about 471.2.
-		return 6.2831855f * radius * angle / 360f;
+		return 2f * Mathf.PI * radius * angle / 360f;
 	}
 
 	protected override Vector3 CalculatePosition(float t)
