@@ -5,10 +5,10 @@ public class PlatformNodeLine : PlatformNode
 {
 	public override void SetStartTangent(Vector3 worldForward, Vector3 worldUp)
 	{		
-		float num = Vector3.Distance(controls[0], controls[1]);
+		float length = Vector3.Distance(controls[0], controls[1]);
 		// Keeps the current length but re-aims controls[1] along the given world forward,
 		// converted into this piece's local space.
-		this.controls[1] = this.controls[0] + base.transform.InverseTransformVector(worldForward.normalized * num);
+		this.controls[1] = this.controls[0] + base.transform.InverseTransformVector(worldForward.normalized * length);
 		this.normals[0] = base.transform.InverseTransformVector(worldUp);
 	}
 
