@@ -98,30 +98,30 @@ public class TomFriendController : TomRunnerController
 	/// </summary>
 	private void AutoPlay()
 	{
-		bool flag = m_sideMoveData.IsTransitioning();
-		Vector3 vector = base.transform.position + gravity * (TomRunnerController.sphereRadius + stepOffset);
+		bool isSideMoving = m_sideMoveData.IsTransitioning();
+		Vector3 probeStart = base.transform.position + gravity * (TomRunnerController.sphereRadius + stepOffset);
 		PlatformBuilder.PlatformObject platformObject = DynamicPlatform.Instance.GetPlatformObject(platformPos.z + 5f);
 		if (m_focusedPlatformObject != platformObject && platformObject != null)
 		{
 			m_focusedPlatformObject = platformObject;
 			// The lane is read as an integer and object names are indexed by lane + 1. An "L" slot
 			// within one lane becomes the target lane.
-			int num = (int)platformPos.x;
+			int lane = (int)platformPos.x;
 			for (int i = 0; i < m_focusedPlatformObject.m_objectsName.Length; i++)
 			{
-				if (m_focusedPlatformObject.m_objectsName[i] == "L" && Mathf.Abs(i - 1 - num) <= 1)
+				if (m_focusedPlatformObject.m_objectsName[i] == "L" && Mathf.Abs(i - 1 - lane) <= 1)
 				{
-					num = i - 1;
+					lane = i - 1;
 				}
 			}
 			// The type is the name before '_', so "B_2" becomes "B".
-			string key = m_focusedPlatformObject.m_objectsName[num + 1];
-			string text = key;
-			if (!string.IsNullOrEmpty(text))
+			string key = m_focusedPlatformObject.m_objectsName[lane + 1];
+			string type = key;
+			if (!string.IsNullOrEmpty(type))
 			{
-				text = key.Split('_')[0];
+				type = key.Split('_')[0];
 			}
-			switch (text)
+			switch (type)
 			{
 			case "FN":
 			case "DropB":
@@ -131,31 +131,31 @@ public class TomFriendController : TomRunnerController
 			case "SB":
 				// Sidesteps only while standing on a non-slope and not already moving. If the
 				// right-hand probe hits something, go left. Otherwise pick a side at 50/50.
-				if (m_footholdObject != null && m_footholdObject.m_type != TomInGameObject.TYPE.Slope && !flag)
+				if (m_footholdObject != null && m_footholdObject.m_type != TomInGameObject.TYPE.Slope && !isSideMoving)
 				{
-					if (CheckCollision(vector, vector + base.transform.right * 5f).collider != null)
+					if (CheckCollision(probeStart, probeStart + base.transform.right * 5f).collider != null)
 					{
-						num--;
+						lane--;
 						break;
 					}
-					if (CheckCollision(vector, vector + base.transform.right * 5f).collider == null && Util.CheckProbability(50f))
+					if (CheckCollision(probeStart, probeStart + base.transform.right * 5f).collider == null && Util.CheckProbability(50f))
 					{
-						num++;
+						lane++;
 					}
 					else
 					{
-						num--;
+						lane--;
 					}
 				}
 				break;
 			case "P":
-				if (CheckCollision(vector, vector + base.transform.right * 5f).collider == null)
+				if (CheckCollision(probeStart, probeStart + base.transform.right * 5f).collider == null)
 				{
-					num++;
+					lane++;
 				}
 				else
 				{
-					num--;
+					lane--;
 				}
 				break;
 			case "SO":
@@ -171,16 +171,16 @@ public class TomFriendController : TomRunnerController
 				Up();
 				break;
 			}
-			// Issues at most one lane move toward num.
+			// Issues at most one lane move toward the chosen lane.
 			float targetX = m_sideMoveData.GetTargetX();
-			if (!flag)
+			if (!isSideMoving)
 			{
-				if (targetX > (float)num)
+				if (targetX > lane)
 				{
 					Left();
 					return;
 				}
-				if (targetX < (float)num)
+				if (targetX < lane)
 				{
 					Right();
 					return;
