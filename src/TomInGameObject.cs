@@ -160,16 +160,16 @@ public class TomInGameObject : MonoBehaviour
 
             Vector3 up = Vector3.up;
             Vector3 fwd = Vector3.forward;
-            Vector3 r;
-            Vector3 pos1;
-            Vector3 pos2;
+            Vector3 worldPos;
+            Vector3 right;
+            Vector3 center;
             // fwd and up are overwritten by Convert. The initial values matter only as
             // declarations.
-            bool ret = (p.Convert(pos, out r, out fwd, out up, out pos1, out pos2) != null);
+            bool ret = (p.Convert(pos, out worldPos, out fwd, out up, out right, out center) != null);
 
             if (ret)
             {
-                t.position = r;
+                t.position = worldPos;
                 if (yIsUp)
                     t.rotation = Quaternion.LookRotation(-fwd, up);
                 else
