@@ -141,8 +141,8 @@ public class Bus : TomInGameObject
 
 						// The curve is sampled by elapsed time times busShiftTailSpeed;
 						// LerpUnclamped lets curve values outside 0..1 overshoot the lane.
-						var x = tomInGameManager.m_busShiftingCurve.Evaluate((Time.time - shiftingStartTime) * TomInGameConfig.config.busShiftTailSpeed);
-						m_pos.x = Mathf.LerpUnclamped(shiftingStartX, targetPos.x, x);
+						var progress = tomInGameManager.m_busShiftingCurve.Evaluate((Time.time - shiftingStartTime) * TomInGameConfig.config.busShiftTailSpeed);
+						m_pos.x = Mathf.LerpUnclamped(shiftingStartX, targetPos.x, progress);
 					}
 				}
 			}
@@ -223,7 +223,7 @@ public class Bus : TomInGameObject
 			moveSpeed = speedMultiplier;
 			// Starts the bus as far ahead as it covers in startMovingTime at runner speed times
 			// the multiplier: 5 s × 20 × 1.5 = 150 units.
-			var c = targetPos + Vector3.forward * startMovingTime * gameManager.m_runner.GetSpeed(targetPos.z) * speedMultiplier;
+			var startPos = targetPos + Vector3.forward * startMovingTime * gameManager.m_runner.GetSpeed(targetPos.z) * speedMultiplier;
 			
             if(shifting)
             {
@@ -231,23 +231,23 @@ public class Bus : TomInGameObject
                 // side with 50% chance.
                 if(targetPos.x == -1)
                 {
-                    c.x = 0;
+                    startPos.x = 0;
                 }
                 else if(targetPos.x == 0)
                 {
-                    c.x = Util.CheckProbability(50) ? -1 : 1;
+                    startPos.x = Util.CheckProbability(50) ? -1 : 1;
                 }
                 else if(targetPos.x == 1)
                 {
-                    c.x = 0;
+                    startPos.x = 0;
                 }
             }
 					
 			// A start x at or left of the target plays the right signal, because the bus moves
 			// right.
-			if(m_headAnimator != null) m_headAnimator.Play(c.x <= targetPos.x ? "rightsignal" : "leftsignal");     
+			if(m_headAnimator != null) m_headAnimator.Play(startPos.x <= targetPos.x ? "rightsignal" : "leftsignal");     
 
-			SetPosition(c);
+			SetPosition(startPos);
 		}
 		else
 		{
@@ -274,10 +274,10 @@ public class Bus : TomInGameObject
 			// isInvertCoin mirrors z.
 			for(float z = 5; z > -4.5f; z -= PlatformBuilder.coinGap)
 			{
-				var transform1 = DynamicPlatform.Instance.defaultPool.Spawn( "Coin" );
-				transform1.parent = t;
+				var coin = DynamicPlatform.Instance.defaultPool.Spawn( "Coin" );
+				coin.parent = t;
 				int dir = isInvertCoin == true ? -1 : 1;
-				transform1.localPosition = new Vector3(0,carHeight,z * dir);
+				coin.localPosition = new Vector3(0,carHeight,z * dir);
 			}
 
 		}
