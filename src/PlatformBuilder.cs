@@ -384,9 +384,8 @@ public class PlatformBuilder : MonoBehaviour
             // The lane is chosen from -1, 0 or 1, since the integer Range excludes its upper
             // bound.
             pos.x = UnityEngine.Random.Range(-1, 1 + 1);
-            // currentZ holds the previous lane x, despite its name. The first coin of each run
-            // sits halfway between the old lane and the new one.
-            float currentZ = pos.x;
+            // The first coin of each run sits halfway between the previous lane and the new one.
+            float previousX = pos.x;
             float currentX = pos.x;
 
             // The reason I am starting with 50 is just to avoid it from instantiating coins immediately at the start
@@ -408,7 +407,7 @@ public class PlatformBuilder : MonoBehaviour
                     {
                         if (currentDZ == 0)
                         {
-                            pos.x = (currentX + currentZ) / 2;
+                            pos.x = (currentX + previousX) / 2;
                         }
                         else
                         {
@@ -418,7 +417,7 @@ public class PlatformBuilder : MonoBehaviour
                         coinCount++;
                     }
                 }
-                currentZ = currentX;
+                previousX = currentX;
                 // Clamp X
                 if (currentX <= DynamicPlatform.minLineX)
                 {
