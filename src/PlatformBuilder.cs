@@ -359,8 +359,8 @@ public class PlatformBuilder : MonoBehaviour
 	private float GetJetpackEndingZ(TomRunnerController runner) {
 		// This is the remaining jetpack time multiplied by the current speed. For example, 2 s
 		// left at speed 10 puts the end 20 units ahead of the runner.
-		float speed = runner.moveSpeed * (jetpackEndingTime - Time.time);
-		return runner.GetPlatformPos().z + speed;
+		float distance = runner.moveSpeed * (jetpackEndingTime - Time.time);
+		return runner.GetPlatformPos().z + distance;
 	}
 
 	public void UpdateJetpackDuration(float remains) {
