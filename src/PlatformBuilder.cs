@@ -506,7 +506,7 @@ public class PlatformBuilder : MonoBehaviour
         }
         else
         {
-            TomInGameObject.TYPE[] array = new TomInGameObject.TYPE[] {
+            TomInGameObject.TYPE[] itemset = new TomInGameObject.TYPE[] {
                 TomInGameObject.TYPE.Jetpack,
                 TomInGameObject.TYPE.Magnet,
                 TomInGameObject.TYPE.Shoes,
@@ -518,12 +518,12 @@ public class PlatformBuilder : MonoBehaviour
             {
                 if (Util.CheckProbability(30))
                 {
-                    int index = UnityEngine.Random.Range(0, array.Length);
+                    int index = UnityEngine.Random.Range(0, itemset.Length);
 
-                    var type = array[index];
+                    var type = itemset[index];
                     PatternItemData newItem = PatternItemDataManager.Instance.GetPatternItemData(type.ToString());
-                    AddItem(newItem, pos, array[index], parent);
-                    array[index] = TomInGameObject.TYPE.Coin;
+                    AddItem(newItem, pos, itemset[index], parent);
+                    itemset[index] = TomInGameObject.TYPE.Coin;
                 }
             }
         }
