@@ -627,17 +627,16 @@ public class PlatformBuilder : MonoBehaviour
                     }
                 }
 
-                // my_s = 목표 위치
-                string my_s = patternName;
-                if (!string.IsNullOrEmpty(my_s))
+                // baseName = 목표 위치
+                string baseName = patternName;
+                if (!string.IsNullOrEmpty(baseName))
                 {
                     // Only the text before the first '_' picks the case below. For example "B_c"
                     // selects the bus case, and SetBus reads the suffix "c" separately.
-                    string[] my_splitedS = patternName.Split('_');
-                    my_s = my_splitedS[0];
+                    baseName = patternName.Split('_')[0];
                 }
 
-                switch (my_s)
+                switch (baseName)
                 {
                     case "Coin":
                         {
