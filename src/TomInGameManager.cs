@@ -496,9 +496,7 @@ public class TomInGameManager : InGameManager
     public float OnGettingItem(int type)
     {
         Debug.Log("TomInGameManager_OnGettingItem++++++++++++++++++");
-        float insToughSec = 0f;
-
-        return insToughSec;
+        return 0f;
     }
 
 
