@@ -701,9 +701,9 @@ public class TomInGameManager : InGameManager
         for (int i = 0; i < coinCount; i++)
         {
             PatternItemData itemData = PatternItemDataManager.Instance.GetPatternItemData(TomInGameObject.TYPE.Coin.ToString());
-            TomInGameItem ins = DynamicPlatform.Instance.AddItem(itemData, platformPos + Vector3.forward * UnityEngine.Random.Range(5f, 15f) + UnityEngine.Random.insideUnitSphere, TomInGameObject.TYPE.Coin).GetComponent<TomInGameItem>();
-            ins.AddForce(UnityEngine.Random.insideUnitSphere * 3f + Vector3.up * 5f + Vector3.forward * 10f);
-            ins.SetMagnetized(m_runner.transform, Vector3.zero);
+            TomInGameItem coin = DynamicPlatform.Instance.AddItem(itemData, platformPos + Vector3.forward * UnityEngine.Random.Range(5f, 15f) + UnityEngine.Random.insideUnitSphere, TomInGameObject.TYPE.Coin).GetComponent<TomInGameItem>();
+            coin.AddForce(UnityEngine.Random.insideUnitSphere * 3f + Vector3.up * 5f + Vector3.forward * 10f);
+            coin.SetMagnetized(m_runner.transform, Vector3.zero);
         }
         UserTaskManager.Instance.OnObtainFriendCoin(coinCount);
     }
