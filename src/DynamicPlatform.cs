@@ -217,12 +217,12 @@ public class DynamicPlatform : MonoBehaviour
         return null;
     }
 
-    private void DisposePlatform(PlatformNode g)
+    private void DisposePlatform(PlatformNode node)
     {
         // The builder is told the far z of the node before it is removed and despawned.
-        m_builder.Dispose(g.GetMax().z);
-        platformList.Remove(g);
-        g.Despawn();
+        m_builder.Dispose(node.GetMax().z);
+        platformList.Remove(node);
+        node.Despawn();
     }
 
     /// <summary>
