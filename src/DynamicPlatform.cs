@@ -105,11 +105,11 @@ public class DynamicPlatform : MonoBehaviour
         {
             Transform balloon = defaultPool.Spawn("Balloon");
             PlatformNode platformNode = TheLatest();
-            var max = platformNode.GetMax();
-            max.y = Random.Range(10, 20);
-            max.x = Random.Range(-5, 5);
+            var balloonPos = platformNode.GetMax();
+            balloonPos.y = Random.Range(10, 20);
+            balloonPos.x = Random.Range(-5, 5);
             balloon.parent = platformNode.transform;
-            TomInGameObject.UpdateTransform(balloon, max, true);
+            TomInGameObject.UpdateTransform(balloon, balloonPos, true);
         }
         // Stored after building so GetEstimatedArrivalTimeFromPlayer and IsInDumpZone measure from
         // this frame's position.
