@@ -204,9 +204,9 @@ public void ResetNormals(){
 		}
 		mf.mesh = new Mesh();
 		mf.mesh.CombineMeshes (combines);
-		Material[] array = new Material[materials.Count];
-		materials.CopyTo (array);
-		mr.sharedMaterials = array;
+		Material[] materialArray = new Material[materials.Count];
+		materials.CopyTo (materialArray);
+		mr.sharedMaterials = materialArray;
 		go.active = true;
 	}
 
