@@ -105,11 +105,11 @@ public class DynamicPlatform : MonoBehaviour
         {
             Transform balloon = defaultPool.Spawn("Balloon");
             PlatformNode platformNode = TheLatest();
-            var max = platformNode.GetMax();
-            max.y = Random.Range(10, 20);
-            max.x = Random.Range(-5, 5);
+            var balloonPos = platformNode.GetMax();
+            balloonPos.y = Random.Range(10, 20);
+            balloonPos.x = Random.Range(-5, 5);
             balloon.parent = platformNode.transform;
-            TomInGameObject.UpdateTransform(balloon, max, true);
+            TomInGameObject.UpdateTransform(balloon, balloonPos, true);
         }
         // Stored after building so GetEstimatedArrivalTimeFromPlayer and IsInDumpZone measure from
         // this frame's position.
@@ -217,12 +217,12 @@ public class DynamicPlatform : MonoBehaviour
         return null;
     }
 
-    private void DisposePlatform(PlatformNode g)
+    private void DisposePlatform(PlatformNode node)
     {
         // The builder is told the far z of the node before it is removed and despawned.
-        m_builder.Dispose(g.GetMax().z);
-        platformList.Remove(g);
-        g.Despawn();
+        m_builder.Dispose(node.GetMax().z);
+        platformList.Remove(node);
+        node.Despawn();
     }
 
     /// <summary>

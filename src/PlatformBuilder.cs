@@ -359,8 +359,8 @@ public class PlatformBuilder : MonoBehaviour
 	private float GetJetpackEndingZ(TomRunnerController runner) {
 		// This is the remaining jetpack time multiplied by the current speed. For example, 2 s
 		// left at speed 10 puts the end 20 units ahead of the runner.
-		float speed = runner.moveSpeed * (jetpackEndingTime - Time.time);
-		return runner.GetPlatformPos().z + speed;
+		float distance = runner.moveSpeed * (jetpackEndingTime - Time.time);
+		return runner.GetPlatformPos().z + distance;
 	}
 
 	public void UpdateJetpackDuration(float remains) {
@@ -384,9 +384,8 @@ public class PlatformBuilder : MonoBehaviour
             // The lane is chosen from -1, 0 or 1, since the integer Range excludes its upper
             // bound.
             pos.x = UnityEngine.Random.Range(-1, 1 + 1);
-            // currentZ holds the previous lane x, despite its name. The first coin of each run
-            // sits halfway between the old lane and the new one.
-            float currentZ = pos.x;
+            // The first coin of each run sits halfway between the previous lane and the new one.
+            float previousX = pos.x;
             float currentX = pos.x;
 
             // The reason I am starting with 50 is just to avoid it from instantiating coins immediately at the start
@@ -408,7 +407,7 @@ public class PlatformBuilder : MonoBehaviour
                     {
                         if (currentDZ == 0)
                         {
-                            pos.x = (currentX + currentZ) / 2;
+                            pos.x = (currentX + previousX) / 2;
                         }
                         else
                         {
@@ -418,7 +417,7 @@ public class PlatformBuilder : MonoBehaviour
                         coinCount++;
                     }
                 }
-                currentZ = currentX;
+                previousX = currentX;
                 // Clamp X
                 if (currentX <= DynamicPlatform.minLineX)
                 {
@@ -507,7 +506,7 @@ public class PlatformBuilder : MonoBehaviour
         }
         else
         {
-            TomInGameObject.TYPE[] array = new TomInGameObject.TYPE[] {
+            TomInGameObject.TYPE[] itemset = new TomInGameObject.TYPE[] {
                 TomInGameObject.TYPE.Jetpack,
                 TomInGameObject.TYPE.Magnet,
                 TomInGameObject.TYPE.Shoes,
@@ -519,12 +518,12 @@ public class PlatformBuilder : MonoBehaviour
             {
                 if (Util.CheckProbability(30))
                 {
-                    int index = UnityEngine.Random.Range(0, array.Length);
+                    int index = UnityEngine.Random.Range(0, itemset.Length);
 
-                    var type = array[index];
+                    var type = itemset[index];
                     PatternItemData newItem = PatternItemDataManager.Instance.GetPatternItemData(type.ToString());
-                    AddItem(newItem, pos, array[index], parent);
-                    array[index] = TomInGameObject.TYPE.Coin;
+                    AddItem(newItem, pos, itemset[index], parent);
+                    itemset[index] = TomInGameObject.TYPE.Coin;
                 }
             }
         }
@@ -628,17 +627,16 @@ public class PlatformBuilder : MonoBehaviour
                     }
                 }
 
-                // my_s = 목표 위치
-                string my_s = patternName;
-                if (!string.IsNullOrEmpty(my_s))
+                // baseName = 목표 위치
+                string baseName = patternName;
+                if (!string.IsNullOrEmpty(baseName))
                 {
                     // Only the text before the first '_' picks the case below. For example "B_c"
                     // selects the bus case, and SetBus reads the suffix "c" separately.
-                    string[] my_splitedS = patternName.Split('_');
-                    my_s = my_splitedS[0];
+                    baseName = patternName.Split('_')[0];
                 }
 
-                switch (my_s)
+                switch (baseName)
                 {
                     case "Coin":
                         {
