@@ -10,7 +10,7 @@ public class GoogleDriverLoader : DataLoader
     #region Override Methods
 
     /// <summary>
-    /// No code shown here sets loaded, so IsDone keeps returning false.
+    /// Nothing sets loaded, so IsDone keeps returning false.
     /// </summary>
     public override bool IsDone()
     {
