@@ -10,14 +10,14 @@ namespace tangent.callerel.data {
         /// load.
         /// </summary>
         public override void DataClear() {
-            MissoinDataManager.Instance.SetMissionData(null);
+            MissionDataManager.Instance.SetMissionData(null);
         }
         public override void SetData(string strCSV) {
             CSV2Class<MissionData> objCSV = new CSV2Class<MissionData>();
             objCSV.Load(strCSV);
 
             // Hands all parsed rows to the manager in one call, replacing any earlier list.
-            MissoinDataManager.Instance.SetMissionData(objCSV.All);
+            MissionDataManager.Instance.SetMissionData(objCSV.All);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace tangent.callerel.data
         public override void DataClear()
         {
             // Called before a reload on restart so old set rows are dropped.
-            MissoinDataManager.Instance.SetMissionSetData(null);
+            MissionDataManager.Instance.SetMissionSetData(null);
         }
         /// <summary> A method to set data.</summary>
         public override void SetData(string strCSV)
@@ -19,7 +19,7 @@ namespace tangent.callerel.data
             objCSV.Load(strCSV);
 
             // Replaces the manager's set rows with everything parsed from this table.
-            MissoinDataManager.Instance.SetMissionSetData(objCSV.All);
+            MissionDataManager.Instance.SetMissionSetData(objCSV.All);
         }
     }
 }

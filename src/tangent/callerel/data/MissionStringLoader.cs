@@ -8,7 +8,7 @@ namespace tangent.callerel.data
         /// <summary> A method to clear mission related string data.</summary>
         public override void DataClear()
         {
-            MissoinDataManager.Instance.SetMissionStringData(null);
+            MissionDataManager.Instance.SetMissionStringData(null);
         }
 
         /// <summary> A method to set data.</summary>
@@ -17,7 +17,7 @@ namespace tangent.callerel.data
             CSV2Class<DisplayStringCSV> objCSV = new CSV2Class<DisplayStringCSV>();
             objCSV.Load(strCSV);
 
-            MissoinDataManager.Instance.SetMissionStringData(objCSV.All);
+            MissionDataManager.Instance.SetMissionStringData(objCSV.All);
         }
     }
 }

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 
 namespace tangent.callerel.data
 {
-    public class MissoinDataManager
+    public class MissionDataManager
     {
-        private static MissoinDataManager s_objSingleton;
-        public static MissoinDataManager Instance
+        private static MissionDataManager s_objSingleton;
+        public static MissionDataManager Instance
         {
             get
             {
-                if (MissoinDataManager.s_objSingleton == null)
+                if (MissionDataManager.s_objSingleton == null)
                 {
-                    s_objSingleton = new MissoinDataManager();
+                    s_objSingleton = new MissionDataManager();
                 }
-                return MissoinDataManager.s_objSingleton;
+                return MissionDataManager.s_objSingleton;
             }
         }
         private List<MissionSetData> m_missionSetDataList;
