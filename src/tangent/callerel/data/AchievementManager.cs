@@ -30,8 +30,8 @@ namespace tangent.callerel.data {
 		public void OnProgressEvent(int _eventTypeID, int _itemID, long _progressCount, int _resetEventType = 0) {
 			m_progressEventManager.OnProgressEvent(_eventTypeID, _itemID, _progressCount, _resetEventType);
 		}
-		public void OnResetEvnet(int _resetEventType) {
-			m_progressEventManager.OnResetEvnet(_resetEventType);
+		public void OnResetEvent(int _resetEventType) {
+			m_progressEventManager.OnResetEvent(_resetEventType);
 		}
 		public void ResetProgressByEventType(int _eventTypeID, int _itemID) {
 			m_progressEventManager.ResetProgressByEventType(_eventTypeID, _itemID);
@@ -114,7 +114,7 @@ namespace tangent.callerel.data {
 				}
 
 				// Reset runs without its own save so at most one save happens per event.
-				if (_resetEventTypeID != 0 && OnResetEvnet(_resetEventTypeID, false)) {
+				if (_resetEventTypeID != 0 && OnResetEvent(_resetEventTypeID, false)) {
 					progressed = true;
 				}
 
@@ -123,7 +123,7 @@ namespace tangent.callerel.data {
 				}
 			}
 
-			public bool OnResetEvnet(int _resetEventTypeID, bool _saveImmediately = true) {
+			public bool OnResetEvent(int _resetEventTypeID, bool _saveImmediately = true) {
 				bool bProgressed = false;
 				// Throws if the reset type is NONE, MAX or not a member, since no key exists for
 				// it.

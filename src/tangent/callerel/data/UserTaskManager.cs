@@ -359,7 +359,7 @@ namespace tangent.callerel.data
 
 		void		OnResetEvent( USERTASK_RESET_EVENT_TYPE _resetEventType ) {
 			MissionManager.Instance.OnResetEvent( (int)_resetEventType );
-			AchievementManager.Instance.OnResetEvnet( (int)_resetEventType );
+			AchievementManager.Instance.OnResetEvent( (int)_resetEventType );
 		}
 
 
