@@ -14,14 +14,14 @@ namespace tangent.callerel.data
 		public ITEM_PREDEFINED_ID ToyID;
 		public string PrefabName;
 
-		public ToyData(ToyDataFormCSV csvinfo)
+		public ToyData(ToyDataFromCSV csvinfo)
 		{
 			ToyID = (ITEM_PREDEFINED_ID) Enum.Parse( typeof(ITEM_PREDEFINED_ID), csvinfo.ToyID );
 			PrefabName = csvinfo.PrefabGameModelFile;
 		}
 	}
 
-	public class ToyDataFormCSV : CSV2ClassBase
+	public class ToyDataFromCSV : CSV2ClassBase
 	{
 		public string ToyID {get; private set;}
 		public string PrefabGameModelFile {get; private set;}

@@ -44,7 +44,7 @@ namespace tangent.callerel.data
 
 		public override void SetData( string strCSV )
 		{
-			CSV2Class<ToyDataFormCSV> csv = new CSV2Class<ToyDataFormCSV>();
+			CSV2Class<ToyDataFromCSV> csv = new CSV2Class<ToyDataFromCSV>();
 			csv.Load(strCSV);
 
 			foreach(var item in csv.All)
