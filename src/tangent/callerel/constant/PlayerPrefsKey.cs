@@ -117,7 +117,7 @@ namespace tangent.callerel.constant {
 
         public const string EARNCOIN_ALREADY_GET_ID_LIST = "EarnCoinAlreadyGetIDList";
 
-        public const string GDPG_AGREED = "GDPRAgreed";
+        public const string GDPR_AGREED = "GDPRAgreed";
         public const string TOUAgreed = "TermsOfUseAgreed";
 
         public const string IAP_PURCHASE = "Iap_Purchase";
