@@ -14,7 +14,7 @@ namespace tangent.callerel.ui.popup
     /// </summary>
     public class SelectLanguagePopup : MonoBehaviour, BackButtonHandler.IBackButtonReceiver
     {
-        public static SelectLanaguage selectLanguageHandler;
+        public static SelectLanguage selectLanguageHandler;
 
         public GameObject i_objLanguageHolder;
 
@@ -22,7 +22,7 @@ namespace tangent.callerel.ui.popup
 
         private List<LanguageItem> m_languageList = new List<LanguageItem>();
 
-        public delegate void SelectLanaguage(LanguageItem languageItem);
+        public delegate void SelectLanguage(LanguageItem languageItem);
 
         private void Awake()
         {

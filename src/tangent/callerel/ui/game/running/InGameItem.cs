@@ -18,7 +18,7 @@ namespace tangent.callerel.ui.game.running
     {
         public delegate void ON_CANCEL_RUNNING_ITEM(int nID, bool bRemoveImmediate);
         public delegate void ON_EXPIRE_RUNNING_ITEM(int nID, bool bRemoveImmediate);
-        public delegate void ON_FINISH_RUNNGIN_ITEM_INHIBIT(int nID);
+        public delegate void ON_FINISH_RUNNING_ITEM_INHIBIT(int nID);
 
         public Image i_imgIcon;
         public Image i_imgDisable;
@@ -28,7 +28,7 @@ namespace tangent.callerel.ui.game.running
 
         ON_CANCEL_RUNNING_ITEM m_fnOnCancelRunningItem;
         ON_EXPIRE_RUNNING_ITEM m_fnOnExpireRunningItem;
-        ON_FINISH_RUNNGIN_ITEM_INHIBIT m_fnOnFinishInhibitTime;
+        ON_FINISH_RUNNING_ITEM_INHIBIT m_fnOnFinishInhibitTime;
 
         float m_fDuration;
         float m_fInhibitTime;
@@ -49,7 +49,7 @@ namespace tangent.callerel.ui.game.running
         /// <summary>
         /// A negative lRemainCount hides the count label, so -1 means no count to show.
         /// </summary>
-        public void SetData (int nID, float fDuration, bool bBlock, float fInhibitTime, long lRemainCount, ON_CANCEL_RUNNING_ITEM fnOnCancelRunningItem, ON_EXPIRE_RUNNING_ITEM fnOnExpireRunningItem, ON_FINISH_RUNNGIN_ITEM_INHIBIT fnOnFinishInhibitTime = null)
+        public void SetData (int nID, float fDuration, bool bBlock, float fInhibitTime, long lRemainCount, ON_CANCEL_RUNNING_ITEM fnOnCancelRunningItem, ON_EXPIRE_RUNNING_ITEM fnOnExpireRunningItem, ON_FINISH_RUNNING_ITEM_INHIBIT fnOnFinishInhibitTime = null)
         {
             m_nID = nID;
             m_fDuration = fDuration;
