@@ -79,8 +79,8 @@ public class Bus : TomInGameObject
 
 		base.Update();
 
-		// When eq is set, the following bus is despawned and this bus skips movement.
-		if(eq)
+		// When isDestroying is set, the following bus is despawned and this bus skips movement.
+		if(isDestroying)
 		{
 			if(GetNext() != null)
 			{

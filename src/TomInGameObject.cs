@@ -101,7 +101,7 @@ public class TomInGameObject : MonoBehaviour
         {
             m_Collider.isTrigger = false;
         }
-        eq = false;
+        isDestroying = false;
         isKinematic = false;
         moving = false;
         m_velocity = Vector3.zero;
@@ -131,7 +131,7 @@ public class TomInGameObject : MonoBehaviour
 
     public void StartDestroying()
     {
-        eq = true;
+        isDestroying = true;
     }
 
 	public Vector3 platformPos;
@@ -187,7 +187,7 @@ public class TomInGameObject : MonoBehaviour
         return false;
     }
 
-    protected bool eq;
+    protected bool isDestroying;
 
     Vector3         m_force;
     Vector3         m_velocity;
@@ -242,7 +242,7 @@ public class TomInGameObject : MonoBehaviour
             // in the gold pocket.
             if (m_type != TYPE.None && ingameManager.m_runner.IsGoldPocket)
             {
-                eq = true;
+                isDestroying = true;
                 Despawn();
             }
 
