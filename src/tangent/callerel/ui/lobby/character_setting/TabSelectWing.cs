@@ -40,7 +40,7 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// Holds a wing ID, not a position: it keys m_wingItemObjs and is passed to GetVehicleData
         /// and HasVehicle.
         /// </summary>
-        int                                     m_nCurrentDisplayWingIndex = 0; 
+        int                                     m_nCurrentDisplayWingID = 0; 
         int                                     m_nCurrentDisplayOptionIndex = 0;
 
         Dictionary<string, GameObject>          m_wingModels = null;
@@ -114,7 +114,7 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// </summary>
         public void OnClick_Select()
         {
-            int nWingID = m_nCurrentDisplayWingIndex;
+            int nWingID = m_nCurrentDisplayWingID;
 
             VehicleState wingState = VehicleInventory.Instance.GetVehicleState(nWingID);
             VehicleData wingData = VehicleDataManager.Instance.GetVehicleData(nWingID);
@@ -175,18 +175,18 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// Hides the previous preview before showing the new one, so only one wing object is active
         /// at a time.
         /// </summary>
-        private void OnChange_DisplayWing(int _selectedIndex)
+        private void OnChange_DisplayWing(int _selectedWingID)
         {
             // The key must already be in m_wingItemObjs; with the initial value 0, this requires a
             // wing with ID 0.
-            m_wingItemObjs[(m_nCurrentDisplayWingIndex)].SetActive(false);
+            m_wingItemObjs[m_nCurrentDisplayWingID].SetActive(false);
 
-            m_nCurrentDisplayWingIndex = _selectedIndex;
+            m_nCurrentDisplayWingID = _selectedWingID;
 
-            m_wingItemObjs[_selectedIndex].SetActive(true);
-            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[(m_nCurrentDisplayWingIndex)].transform.GetChild(0));
+            m_wingItemObjs[_selectedWingID].SetActive(true);
+            i_wingManager.SetDisplayModelTransform(m_wingItemObjs[m_nCurrentDisplayWingID].transform.GetChild(0));
             
-            VehicleData data = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingIndex);
+            VehicleData data = VehicleDataManager.Instance.GetVehicleData(m_nCurrentDisplayWingID);
 
             // Set
             i_txtWingName.text = data.DisplayString;
@@ -205,7 +205,7 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// </summary>
         void SetStateButton()
         {
-            int nWingID = m_nCurrentDisplayWingIndex;
+            int nWingID = m_nCurrentDisplayWingID;
 
             if (VehicleInventory.Instance.HasVehicle(nWingID) == true)
             {
@@ -234,9 +234,9 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// <summary>
         /// Equips the wing, then refreshes the button so it turns to "selected" straight away.
         /// </summary>
-        private void SelectCurrentWing(int _selectedIndex)
+        private void SelectCurrentWing(int _selectedWingID)
         {
-            MyInfo.Instance.ChangeVehicle(_selectedIndex);
+            MyInfo.Instance.ChangeVehicle(_selectedWingID);
 
             SetStateButton();
         }
@@ -279,7 +279,7 @@ namespace tangent.callerel.ui.lobby.character_setting
 
             bool bButtonInteractable = true;
 
-            int idWing = m_nCurrentDisplayWingIndex;
+            int idWing = m_nCurrentDisplayWingID;
             var wingState = VehicleInventory.Instance.GetVehicleState(idWing);
             VehicleOptionData optionData = VehicleDataManager.Instance.GetVehicleData(idWing).GetOption();
 
@@ -410,8 +410,8 @@ namespace tangent.callerel.ui.lobby.character_setting
             i_txtWingPrice.text = strButtonText;
             i_btnSelect.interactable = bButtonInteractable;
 
-            GameObject temp;
-            if (m_wingModels.TryGetValue(VehicleDataManager.VehicleIDString(idWing), out temp))
+            GameObject model;
+            if (m_wingModels.TryGetValue(VehicleDataManager.VehicleIDString(idWing), out model))
             {
                 GameObject goBase = m_wingItemObjs[idWing];
 
@@ -461,19 +461,19 @@ namespace tangent.callerel.ui.lobby.character_setting
         void OnWingModelReleased(object _requester, GameObject _model)
         {
             if (_requester != this && _requester is CurtainCall)
-                InitWing(m_nCurrentDisplayWingIndex);
+                InitWing(m_nCurrentDisplayWingID);
         }
 
         /// <summary>
-        /// nIndex is a wing ID: it keys m_wingItemObjs and is passed to AcquireUIVehicleModel.
+        /// nWingID keys m_wingItemObjs and is passed to AcquireUIVehicleModel.
         /// </summary>
-        void InitWing(int nIndex)
+        void InitWing(int nWingID)
         {
-            GameObject goBase = m_wingItemObjs[nIndex];
+            GameObject goBase = m_wingItemObjs[nWingID];
 
             if (goBase != null)
             {
-                GameObject model = ResourceManager.Instance.AcquireUIVehicleModel(this, nIndex, 0);
+                GameObject model = ResourceManager.Instance.AcquireUIVehicleModel(this, nWingID, 0);
 
                 if (model != null)
                 {
@@ -481,7 +481,7 @@ namespace tangent.callerel.ui.lobby.character_setting
                     model.transform.localPosition = Vector3.zero;
 
                     // Wing ID 0 is drawn at scale 1.6, every other wing at 1.3.
-                    if(0 == nIndex)
+                    if(0 == nWingID)
                     {
                        model.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
                     }
@@ -490,7 +490,7 @@ namespace tangent.callerel.ui.lobby.character_setting
                         model.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
                     }
 
-                    m_wingModels[VehicleDataManager.VehicleIDString(nIndex)] = model;
+                    m_wingModels[VehicleDataManager.VehicleIDString(nWingID)] = model;
 
                     CenterSelectItem item = goBase.GetComponent<CenterSelectItem>();
                     // Parenting with worldPositionStays false keeps the zeroed local position and
