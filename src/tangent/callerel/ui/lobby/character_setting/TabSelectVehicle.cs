@@ -81,7 +81,7 @@ namespace tangent.callerel.ui.lobby.character_setting
             {
                 VehicleData data = VehicleDataManager.Instance.GetVehicleData(m_arrVehicleIDByDiaplsyIndex[index]);
 
-                GameObject vehicleItemObj = GameObject.Instantiate(i_objVehicleItem) as GameObject;
+                GameObject vehicleItemObj = GameObject.Instantiate(i_objVehicleItem);
 
                 m_vehicleItemObjs[m_arrVehicleIDByDiaplsyIndex[index]] = vehicleItemObj;
 
