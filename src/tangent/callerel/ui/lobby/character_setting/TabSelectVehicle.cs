@@ -304,7 +304,7 @@ namespace tangent.callerel.ui.lobby.character_setting
             string priceText = string.Empty;
 
             RectTransform txtPriceRect = i_txtVehiclePrice.GetComponent<RectTransform>();
-            bool bidBtnEnble = true;
+            bool bButtonInteractable = true;
 
             int selectedVehicleID = m_arrVehicleIDByDiaplsyIndex[m_nCurrentDisplayVehicleIndex];
 
@@ -384,7 +384,7 @@ namespace tangent.callerel.ui.lobby.character_setting
                     break;
                 case SELECTBUTTON_STATE.SELECTED:
                     priceText = LocalizationManager.Instance.GetPhrase("UI", "COSTUME_SELECT_SELECTED").Text;
-                    bidBtnEnble = false;
+                    bButtonInteractable = false;
                     break;
 
                 case SELECTBUTTON_STATE.TURNOFF:
@@ -404,7 +404,7 @@ namespace tangent.callerel.ui.lobby.character_setting
                     break;
                 case SELECTBUTTON_STATE.UNLOCK_FIRST:
                     priceText = "UnlockFirst";
-                    bidBtnEnble = false;
+                    bButtonInteractable = false;
                     break;
             }
 
@@ -436,7 +436,7 @@ namespace tangent.callerel.ui.lobby.character_setting
 
             i_txtVehiclePrice.text = priceText;
 
-            i_btnSelect.interactable = bidBtnEnble;
+            i_btnSelect.interactable = bButtonInteractable;
 
             GameObject model;
             // A vehicle whose model failed to load gets no animation target, and the previous
