@@ -45,14 +45,14 @@ namespace tangent.callerel.ui.lobby
             this.gameObject.SetActive( true );
             OpenTab( 0 );
         }
-        public void Open(int n, bool isPrevClose = false)
+        public void Open(int nTabIndex, bool isPrevClose = false)
         {
             Debug.Log( gameObject.name + "===TabManager_Open02------------" );
-            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name + "------()()()---------" +n );
+            Debug.Log( UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject?.name + "------()()()---------" +nTabIndex );
 
             BackButtonHandler.Instance.Push( this, isPrevClose );
             this.gameObject.SetActive( true );
-            OpenTab( n );
+            OpenTab( nTabIndex );
         }
 
         /// <summary>
