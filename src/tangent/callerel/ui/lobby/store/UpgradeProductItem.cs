@@ -1,4 +1,5 @@
 using tangent.gamelib;
+using tangent.callerel.constant;
 using tangent.callerel.data;
 using tangent.callerel.item;
 using tangent.gamelib.localization;
@@ -31,7 +32,7 @@ namespace tangent.callerel.ui.lobby.store
 
             SetData(objData.ItemData.ID, objData.ItemData.DisplayString, lUpgradeCount, objData.DisplayString);
 
-            if(lUpgradeCount == 6)
+            if(lUpgradeCount == GameConstant.MAX_UPGRADE_COUNT)
             {
                 SetFullUpgrade();
             }
