@@ -6,6 +6,7 @@ using tangent.gamelib;
 using tangent.gamelib.localization;
 using tangent.callerel.item;
 using tangent.callerel.data;
+using tangent.callerel.constant;
 using tangent.callerel.resource;
 
 namespace tangent.callerel.ui.lobby.mission
@@ -26,7 +27,7 @@ namespace tangent.callerel.ui.lobby.mission
 
         public void SetData(int nDay, DailyMissionRewardData objReward, int nCurrentDayCount, bool bSuccess)
         {
-            if (nDay > 5)
+            if (nDay > GameConstant.MAX_DAILY_MISSION_DAY_COUNT)
             {
                 return;
             }
