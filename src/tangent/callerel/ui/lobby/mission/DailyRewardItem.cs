@@ -38,8 +38,8 @@ namespace tangent.callerel.ui.lobby.mission
             string strDay = LocalizationManager.Instance.GetPhrase("UI", "QUEST_DAY").Text;
             this.i_txtDay.text = string.Format(strDay, nDay.ToString());
 
-            ITEM_PREDEFINED_ID nItemID = (ITEM_PREDEFINED_ID)Enum.Parse(typeof(ITEM_PREDEFINED_ID), objReward.RewardItemID);
-            this.i_imgPaymentType.sprite = ItemDataManager.Instance.GetById(nItemID).IconSprite;
+            ITEM_PREDEFINED_ID eItemID = (ITEM_PREDEFINED_ID)Enum.Parse(typeof(ITEM_PREDEFINED_ID), objReward.RewardItemID);
+            this.i_imgPaymentType.sprite = ItemDataManager.Instance.GetById(eItemID).IconSprite;
             this.i_txtCoinCount.text = "x" + objReward.RewardItemCount.ToString();
             
             this.i_imgBackground.color = bToday ? COLOR_BACKGROUND_TODAY : COLOR_BACKGROUND_OTHER;
