@@ -48,7 +48,7 @@ namespace tangent.callerel.ui.lobby.store
         private void SetButtonState()
         {
             bool bHasItem = Inventory.Instance.HasItem( m_objProductData.ItemData.ID );
-            bool bEquiping = ( (int)MyInfo.Instance.CurrentDogtoyID == m_objProductData.ItemData.ID );
+            bool bEquiping = ( MyInfo.Instance.CurrentDogtoyID == m_objProductData.ItemData.ID );
 
             // Exactly one button shows: buy when the toy is not owned, select when it is owned but
             // not equipped, and equip when it is equipped.
