@@ -35,8 +35,7 @@ namespace tangent.callerel.ui.lobby.main {
 
         private void UpdateUI_VehicleAmount() {
             long itemCount = Inventory.Instance.GetItemCount(ITEM_PREDEFINED_ID.T_USE_RIDE);
-            string text = string.Format("x{0}", itemCount);
-            i_txtVehicleAmount.text = text;
+            i_txtVehicleAmount.text = string.Format("x{0}", itemCount);
         }
     }
 }

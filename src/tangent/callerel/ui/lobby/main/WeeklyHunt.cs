@@ -37,8 +37,7 @@ namespace tangent.callerel.ui.lobby.main {
         private void UpdateUI() {
             int obtainItemCount = WeeklyEventManager.Instance.ObtainItemCount;
             int targetItemCount = WeeklyEventManager.Instance.TargetItemCount;
-            string text = string.Format("{0}/{1}", obtainItemCount, targetItemCount);
-            i_txtCount.text = text;
+            i_txtCount.text = string.Format("{0}/{1}", obtainItemCount, targetItemCount);
         }
     }
 }
