@@ -42,8 +42,7 @@ namespace tangent.callerel.ui.lobby.character_setting {
 
             int i = 0;
             foreach (Achievement data in achievementList) {
-                GameObject obj = GameObjectTool.CreateAndAttach(i_objItem, i_tfmItemHolder);
-                AchievementItem objAchievementItem = obj.GetComponent<AchievementItem>();
+                AchievementItem objAchievementItem = GameObjectTool.CreateAndAttach(i_objItem, i_tfmItemHolder).GetComponent<AchievementItem>();
                 objAchievementItem.SetData(data);
                 // Rows are stored in the same order as AllAchievementList.
                 m_aItemUI[i] = objAchievementItem;
