@@ -72,16 +72,16 @@ namespace tangent.callerel.ui.lobby.character_setting {
                 i_txtProgress.text = string.Format("{0}%", (int)(progress * 100.0f));
 
                 // Collect is offered only for a finished tier whose reward is still unclaimed.
-                bool btnCollect = subAchievement.IsComplete && !m_objData.isRewardProvided(subAchievement.Index);
+                bool bCollect = subAchievement.IsComplete && !m_objData.isRewardProvided(subAchievement.Index);
                 // set order.
-                if (btnCollect) {
+                if (bCollect) {
                     // Rows with a reward waiting move to the top of the list.
                     transform.SetAsFirstSibling();
                 }
                 // change text color.
                 ChangeItemText(new Color(0x18 / (float)0xff, 0x7A / (float)0xff, 0xA4 / (float)0xff));
 
-                SetLayout(false, btnCollect);
+                SetLayout(false, bCollect);
             }
 
             // icon.
