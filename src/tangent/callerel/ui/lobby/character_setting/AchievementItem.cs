@@ -115,7 +115,7 @@ namespace tangent.callerel.ui.lobby.character_setting {
         // ----------------------------------------
         public void OnClick_Reward() {
             // need to save the data before provide reward.
-            string name = m_objData.DisplayString;
+            string achievementName = m_objData.DisplayString;
             // The star count before providing is the zero-based tier just claimed.
             int rewardStar = m_objData.SubAchievementRewardProvidedCount;
             int rewardItemID = m_objData.RewardItemID;
@@ -129,7 +129,7 @@ namespace tangent.callerel.ui.lobby.character_setting {
             UpdateData();
 
             // open award reward popup.
-            PopupManager.Instance.i_objAwardReward.Open(name, rewardStar, rewardItemID, rewardItemCount);
+            PopupManager.Instance.i_objAwardReward.Open(achievementName, rewardStar, rewardItemID, rewardItemCount);
         }
     }
 }
