@@ -48,15 +48,15 @@ namespace tangent.callerel.ui.lobby.character_setting
         /// </summary>
         public void SelectWingForce(int nWingID)
         {
-            var wingitem = m_listItem.Find(wingItem => wingItem.Data.ID == nWingID);
+            var item = m_listItem.Find(wingItem => wingItem.Data.ID == nWingID);
 
-            if (wingitem == null)
+            if (item == null)
             {
                 TLog.LogWarning("SelectWingForce failed");
                 return;
             }
 
-            wingitem.Select(true);
+            item.Select(true);
         }
     } // class
 } // namespace
