@@ -79,8 +79,8 @@ namespace tangent.callerel.ui.lobby.store
             {
                 Mission objMission = aryMission[nIndex];
 
-                bool bResult = objMission.IsComplete;
-                objMissionSkipItem.SetActive(!bResult);
+                bool bComplete = objMission.IsComplete;
+                objMissionSkipItem.SetActive(!bComplete);
 
                 if (!objMission.IsComplete)
                 {
