@@ -67,13 +67,13 @@ namespace tangent.callerel.ui.lobby.store
                 PopupManager.Instance.i_objNotEnoughAsset.Open(
                     (ITEM_PREDEFINED_ID)m_objSubMission.eSkipType, m_objSubMission.SkipPrice, null);
                 
-                Text[] aryString = PopupManager.Instance.i_objNotEnoughAsset.GetComponentsInChildren<Text>();
+                Text[] aryText = PopupManager.Instance.i_objNotEnoughAsset.GetComponentsInChildren<Text>();
 
-                for (int i=0; i<aryString.Length; i++)
+                for (int i=0; i<aryText.Length; i++)
                 {
-                    if (aryString[i].name == "Text_Description")
+                    if (aryText[i].name == "Text_Description")
                     {
-                        aryString[i].text = "金币不足！";
+                        aryText[i].text = "金币不足！";
                     }
                 }
             }
