@@ -72,16 +72,16 @@ namespace tangent.callerel.ui.lobby.character_setting {
                 i_txtProgress.text = string.Format("{0}%", (int)(progress * 100.0f));
 
                 // Collect is offered only for a finished tier whose reward is still unclaimed.
-                bool btnCollect = subAchievement.IsComplete && !m_objData.isRewardProvided(subAchievement.Index);
+                bool bCollect = subAchievement.IsComplete && !m_objData.isRewardProvided(subAchievement.Index);
                 // set order.
-                if (btnCollect) {
+                if (bCollect) {
                     // Rows with a reward waiting move to the top of the list.
                     transform.SetAsFirstSibling();
                 }
                 // change text color.
                 ChangeItemText(new Color(0x18 / (float)0xff, 0x7A / (float)0xff, 0xA4 / (float)0xff));
 
-                SetLayout(false, btnCollect);
+                SetLayout(false, bCollect);
             }
 
             // icon.
@@ -115,7 +115,7 @@ namespace tangent.callerel.ui.lobby.character_setting {
         // ----------------------------------------
         public void OnClick_Reward() {
             // need to save the data before provide reward.
-            string name = m_objData.DisplayString;
+            string achievementName = m_objData.DisplayString;
             // The star count before providing is the zero-based tier just claimed.
             int rewardStar = m_objData.SubAchievementRewardProvidedCount;
             int rewardItemID = m_objData.RewardItemID;
@@ -129,7 +129,7 @@ namespace tangent.callerel.ui.lobby.character_setting {
             UpdateData();
 
             // open award reward popup.
-            PopupManager.Instance.i_objAwardReward.Open(name, rewardStar, rewardItemID, rewardItemCount);
+            PopupManager.Instance.i_objAwardReward.Open(achievementName, rewardStar, rewardItemID, rewardItemCount);
         }
     }
 }
